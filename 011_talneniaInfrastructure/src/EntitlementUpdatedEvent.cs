@@ -1,0 +1,10 @@
+using Microsoft.Practices.Prism.Events;
+namespace talnenia.Infrastructure
+{
+    /// <summary>
+    /// payload: int
+    /// </summary>
+    public class EntitlementUpdatedEvent : CompositePresentationEvent<int>
+    {
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace talnenia.SmartUpdater
+{
+    public class IniFileReader
+    {
+        [DllImport("kernel32")]
+        private static extern int GetPrivateProfileString(string Section, string Key, string Value, StringBuilder Result, int Size, string FileName);
+        [DllImport("kernel32")]
+        private static extern int GetPrivateProfileString(string Section, int Key, string Value, [MarshalAs(UnmanagedType.LPArray)] byte[] Result, int Size, string FileName);
+        [DllImport("kernel32")]
+        private static extern int GetPrivateProfileString(int Section, string Key, string Value, [MarshalAs(UnmanagedType.LPArray)] byte[] Result, int Size, string FileName);
+
+        public String path;
+
+        public IniFileReader(String INIPath)
+        {
+            path = INIPath;
+        }
+
+        public String[] GetSectionNames()
+        {
+            try
+            {
+                for (int maxsize = 500; true; maxsize *= 2)
+                {
+                    byte[] bytes = new byte[maxsize];
+                    int size = GetPrivateProfileString(0, "", "", bytes, maxsize, this.path);
+
+                    if (size < maxsize - 2)
+                    {
+                        string Selected = Encoding.ASCII.GetString(bytes, 0, size - (size > 0 ? 1 : 0));
+                        return Selected.Split(Convert.ToChar(0));
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                UpdaterUtil.Log(Controller.Utils.GetCurrentMethodName(), e);
+            }
+            return null;
+        }
+
+        public String[] GetEntryNames(String section)
+        {
+            try
+            {
+                for (int maxsize = 500; true; maxsize *= 2)
+                {
+                    byte[] bytes = new byte[maxsize];
+                    int size = GetPrivateProfileString(section, 0, "", bytes, maxsize, this.path);
+                    if (size < maxsize - 2)
+                    {
+                        string entries = Encoding.ASCII.GetString(bytes, 0, size - (size > 0 ? 1 : 0));
+                        return entries.Split(Convert.ToChar(0));
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                UpdaterUtil.Log(Controller.Utils.GetCurrentMethodName(), e);
+            }
+            return null;
+        }
+
+
+        public String GetEntryValue(string section, string entry)
+        {
+            try
+            {
+                for (int maxsize = 250; true; maxsize *= 2)
+                {
+                    StringBuilder sb = new StringBuilder(maxsize);
+
+                    if (GetPrivateProfileString(section, entry, "", sb, maxsize, this.path) < (maxsize - 1))
+                    {
+                        return sb.ToString();
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                UpdaterUtil.Log(Controller.Utils.GetCurrentMethodName(), e);
+            }
+            return "";
+        }
+    }
+}
