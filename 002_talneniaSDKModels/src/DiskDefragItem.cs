@@ -201,3 +201,81 @@ namespace talnenia.SDKModels
   }
 
 }
+
+namespace talnenia.SDKModels
+{
+  /// <summary>
+  /// One drive of a defrag result; the view shows its progress, texts and chart while it runs.
+  /// </summary>
+  public class DiskDefragItem : BaseProblemItem
+  {
+    public string Drive { get; private set; }
+    public int? FileFragmentation { get; private set; }
+    public long? DataFragmentedFiles { get; private set; }
+    public long? FragmentedFiles { get; private set; }
+    public long? DeFragmentedFiles { get; private set; }
+    public long? DeFragmentedFilesSize { get; private set; }
+    public long? DeFragmentedFilesAndFolders { get; private set; }
+    public long? DataDeFragmentedFilesAndFolders { get; private set; }
+    public long? DataDeFragmentedFilesSize { get; private set; }
+    public long? FragmentedFilesLeft { get; private set; }
+    public long? FragmentedFilesLeftSize { get; private set; }
+    public long? DataFragmentedFilesLeft { get; private set; }
+    public long? DataFragmentedFilesLeftSize { get; private set; }
+
+    /// <summary>
+    /// Days the drive's defrag is overdue; -1 when it was never defragmented.
+    /// </summary>
+    public int? Overdue { get; private set; }
+
+    private string fileFragmentationTxt;
+    public string FileFragmentationTxt {
+      get { return fileFragmentationTxt; }
+      set { fileFragmentationTxt = value; RaisePropertyChanged(() => FileFragmentationTxt); }
+    }
+
+    private string dataFragmentedFilesTxt;
+    public string DataFragmentedFilesTxt {
+      get { return dataFragmentedFilesTxt; }
+      set { dataFragmentedFilesTxt = value; RaisePropertyChanged(() => DataFragmentedFilesTxt); }
+    }
+
+    private int[] chartValues;
+    public int[] ChartValues {
+      get { return chartValues; }
+      set { chartValues = value; RaisePropertyChanged(() => ChartValues); }
+    }
+
+    private int currentProgress;
+    public int CurrentProgress {
+      get { return currentProgress; }
+      set { currentProgress = value; RaisePropertyChanged(() => CurrentProgress); }
+    }
+
+    public DiskDefragItem(object item) : base(item)
+    {
+    }
+
+    public override void Deserialize()
+    {
+      base.Deserialize();
+      if (RawData is JObject) {
+        Drive = RawData.drive;
+        DisplayName = Drive;
+        FileFragmentation = RawData.file_fragmentation;
+        DataFragmentedFiles = RawData.data_fragmented_files;
+        FragmentedFiles = RawData.fragmented_files;
+        DeFragmentedFiles = RawData.defragmented_files;
+        DeFragmentedFilesSize = RawData.defragmented_files_size;
+        DeFragmentedFilesAndFolders = RawData.defragmented_files_and_folders;
+        DataDeFragmentedFilesAndFolders = RawData.data_defragmented_files_and_folders;
+        DataDeFragmentedFilesSize = RawData.data_defragmented_files_size;
+        FragmentedFilesLeft = RawData.fragmented_files_left;
+        FragmentedFilesLeftSize = RawData.fragmented_files_left_size;
+        DataFragmentedFilesLeft = RawData.data_fragmented_files_left;
+        DataFragmentedFilesLeftSize = RawData.data_fragmented_files_left_size;
+        Overdue = RawData.overdue;
+      }
+    }
+  }
+}

@@ -27,7 +27,7 @@ namespace talnenia.SDKModels
             return true;
         }
 
-        public DriveScrubberToolModel(dynamic toolResult) : base(toolResult)
+        public DriveScrubberToolModel(object toolResult) : base(toolResult)
         {
         }
 

@@ -2,7 +2,7 @@ namespace talnenia.SDKModels
 {
     public class DriverUpdaterToolResult : ToolResultModelBase
     {
-        public DriverUpdaterToolResult(dynamic RawResult) : base(RawResult)
+        public DriverUpdaterToolResult(object RawResult) : base(RawResult)
         {
         }
 

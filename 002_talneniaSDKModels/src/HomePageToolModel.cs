@@ -20,7 +20,7 @@ namespace talnenia.SDKModels
             return new HomePageToolResult(RawResult);
         }
 
-        public HomePageToolModel(dynamic tool)
+        public HomePageToolModel(object tool)
             : base(tool)
         {
         }
@@ -73,7 +73,7 @@ namespace talnenia.SDKModels
     }
     public class HomePageToolResult : ToolResultModelBase
     {
-        public HomePageToolResult(dynamic RawResult)
+        public HomePageToolResult(object RawResult)
             : base(RawResult)
         { }
         /// <summary>
@@ -95,8 +95,8 @@ namespace talnenia.SDKModels
             }
         }
         /// <summary>
-        /// Reads the repair credit from the realtime profile's tool at index toolId; any failure
-        /// along the way is swallowed and yields 0.
+        /// Reads the repair credit of tool toolId in the realtime profile; any failure along the
+        /// way is swallowed and yields 0.
         /// </summary>
         public int GetHomePageRepairCredit(int toolId)
         {
@@ -104,7 +104,7 @@ namespace talnenia.SDKModels
             try
             {
                 HomePageToolModel homePageTool = (HomePageToolModel)SDKModel.Tools[ToolEnum.HOMEPAGE];
-                historyRetryCredit = ((List<ToolModelBase>)homePageTool.Profiles[ProfileEnum.REALTIME.ToString()].Tools)[toolId].ActiveProfile.Options.RepairCredit;
+                historyRetryCredit = homePageTool.Profiles[ProfileEnum.REALTIME.ToString()].Tools[(ToolEnum)toolId].ActiveProfile.Options.RepairCredit;
             }
             catch { }
             Controller.Controller.Log("Repair credit for " + toolId + ": " + historyRetryCredit, Category.Info, Priority.None);

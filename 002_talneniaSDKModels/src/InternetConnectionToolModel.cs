@@ -6,22 +6,22 @@ using talnenia.SDKCommon;
 namespace talnenia.SDKModels
 {
     /// <summary>
-    /// Internet connection tool whose results are built as InternetConnectionToolResult.
+    /// Internet connection tool whose results are built as ConnectionRepairToolResult.
     /// </summary>
     public class InternetConnectionToolModel : ToolModelBase
     {
         #region Constructors
-        public InternetConnectionToolModel(dynamic toolResult) : base(toolResult) { }
+        public InternetConnectionToolModel(object toolResult) : base(toolResult) { }
         #endregion
         #region Methods
         internal override ToolResultModelBase GetResultModel(dynamic RawResult)
         {
-            return new InternetConnectionToolResult(RawResult);
+            return new ConnectionRepairToolResult(RawResult);
         }
-        public InternetConnectionToolModel PerformAction(ActionEnum action, string Profile, bool SaveResult)
+        public ConnectionRepairToolResult PerformAction(ActionEnum action, string Profile, bool SaveResult)
         {
-            // Uses an empty final argument and casts the base result back to this type.
-            return (InternetConnectionToolModel)base.PerformAction(action, Profile, SaveResult, @"");
+            // Uses an empty final argument and casts the base result to the result type.
+            return (ConnectionRepairToolResult)base.PerformAction(action, Profile, SaveResult, @"");
         }
         #endregion
     }

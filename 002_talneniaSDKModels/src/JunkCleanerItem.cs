@@ -5,7 +5,7 @@ namespace talnenia.SDKModels
 	public class JunkCleanerItem : BaseProblemItem
 	{
 		public string Path { get; private set; }
-		public JunkCleanerItem(dynamic item)
+		public JunkCleanerItem(object item)
 			: base(item)
 		{
 		}

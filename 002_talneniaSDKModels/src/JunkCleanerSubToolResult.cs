@@ -8,7 +8,7 @@ namespace talnenia.SDKModels
 {
     public class JunkCleanerSubToolResult : ToolResultModelBase
     {
-        public JunkCleanerSubToolResult(dynamic RawResult)
+        public JunkCleanerSubToolResult(object RawResult)
             :base(RawResult)
         {
 

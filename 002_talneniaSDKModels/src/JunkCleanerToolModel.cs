@@ -53,7 +53,7 @@ namespace talnenia.SDKModels
                     // The payload is parsed only when someone is subscribed; Data must be a JSON
                     // object carrying an index field, which becomes the event's index.
                     dynamic Result = Newtonsoft.Json.Linq.JObject.Parse(Data);
-                    this.m_ResultUpdate(this, new ResultUpdateEventArgs(this, Result.index, ToolID, Level, Action, Result));
+                    this.m_ResultUpdate(this, new ResultUpdateEventArgs(Result.index, ToolID, Level, Action, Result));
                 }
             }
         }

@@ -5,7 +5,7 @@ namespace talnenia.SDKModels
 {
     public class NetBoosterToolModel : ToolModelBase
     {
-        public NetBoosterToolModel(dynamic toolResult): base(toolResult)
+        public NetBoosterToolModel(object toolResult): base(toolResult)
         {
             
         }

@@ -4,7 +4,7 @@ namespace talnenia.SDKModels
 {
     public class OSInfoToolModel : ToolModelBase
     {
-        public OSInfoToolModel(dynamic toolResult) : base(toolResult) { }
+        public OSInfoToolModel(object toolResult) : base(toolResult) { }
 
         /// <summary>
         /// Each tool model builds its own result type from the raw result.

@@ -7,7 +7,7 @@ namespace talnenia.SDKModels
     {
         public bool RebootPending { get; private set; }
 
-        public OSInfoToolResult(dynamic RawResult) : base(RawResult) { }
+        public OSInfoToolResult(object RawResult) : base(RawResult) { }
 
 
         public override void Deserialize()

@@ -4,7 +4,7 @@ namespace talnenia.SDKModels
 {
     public class PCCleanerToolModel : ToolModelBase
     {
-        public PCCleanerToolModel(dynamic tool) : base(tool) { }
+        public PCCleanerToolModel(object tool) : base(tool) { }
 
         /// <summary>
         /// Results of this tool are parsed as PCCleanerToolResult.

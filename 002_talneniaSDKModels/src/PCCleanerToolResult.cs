@@ -6,7 +6,7 @@ namespace talnenia.SDKModels
 {
     public class PCCleanerToolResult : ToolResultModelBase
     {
-        public PCCleanerToolResult(dynamic RawResult) : base(RawResult) { }
+        public PCCleanerToolResult(object RawResult) : base(RawResult) { }
 
         public override void Deserialize()
         {

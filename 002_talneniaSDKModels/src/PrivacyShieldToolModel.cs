@@ -6,7 +6,7 @@ namespace talnenia.SDKModels
 {
     public class PrivacyShieldToolModel : ToolModelBase
     {
-        public PrivacyShieldToolModel(dynamic toolResult) : base(toolResult) { }
+        public PrivacyShieldToolModel(object toolResult) : base(toolResult) { }
 
         internal override ToolResultModelBase GetResultModel(dynamic RawResult)
         {

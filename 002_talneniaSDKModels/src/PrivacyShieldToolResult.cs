@@ -40,7 +40,7 @@ namespace talnenia.SDKModels
         public bool? wifisense_enabled { get; private set; }
         public bool? wudo_enabled { get; private set; }
 
-        public PrivacyShieldToolResult(dynamic RawResult) : base(RawResult) { }
+        public PrivacyShieldToolResult(object RawResult) : base(RawResult) { }
 
         public override void Deserialize()
         {

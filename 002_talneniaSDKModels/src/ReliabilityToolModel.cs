@@ -6,7 +6,7 @@ namespace talnenia.SDKModels
     public class ReliabilityToolModel : ToolModelBase
     {
         #region Constructor
-        public ReliabilityToolModel(dynamic toolResult)
+        public ReliabilityToolModel(object toolResult)
             : base(toolResult)
         { }
         #endregion
@@ -21,12 +21,12 @@ namespace talnenia.SDKModels
         }
 
         /// <summary>
-        /// Passes an empty string as the fourth argument of the base overload. The cast holds only
-        /// if the base returns this model type.
+        /// Passes an empty string as the fourth argument of the base overload. The cast holds
+        /// because GetResultModel builds a ReliabilityToolResult.
         /// </summary>
-        public ReliabilityToolModel PerformAction(ActionEnum action, string Profile, bool SaveResult)
+        public ReliabilityToolResult PerformAction(ActionEnum action, string Profile, bool SaveResult)
         {
-            return (ReliabilityToolModel)PerformAction(action, Profile, SaveResult, "");
+            return (ReliabilityToolResult)PerformAction(action, Profile, SaveResult, "");
         }
         #endregion
     }

@@ -12,7 +12,7 @@ namespace talnenia.SDKModels
         #endregion
 
         #region Constructor
-        public ReliabilityToolResult(dynamic RawResult) : base(RawResult)
+        public ReliabilityToolResult(object RawResult) : base(RawResult)
         {
 
         }
@@ -23,8 +23,8 @@ namespace talnenia.SDKModels
         {
             base.Deserialize();
 
-            // For a JObject both lists stay null, so callers must check them before use.
-            if (RawData is JObject)
+            // For anything but a JObject both lists stay null, so callers must check them before use.
+            if (!(RawData is JObject))
             {
                 return;
             }

@@ -8,7 +8,7 @@ namespace talnenia.SDKModels
     /// </summary>
     public class SecurityOptimizerItem: BaseProblemItem
     {
-        public SecurityOptimizerItem(dynamic item)
+        public SecurityOptimizerItem(object item)
             : base(item)
         {
         }

@@ -8,7 +8,7 @@ namespace talnenia.SDKModels
     /// </summary>
     public class SecurityOptimizerSubToolResult : ToolResultModelBase
     {
-        public SecurityOptimizerSubToolResult(dynamic RawResult)
+        public SecurityOptimizerSubToolResult(object RawResult)
             : base(RawResult)
         {
         }

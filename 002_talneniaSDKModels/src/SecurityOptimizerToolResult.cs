@@ -8,7 +8,7 @@ namespace talnenia.SDKModels
     /// </summary>
     public class SecurityOptimizerToolResult : ToolResultModelBase
     {
-        public SecurityOptimizerToolResult(dynamic RawResult):
+        public SecurityOptimizerToolResult(object RawResult):
             base(RawResult)
         {
         }

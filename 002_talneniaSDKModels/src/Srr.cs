@@ -27,3 +27,21 @@ namespace talnenia.SDKModels
         Unknown
     }
 }
+
+namespace talnenia.SDKModels
+{
+    using System;
+
+    /// <summary>
+    /// A deleted file found by a search.
+    /// </summary>
+    public class SRFileFound : EventArgs
+    {
+        public SearchRecoverItem Item { get; private set; }
+
+        public SRFileFound(SearchRecoverItem item)
+        {
+            Item = item;
+        }
+    }
+}

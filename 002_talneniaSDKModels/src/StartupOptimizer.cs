@@ -16,7 +16,7 @@ namespace talnenia.SDKModels
     public class StartupOptimizerToolModel : ToolModelBase
     {
         public int CategoryId;
-        public StartupOptimizerToolModel(dynamic toolResult)
+        public StartupOptimizerToolModel(object toolResult)
             : base(toolResult)
         {
         }
@@ -194,7 +194,7 @@ namespace talnenia.SDKModels
             catch (Exception) { }
         }
 
-        public StartupOptimizerToolResult(dynamic RawResult)
+        public StartupOptimizerToolResult(object RawResult)
             : base(RawResult)
         {
         }

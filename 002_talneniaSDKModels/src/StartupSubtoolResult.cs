@@ -29,7 +29,7 @@ namespace talnenia.SDKModels
             }
         }
 
-        public StartupSubtoolResult(dynamic RawResult)
+        public StartupSubtoolResult(object RawResult)
             : base(RawResult)
         {
         }

@@ -20,7 +20,7 @@ namespace talnenia.SDKModels
         public string Version { get; private set; }
         #endregion
 
-        public StartupTaskItem(dynamic item) : base(item)
+        public StartupTaskItem(object item) : base(item)
         {
         }
 
@@ -47,7 +47,7 @@ namespace talnenia.SDKModels
                 }
 
             }
-            catch (Exception ex) { Controller.Controller.Log(talnenia.Controller.Utils.GetCurrentMethodName(), ex, Category.Exception, Priority.Low, true); }
+            catch (Exception ex) { Controller.Controller.Log(talnenia.Controller.Utils.GetCurrentMethodName(), ex, Microsoft.Practices.Prism.Logging.Category.Exception, Priority.Low, true); }
 
         }
     }

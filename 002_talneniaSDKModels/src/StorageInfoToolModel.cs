@@ -8,7 +8,7 @@ namespace talnenia.SDKModels
     {
         #region Constructors
 
-        public StorageInfoToolModel(dynamic toolResult)
+        public StorageInfoToolModel(object toolResult)
             : base(toolResult)
         {
 

@@ -4,7 +4,7 @@ namespace talnenia.SDKModels
 {
     public class SystemRestoreToolModel : ToolModelBase
     {
-        public SystemRestoreToolModel(dynamic toolResult) : base(toolResult)
+        public SystemRestoreToolModel(object toolResult) : base(toolResult)
         {
         }
 

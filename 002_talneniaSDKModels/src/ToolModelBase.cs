@@ -380,13 +380,13 @@ namespace talnenia.SDKModels
 
         #region Public Methods
 
-        public Object PerformAction(action action, string Profile, bool SaveResult, string historyType = "")
+        public ToolResultModelBase PerformAction(action action, string Profile, bool SaveResult = false, string historyType = "")
         {
             return  this.Profiles[Profile].PerformAction(action, null, SaveResult, historyType);
             
         }
 
-        public Object PerformAnalysis(string Profile, bool SaveResult,string historyType = "")
+        public ToolResultModelBase PerformAnalysis(string Profile, bool SaveResult,string historyType = "")
         {
             ToolProfile tool = this.Profiles[Profile];
 
@@ -399,7 +399,7 @@ namespace talnenia.SDKModels
             return tool.PerformAction((action.Analyze), request.ToString(), SaveResult,historyType);
         }
 
-        public Object PerformRepair(string ProfileName, bool SaveResult, string historyType = "")
+        public ToolResultModelBase PerformRepair(string ProfileName, bool SaveResult, string historyType = "")
         {
             // A repair by profile name needs a stored analysis result with NoError. Without one,
             // no repair runs and null is returned.
@@ -412,7 +412,7 @@ namespace talnenia.SDKModels
             return null;
         }
 
-        public Object PerformRepair(ToolResultModelBase toolResult, bool SaveResult, string historyType = "")
+        public ToolResultModelBase PerformRepair(ToolResultModelBase toolResult, bool SaveResult = false, string historyType = "")
         {
             JObject request = new JObject();
 
@@ -435,7 +435,7 @@ namespace talnenia.SDKModels
             return null;
         }
 
-        public Object Rollback(ToolResultModelBase toolResult)
+        public ToolResultModelBase Rollback(ToolResultModelBase toolResult)
         {
             JObject request = new JObject();
             if (toolResult != null)

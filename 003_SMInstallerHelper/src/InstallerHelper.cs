@@ -109,12 +109,12 @@ namespace SMInstallerHelper
         StopAVDspsService,
         StopAVAmpseDriver,
         StopAVAmpDriver,
-        @"C:\Program Files\Common Files\Commtouch\AntiVirus5\vseqrts.exe /remove",
-        @"C:\Program Files\Common Files\Commtouch\AntiVirus5\vsedsps.exe /remove",
-        @"C:\Program Files\Common Files\Commtouch\AntiVirus5\vseamps.exe /remove",
-        @"C:\Program Files\Common Files\Authentium\AntiVirus5\vseamps.exe /remove",
-        @"C:\Program Files\Common Files\Authentium\AntiVirus5\vseamps.exe /remove",
-        @"C:\Program Files\Common Files\Authentium\AntiVirus5\vseamps.exe /remove"
+        @"/c ""C:\Program Files\Common Files\Commtouch\AntiVirus5\vseqrts.exe"" /remove",
+        @"/c ""C:\Program Files\Common Files\Commtouch\AntiVirus5\vsedsps.exe"" /remove",
+        @"/c ""C:\Program Files\Common Files\Commtouch\AntiVirus5\vseamps.exe"" /remove",
+        @"/c ""C:\Program Files\Common Files\Authentium\AntiVirus5\vseamps.exe"" /remove",
+        @"/c ""C:\Program Files\Common Files\Authentium\AntiVirus5\vseamps.exe"" /remove",
+        @"/c ""C:\Program Files\Common Files\Authentium\AntiVirus5\vseamps.exe"" /remove"
     };
 
         /// <summary>
@@ -162,12 +162,12 @@ namespace SMInstallerHelper
 		/// </summary>
 		public InstallerHelper(string installerProdID)
 		{
-            Log("InstallerHelper Called");
             fInstallerProdID = installerProdID;
             if (!Directory.Exists(TempLogFolderPath))
             {
                 Directory.CreateDirectory(TempLogFolderPath);
             }
+            Log("InstallerHelper Called");
 		}
 
         public void PreInstall()
@@ -385,8 +385,10 @@ namespace SMInstallerHelper
             if (CanDeleteFolder(folderName))
             {
                 DirectoryInfo thisFolder = new DirectoryInfo(folderName);
-                DeleteFolder(thisFolder);
-                Log("Deleted folder: " + folderName);
+                if (DeleteFolder(thisFolder))
+                {
+                    Log("Deleted folder: " + folderName);
+                }
             }
             else
             {
@@ -399,7 +401,7 @@ namespace SMInstallerHelper
         /// file; Delete(true) fails on read-only files. A failed subfolder is logged and skipped,
         /// and the final Delete may then fail and be logged too.
         /// </summary>
-        private void DeleteFolder(DirectoryInfo di)
+        private bool DeleteFolder(DirectoryInfo di)
         {
             try
             {
@@ -421,12 +423,14 @@ namespace SMInstallerHelper
                     file.Attributes &= ~FileAttributes.ReadOnly;
                 }
                 di.Delete(true);
+                return true;
             }
             catch (Exception e)
             {
                 Log("DeleteFolder Failed: " + di.FullName);
                 Log("DeleteFolder Exception: ", e);
             }
+            return false;
         }
 
         private void RemoveioloProgramDataFolderAndFiles()
@@ -886,7 +890,7 @@ namespace SMInstallerHelper
             DeleteRegistries("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\" + _SCANNER_ENGINE_GUID); // 3
             DeleteRegistries("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\" + _UI_ENGINE_GUID); // 4
             DeleteRegistries("SOFTWARE\\Classes\\Installer\\Products\\243E6A5DC709FEC469CCCFF29409CDC9"); //5 
-            DeleteRegistries("SOFTWARE\\Classes\\Installer\\Products\\A4DABD13D6ABD9F4A80BF2C6B760214"); // 6
+            DeleteRegistries("SOFTWARE\\Classes\\Installer\\Products\\A4DABD13D6ABD9F4A80BF2C6B760214A"); // 6
             DeleteRegistries("SOFTWARE\\Commtouch"); // 7
             DeleteRegistries("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Installer\\UserData\\S-1-5-18\\Products\\243E6A5DC709FEC469CCCFF29409CDC9"); // 8
             DeleteRegistries("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Installer\\UserData\\S-1-5-18\\Products\\A4DABD13D6ABD9F4A80BF2C6B760214A"); // 9

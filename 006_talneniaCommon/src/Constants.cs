@@ -17,6 +17,10 @@ namespace talnenia.Common
         /// Represents no license key.
         /// </summary>
         NoKey = 3,
+        /// <summary>
+        /// Represents the free scan-only product.
+        /// </summary>
+        Scan = 4,
     };
 
     /// <summary>
@@ -25,7 +29,12 @@ namespace talnenia.Common
     /// </summary>
     public enum ProfileEnum { unknown = 0, recommended = 1, recommended_tcp = 2, original_tcp = 3, default_tcp = 4, recommended_dns = 5,
                                 premium_account = 6, all_drives = 7, system_drive = 8, deep = 9, wizard = 10, datadefrag = 11, diskdefrag = 12,
-        activecare = 13 };
+        activecare = 13,
+        // The callers use the member names as profile names (ToString), so every member keeps a
+        // value of its own.
+        advanced, other, AUTOMATIC, OPTIMIZER, REALTIME, HomePage, FirstTimeOnly, Start, Repair, Recommended,
+        RecommendedSelected, AllSelected, NoneSelected, Standard, Normal, Expert, Express, Maximum, Optimal,
+        Current, Default, Quick, Aggressive, DiskDefragment, ProgramAccelerator, QuickQuad, PCTuneup, Companion };
 
     public enum InstallType
     {
@@ -40,6 +49,8 @@ namespace talnenia.Common
     {
         Ascending,
         Descending,
+        ASC = Ascending,
+        DESC = Descending,
     };
 
     /// <summary>

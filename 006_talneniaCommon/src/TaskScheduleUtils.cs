@@ -268,9 +268,7 @@ namespace talnenia.Common
 
                     // Stop on idle end set to false for activecare
                     td.Settings.IdleSettings.StopOnIdleEnd = false;
-                    // The setting is stored inverted, so a true DisallowStartIfOnBatteryPower sets
-                    // DisallowStartIfOnBatteries to false.
-                    td.Settings.DisallowStartIfOnBatteries = !(tss.DisallowStartIfOnBatteryPower);
+                    td.Settings.DisallowStartIfOnBatteries = tss.DisallowStartIfOnBatteryPower;
                     td.Settings.WakeToRun = tss.WakeToRun;
 
                     // This will edit the existing task with new Definition

@@ -92,6 +92,7 @@ namespace talnenia.Common
                 foreach (XmlNode node in childNode.ChildNodes)
                 {
                     Guid guid;
+                    if (node.Name != "ProductId" || !Guid.TryParse(node.InnerText, out guid) || guid != product.ProductId) continue;
                     foreach (XmlNode node3 in childNode.ChildNodes)
                     {
                         if (node3.Name == "Version" && !string.IsNullOrEmpty(product.Version))
@@ -167,6 +168,7 @@ namespace talnenia.Common
                 {
                     NumberOfRetries++;
                     Log("UpdaterUtil DownloadClientFile Failed: " + ex.ToString());
+                    if (NumberOfRetries == 3) throw;
                 }
             }
         }

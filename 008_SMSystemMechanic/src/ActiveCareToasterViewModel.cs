@@ -600,13 +600,13 @@ namespace SM.SystemMechanic
         /// <summary>
         /// Returns true only while the stored credit-hide expiry for this tool lies in the future.
         /// If no value is stored, it returns false. The key is the column name, "_", and the
-        /// ToolEnum name.
+        /// numeric tool id, as the dashboard writes it.
         /// </summary>
         private bool UseSavedToolResult(ToolEnum toolId)
         {
             bool bRet = false;
 
-            string key = UserDataTableColumns.CreditHideToolExpiryDate + "_" + toolId;
+            string key = UserDataTableColumns.CreditHideToolExpiryDate + "_" + (int)toolId;
             string dtstr_creditHide = UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, key);
             if (!string.IsNullOrEmpty(dtstr_creditHide))
             {

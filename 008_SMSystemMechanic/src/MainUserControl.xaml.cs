@@ -30,6 +30,17 @@ namespace SM.SystemMechanic
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The same shared view model that ClassicUIView passes down; set here too so that the
+        /// overlays bind when the control is shown full size in the workspace region.
+        /// </summary>
+        [Import]
+        MainUserControlViewModel ViewModel
+        {
+            get { return DataContext as MainUserControlViewModel; }
+            set { DataContext = value; }
+        }
     }
 
     /// <summary>

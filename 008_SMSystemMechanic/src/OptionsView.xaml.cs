@@ -133,8 +133,8 @@ namespace SM.SystemMechanic
                 // number throws, which skips every setting after this line for this load.
                 this.DontRunStartIdx = Convert.ToInt16(UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, UserDataTableColumns.DontRunStartIdx));
                 this.DontRunEndIdx = Convert.ToInt16(UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, UserDataTableColumns.DontRunEndIdx));
-                // This value can be replaced right after by ReadTaskSchedulerSettings, whose
-                // HoursIntervalIndex wins whenever the scheduler returns settings.
+                // ReadTaskSchedulerSettings, right after, sets this to 0 when the scheduled
+                // task's trigger is off.
                 this.TimeFrameFrequencyIndex = Convert.ToInt16(UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, UserDataTableColumns.TimeFrameFrequencyIndex));
 
                 this.AutoDetectProxyIsChecked = UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.AutoDetectProxyIsChecked);
@@ -173,9 +173,9 @@ namespace SM.SystemMechanic
         }
 
         /// <summary>
-        /// Pushes only the battery and wake options to the scheduled task, and both are sent
-        /// together. It does nothing during a load, because the values then come from the scheduler
-        /// itself and sending them back would be a redundant write.
+        /// Pushes the frequency (index 0 switches the task off), battery and wake options to the
+        /// scheduled task together. It does nothing during a load, because the values then come
+        /// from the scheduler itself and sending them back would be a redundant write.
         /// </summary>
         void TaskSchedulerChanged()
         {
@@ -185,13 +185,15 @@ namespace SM.SystemMechanic
                 (
                 new TaskScheduleUtils.TaskScheduledSettings()
                     {
+                        HoursIntervalIndex = this.TimeFrameFrequencyIndex,
                         DisallowStartIfOnBatteryPower = this.DontRunOnBatteryCheckBox,
                         WakeToRun = this.WakeACCheckbox,
                     });
         }
         /// <summary>
-        /// Reads the live scheduled-task settings, which take precedence over the stored frequency
-        /// index. A null result leaves the current values untouched.
+        /// Reads the live scheduled-task settings. The task keeps no frequency, only whether its
+        /// trigger is on: an off trigger shows as index 0, otherwise the stored index stays. A null
+        /// result leaves the current values untouched.
         /// </summary>
         void ReadTaskSchedulerSettings()
         {
@@ -201,7 +203,7 @@ namespace SM.SystemMechanic
 
                 if (settings != null)
                 {
-                    this.TimeFrameFrequencyIndex = settings.HoursIntervalIndex;
+                    if (!settings.IsEnabled) this.TimeFrameFrequencyIndex = 0;
                     this.DontRunOnBatteryCheckBox = settings.DisallowStartIfOnBatteryPower;
                     this.WakeACCheckbox = settings.WakeToRun;
                 }
@@ -476,6 +478,7 @@ namespace SM.SystemMechanic
                     timeFrameFrequencyIndex = value;
                     this.RaisePropertyChanged(() => TimeFrameFrequencyIndex);
                     SetOptionsSetting(UserDataTableColumns.TimeFrameFrequencyIndex, value.ToString());
+                    TaskSchedulerChanged();
                 }
             }
         }

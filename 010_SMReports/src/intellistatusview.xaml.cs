@@ -15,16 +15,16 @@ namespace SM.Reports
     public partial class IntelliStatusView : UserControl
     {
         /// <summary>
-        /// IntelliStatusViewModel
+        /// PCStatusTabViewModel
         /// </summary>
         [Import]
-        private IntelliStatusViewModel ViewModel
+        private PCStatusTabViewModel ViewModel
         {
             get
             {
                 // The view model is stored only as the DataContext; a DataContext of another type
                 // reads back as null here.
-                return this.DataContext as IntelliStatusViewModel;
+                return this.DataContext as PCStatusTabViewModel;
             }
 
             set

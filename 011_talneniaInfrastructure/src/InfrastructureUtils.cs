@@ -32,11 +32,11 @@ namespace talnenia.Infrastructure
             string conflictingAvs = "";
             try
             {
-                // Starts the scan on its own thread and returns without waiting for it; callers
-                // read the outcome from MultipleAVsFound, IsAntiVirusFound and
-                // ListOfConflictingAVs.
+                // Runs the scan on its own thread and waits for it, so the list it returns and
+                // MultipleAVsFound, IsAntiVirusFound and ListOfConflictingAVs are filled.
                 Thread thread = new Thread(() => { conflictingAvs = AntivirusInfoAnalyzeThread(); });
                 thread.Start();
+                thread.Join();
             }
             catch (Exception ex)
             {

@@ -8,7 +8,6 @@ using talnenia.Controller.SQLite;
 using SM.SystemShield;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
-using talnenia.Controller.EntitlementController;
 
 namespace talnenia.SmartUpdater
 {
@@ -93,6 +92,7 @@ namespace talnenia.SmartUpdater
                 UpdaterUtil.Log("AVDefs Download Exception 1: ", e);
                 try
                 {
+                    if (avIniReader == null || string.IsNullOrEmpty(avDefsUrl)) throw;
                     if (avIniReader != null)
                     {
                         if (!string.IsNullOrEmpty(avDefsUrl))
@@ -148,7 +148,7 @@ namespace talnenia.SmartUpdater
             {
                 string dateTimeStr = Controller.Utils.DateTimeNow.Ticks.ToString();
                 UserDBController.Instance.InsertValue(ControllerTables.UserSettingsTable, ControllerConstants.AVDefsUpdateTime, dateTimeStr, true);
-                UserDBController.Instance.InsertHistory(ControllerConstants.SystemShieldToolId, Resources.Resources.Resources.History_Template_AVDefs_updated, DefList.Count.ToString(), Resources.Resources.Resources.Update, dateTimeStr, Resources.Resources.Resources.Update);
+                UserDBController.Instance.InsertHistory(ControllerConstants.SystemShieldToolId, global::talnenia.Resources.Resources.Resources.History_Template_AVDefs_updated, DefList.Count.ToString(), global::talnenia.Resources.Resources.Resources.Update, dateTimeStr, global::talnenia.Resources.Resources.Resources.Update);
                 CommonUtil.SendPipeMessage(message);
             }
             catch (Exception e)
@@ -165,8 +165,9 @@ namespace talnenia.SmartUpdater
                 UpdaterUtil.Log("DownloadAVDefs invalid definition file name: " + avDef.Name);
                 return false;
             }
-            DefList.Add(destination);
-            return UpdaterUtil.DownloadAndValidateFile(downloadPath + avDef.Name, destination, avDef.Size, avDef.SHA256);
+            bool valid = UpdaterUtil.DownloadAndValidateFile(downloadPath + avDef.Name, destination, avDef.Size, avDef.SHA256);
+            if (valid) DefList.Add(destination);
+            return valid;
         }
 
         private static bool IsInsideFolder(string path, string folder)

@@ -20,6 +20,9 @@ namespace talnenia.SmartUpdater
         /// </summary>
         System.Timers.Timer m_UpdaterTimer;
 
+        // The single-instance guard, held for the life of the process.
+        Mutex smartUpdaterMutex;
+
         /// <summary>
         /// The interval is in milliseconds, as System.Timers.Timer expects. This sets the upper
         /// bound on the process lifetime: when it fires, the process exits whatever any window is
@@ -150,7 +153,6 @@ namespace talnenia.SmartUpdater
                 // timer kills prog after set time -> no issue with infinite running processes
                 UpdateTimer();
 
-                Mutex smartUpdaterMutex = null;
                 // If another updater instance is running, this one leaves before any controller is
                 // initialised.
                 if (ralteRioDuplicate.IsAppRunning(SmartUpdaterConstants.SmartUpdaterGuid, out smartUpdaterMutex))
@@ -184,7 +186,8 @@ namespace talnenia.SmartUpdater
 
 
                     // If smartadvisor is already running
-                    if (ralteRioDuplicate.IsAppRunning(SmartUpdaterConstants.SMAppGuid, out smartUpdaterMutex))
+                    Mutex smAppMutex = null;
+                    if (ralteRioDuplicate.IsAppRunning(SmartUpdaterConstants.SMAppGuid, out smAppMutex))
                     {
                         // a scheduled check is handled as an app check
                         if (bScheduler)
@@ -195,7 +198,7 @@ namespace talnenia.SmartUpdater
                     }
                     else
                     {
-                        ralteRioDuplicate.CloseCurrentMutex(smartUpdaterMutex);
+                        ralteRioDuplicate.CloseCurrentMutex(smAppMutex);
                     }
 
 

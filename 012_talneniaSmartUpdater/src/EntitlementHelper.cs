@@ -149,7 +149,7 @@ namespace talnenia.SmartUpdater
 
     public void UpdateProductInfo()
     {
-      UpdaterUtil.UpdateProductInfoFile(new Product
+      talnenia.Common.UpdaterUtil.UpdateProductInfoFile(new Product
       {
         ProductId = ProductEntitlement.ProductId,
         Version = ProductEntitlement.ProductVersion,

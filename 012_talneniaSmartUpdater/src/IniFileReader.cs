@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -80,9 +82,38 @@ namespace talnenia.SmartUpdater
                     }
                 }
             }
+            catch (DllNotFoundException)
+            {
+                return ReadEntryValue(section, entry);
+            }
             catch (Exception e)
             {
                 UpdaterUtil.Log(Controller.Utils.GetCurrentMethodName(), e);
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Where kernel32 is absent (Mono outside Windows): reads the entry from the file itself,
+        /// as GetPrivateProfileString does (names without case, the first match wins).
+        /// </summary>
+        private String ReadEntryValue(string section, string entry)
+        {
+            if (!File.Exists(path))
+            {
+                return "";
+            }
+            bool inSection = false;
+            foreach (string line in File.ReadAllLines(path).Select(l => l.Trim()))
+            {
+                if (line.StartsWith("[") && line.EndsWith("]"))
+                {
+                    inSection = line.Substring(1, line.Length - 2).Trim().Equals(section, StringComparison.OrdinalIgnoreCase);
+                }
+                else if (inSection && line.Contains("=") && line.Substring(0, line.IndexOf('=')).Trim().Equals(entry, StringComparison.OrdinalIgnoreCase))
+                {
+                    return line.Substring(line.IndexOf('=') + 1).Trim();
+                }
             }
             return "";
         }

@@ -100,14 +100,15 @@ namespace talnenia.SmartUpdater
                     Controller.Utils.ExecuteProcess(talneniaUpdaterAppFile, systemMechanicExecutable, false);
                     string updatedTime = Controller.Utils.DateTimeNow.Ticks.ToString();
                     UserDBController.Instance.InsertHistory(ControllerConstants.AppUpdateToolId,
-                                                            Resources.Resources.Resources.History_Template_App_updated, "1",
-                                                            Resources.Resources.Resources.Update, updatedTime, Resources.Resources.Resources.Update);
+                                                            global::talnenia.Resources.Resources.Resources.History_Template_App_updated, "1",
+                                                            global::talnenia.Resources.Resources.Resources.Update, updatedTime, global::talnenia.Resources.Resources.Resources.Update);
                     #endregion
                     UpdateStatusInfo("Updater finished.");
                 }
                 else
                 {
                     UpdateStatusInfo("Updater file NOT found.");
+                    return false;
                 }
             }
             catch (Exception iuEx)

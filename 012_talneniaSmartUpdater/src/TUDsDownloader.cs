@@ -96,8 +96,8 @@ namespace talnenia.SmartUpdater
                 {
                     string updatedTime = Controller.Utils.DateTimeNow.Ticks.ToString();
                     UserDBController.Instance.InsertHistory(ControllerConstants.TUDsDefsToolId,
-                                                            Resources.Resources.Resources.History_Template_TUDs_updated, "1",
-                                                            Resources.Resources.Resources.Update, updatedTime, Resources.Resources.Resources.Update);
+                                                            global::talnenia.Resources.Resources.Resources.History_Template_TUDs_updated, "1",
+                                                            global::talnenia.Resources.Resources.Resources.Update, updatedTime, global::talnenia.Resources.Resources.Resources.Update);
                 }
             }
             catch (Exception ex)

@@ -112,7 +112,7 @@ namespace talnenia.SmartUpdater
                         FileStream fileStream = new FileStream(updaterFile, FileMode.Open);
                         fileStream.Position = 0;
                         byte[] data = sHA256.ComputeHash(fileStream);
-                        if (BitConverter.ToString(data).Replace("-", String.Empty).Equals(iniSHA256))
+                        if (BitConverter.ToString(data).Replace("-", String.Empty).Equals(iniSHA256, StringComparison.OrdinalIgnoreCase))
                         {
                             unValidated = true;
                         }

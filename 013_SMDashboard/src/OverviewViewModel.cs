@@ -271,17 +271,18 @@ namespace SM.Dashboard
             try
             {
                 // Detach first so each handler ends up attached exactly once, however often this
-                // runs. Removing a handler that is not attached does nothing.
+                // runs, and attached while the analysis runs, so that app close can cancel it.
+                // Removing a handler that is not attached does nothing.
                 if (m_StartupOptimizer != null)
                 {
                     m_StartupOptimizer.QueryCancel -= SOQueryCancelCallback;
                     m_StartupOptimizer.ResetCancel -= SOResetCancelCallback;
                 }
+                m_StartupOptimizer.QueryCancel += SOQueryCancelCallback;
+                m_StartupOptimizer.ResetCancel += SOResetCancelCallback;
                 var result = ((StartupOptimizerToolResult)m_StartupOptimizer.PerformAnalysis(ProfileEnum.Start.ToString(), false, "")).ToString();
                 // Stored as text. OnViewLoadedEvent only checks whether this column is empty.
                 UserDBController.Instance.InsertValue(ControllerTables.HomePageTable, UserDataTableColumns.SOSnapshot, result);
-                m_StartupOptimizer.QueryCancel += SOQueryCancelCallback;
-                m_StartupOptimizer.ResetCancel += SOResetCancelCallback;
             }
             catch (Exception ex)
             {
@@ -1421,7 +1422,7 @@ namespace SM.Dashboard
         private void ToolRepairedEvent(int toolid)
         {
             ToolEnum toolId = (ToolEnum)toolid;
-            var updateResult = m_HomePageToolResult.Tools.Where(t => t != null && t.ToolID == toolId);
+            var updateResult = m_HomePageToolResult?.Tools.FirstOrDefault(t => t != null && t.ToolID == toolId);
             if (updateResult != null)
             {
                 // Hides the card for the repair credit's hours, the same way the Analyze card is

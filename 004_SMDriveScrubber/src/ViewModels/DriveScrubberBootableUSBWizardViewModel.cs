@@ -26,6 +26,7 @@ namespace SM.DriveScrubber.ViewModels
     using SDKModels = global::talnenia.SDKModels;
     using SDKCommon = global::talnenia.SDKCommon;
     using Common = global::talnenia.Common;
+    using AppContext = global::SM.AppContext;
 
     #endregion Imports
 
@@ -63,6 +64,10 @@ namespace SM.DriveScrubber.ViewModels
                 ExitButtonCommand = new DelegateCommand(ExitButtonClicked);
                 FormatButtonCommand = new DelegateCommand(FormatButtonCommandClicked);
                 CancelButtonCommand = new DelegateCommand(CancelButtonClicked);
+                StartFormatCommand = new DelegateCommand(StartFormatClicked);
+                DownloadConfirmCommand = new DelegateCommand(DownloadConfirmClicked);
+                CloseOverlayCommand = new DelegateCommand(CloseOverlays);
+                StartOverCommand = new DelegateCommand(StartOverClicked);
                 // Initialize collection
                 EligibleDriveList = new ObservableCollection<EligibleDrive>();
             }
@@ -88,12 +93,6 @@ namespace SM.DriveScrubber.ViewModels
         {
             get;
             set;
-        }
-
-        // combo box
-        public class EligibleDrive
-        {
-            public string DriveName { get; set; }
         }
 
         private int downloadProgress;
@@ -403,6 +402,7 @@ namespace SM.DriveScrubber.ViewModels
 
         private void FormatButtonCommandClicked()
         {
+            DriveContainsFilesOverlay = false;
             m_SelectedUSBDrive = EligibleDriveList[this.EligibleDriveListIdx].DriveName;
             SelectedDriveName = m_SelectedUSBDrive;
 
@@ -413,8 +413,7 @@ namespace SM.DriveScrubber.ViewModels
                 SetFormattingState();
                 return;
             }
-            SetImageDownloadingState();
-            startDownload();
+            ConfirmImageDownloadOverlay = true;
         }
 
         /// <summary>
@@ -517,7 +516,7 @@ namespace SM.DriveScrubber.ViewModels
         #region Tool Event Handler Delegate Methods
         private void ToolModel_ActionBegin(SDKModels.ToolModelBase tool, SDKModels.ActionEventArgs e)
         {
-            if (e.Action == SDKCommon.ActionEnum.Analyze)
+            if (e.Action == (int)SDKCommon.ActionEnum.Analyze)
             {
                 return;
             }
@@ -530,7 +529,7 @@ namespace SM.DriveScrubber.ViewModels
 
         private void ToolModel_ActionEnd(SDKModels.ToolModelBase tool, SDKModels.ActionEventArgs e)
         {
-            if (e.Action == SDKCommon.ActionEnum.Analyze)
+            if (e.Action == (int)SDKCommon.ActionEnum.Analyze)
             {
                 return;
             }

@@ -52,7 +52,7 @@ namespace SM.Reports.ViewModels
         void OnViewLoadedEvent(int toolId)
         {
             // A refresh starts only when every entry of InProgress is false. The flags are set in
-            // BtnRefreshStatsClicked.
+            // BtnRefreshStatsClicked and cleared as each analysis thread ends.
             if (InProgress.All(b => !b))
                 BtnRefreshStatsClicked();
         }
@@ -78,9 +78,9 @@ namespace SM.Reports.ViewModels
                 // are set directly from those threads, but DiskItems is only changed through the
                 // dispatcher, because a WPF ObservableCollection bound to a view has to be changed
                 // on the UI thread.
-                Thread MemoryInfoThread = new Thread(() => { MemoryInfoAnalyze(); });
-                Thread StorageInfoThread = new Thread(() => { StorageInfoAnalyze(); });
-                Thread StartupInfoThread = new Thread(() => { StartupInfoAnalyze(); });
+                Thread MemoryInfoThread = new Thread(() => { MemoryInfoAnalyze(); InProgress[0] = false; });
+                Thread StorageInfoThread = new Thread(() => { StorageInfoAnalyze(); InProgress[1] = false; });
+                Thread StartupInfoThread = new Thread(() => { StartupInfoAnalyze(); InProgress[2] = false; });
                 MemoryInfoThread.Start();
                 StorageInfoThread.Start();
                 StartupInfoThread.Start();
@@ -657,10 +657,10 @@ namespace SM.Reports.ViewModels
                 this.Btn_UnnecessaryR_Visible = true;
             else
                 this.Btn_UnnecessaryR_Visible = false;
-            // The total adds the running and not-running counters of the categories listed here.
-            // For example, 2 Dangerous, 1 DangerousR and 4 System give 7.
-            this.Txt_TotalStartupItems = this.Txt_StCatDangerous + this.Txt_StCatOptional + this.Txt_StCatUnknown + this.Txt_StCatSystem + this.Txt_StCatNecessary
-                                    + this.Txt_StCatDangerousR + this.Txt_StCatOptionalR + this.Txt_StCatUnknownR + this.Txt_StCatSystemR + this.Txt_StCatNecessaryR;
+            // The total adds the running and not-running counters of every category. For example,
+            // 2 Dangerous, 1 DangerousR and 4 System give 7.
+            this.Txt_TotalStartupItems = this.Txt_StCatDangerous + this.Txt_StCatOptional + this.Txt_StCatUnknown + this.Txt_StCatSystem + this.Txt_StCatNecessary + this.Txt_StCatUnnecessary
+                                    + this.Txt_StCatDangerousR + this.Txt_StCatOptionalR + this.Txt_StCatUnknownR + this.Txt_StCatSystemR + this.Txt_StCatNecessaryR + this.Txt_StCatUnnecessaryR;
             BtnRefreshStatsEnabled = true;
             talnenia.Controller.Controller.Log(Utils.GetCurrentMethodName() + " Thread finish", Category.Info, Priority.Low);
 

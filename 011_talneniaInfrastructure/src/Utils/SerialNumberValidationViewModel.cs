@@ -14,6 +14,7 @@ using System.Windows.Input;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Windows;
+using talnenia.Infrastructure.Events;
 
 namespace talnenia.Infrastructure.Utils
 {

@@ -8,7 +8,6 @@ using talnenia.Infrastructure;
 using talnenia.Resources.Resources;
 using talnenia.SDKCommon;
 using talnenia.SDKModels;
-using talnenia.SDKModels.Rules;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
@@ -84,10 +83,6 @@ namespace SM.SearchNRecovery.ViewModels
                     RaisePropertyChanged(() => EligibleDriveListIdx);
                 }
             }
-        }
-        public class EligibleDrive
-        {
-            public string DriveName { get; set; }
         }
         ObservableCollection<EligibleDrive> eligibleDriveList;
         public ObservableCollection<EligibleDrive> EligibleDriveList
@@ -530,7 +525,7 @@ namespace SM.SearchNRecovery.ViewModels
 
         void ToolModel_ActionBegin(ToolModelBase tool, ActionEventArgs e)
         {
-            if (e.Action == ToolActionEnum.Uninstall)
+            if (e.Action == (int)ActionEnum.Uninstall)
                 return;
 
             // A new timer is created for each action that is not an uninstall. ActionEnd stops it
@@ -756,6 +751,9 @@ namespace SM.SearchNRecovery.ViewModels
                 TotalFilesFound = 0;
                 m_RequiredSpace = 0;
                 ToolResultModel = this.ToolModel.Analyze(this.SearchLocation, IsSmartScan, IsStrongtScan);
+                // A cancel the tool confirmed has already shown the cancelled state.
+                if (this.SearchingCanceledState)
+                    return;
                 // Selection handlers have to be attached before any item is selected. Otherwise
                 // the selection count misses those changes.
                 AddSelectionHandle();
@@ -846,6 +844,8 @@ namespace SM.SearchNRecovery.ViewModels
                 // Once recovery is finished, the count comes from the tool's result instead of
                 // from scanning the folder.
                 RecovedFiles = RecoveredToolResultModel.FilesRecovered;
+                if (this.RecoveryCanceledState)
+                    return;
 
                 this.SearchingInProgressState = false;
                 this.InitialState = false; ;

@@ -274,7 +274,8 @@ namespace SM.LiveBoost
                 }
             }
 
-            if (toolId == (int)ToolEnum.LiveBoost)
+            // The dashboard's cards open the page as PerformanceManager; it refreshes the same way.
+            if (toolId == (int)ToolEnum.LiveBoost || toolId == (int)ToolEnum.PerformanceManager)
             {
                 try
                 {
@@ -412,7 +413,8 @@ namespace SM.LiveBoost
         [HandleProcessCorruptedStateExceptions, SecurityCritical]
         void OnLBExitEvent(int toolId)
         {
-            if (LBTimer != null)
+            // MenuSelectedEvent(LiveBoost) asks for this page itself, so it keeps the timer.
+            if (LBTimer != null && toolId != (int)ToolEnum.LiveBoost)
             {
                 LBTimer.Stop();
             }
@@ -2242,7 +2244,7 @@ namespace SM.LiveBoost
         public ObservableCollection<PowerProfile> ManagePowerSenseModeList
         {
             get { return _managePowerSenseModeList; }
-            set { _managePowerSenseModeList = value; }
+            set { _managePowerSenseModeList = value; RaisePropertyChanged(() => this.ManagePowerSenseModeList); }
         }
 
         private bool m_AppFirstTimePowerSetting = true;
@@ -2305,12 +2307,9 @@ namespace SM.LiveBoost
                 String modeName = string.Empty;
                 String process = string.Empty;
 
-                // The "none" entry is posted to the dispatcher rather than added inline. Code
-                // elsewhere reads PowerSenseList[0] as the "none / auto" choice.
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
-                {
-                    powerSenseList.Add(Resources.LB_Config_PowerSense_None);
-                }));
+                // The "none" entry goes first: code elsewhere reads PowerSenseList[0] as the
+                // "none / auto" choice.
+                powerSenseList.Add(Resources.LB_Config_PowerSense_None);
 
 
                 foreach (dynamic token in tmpphases)

@@ -1,6 +1,7 @@
 namespace SM.Tools.Wizards.ViewModels
 {
     using System;
+    using AppContext = SM.AppContext;
     using System.ComponentModel;
     using System.ComponentModel.Composition;
     using System.Threading;
@@ -370,15 +371,15 @@ namespace SM.Tools.Wizards.ViewModels
             {
                 IsCanceledState = false;
                 IsResultState = true;
+
+                // Update home page
+                m_EventAggregator.GetEvent<HomePageToolRepairedEvent>().Publish((int)ToolEnum.MemoryMechanicToolID);
             }
             else
             {
                 IsResultState = false;
                 IsCanceledState = true;
             }
-
-            // Update home page
-            m_EventAggregator.GetEvent<HomePageToolRepairedEvent>().Publish(140);
         }
 
         public bool IsAnalyzeState

@@ -1,6 +1,7 @@
 namespace SM.Tools.Wizards.ViewModels
 {
     using System;
+    using AppContext = SM.AppContext;
     using System.ComponentModel;
     using System.ComponentModel.Composition;
     using System.Windows.Input;
@@ -142,7 +143,7 @@ namespace SM.Tools.Wizards.ViewModels
             }
 
             // Update home page
-            m_EventAggregator.GetEvent<HomePageToolRepairedEvent>().Publish(400);
+            m_EventAggregator.GetEvent<HomePageToolRepairedEvent>().Publish((int)ToolEnum.NetBoosterToolID);
         }
 
         void ToolModel_ActionBegin(ToolModelBase tool, ActionEventArgs e)

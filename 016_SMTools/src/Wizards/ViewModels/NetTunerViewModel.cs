@@ -343,13 +343,13 @@ namespace SM.Tools.Wizards.ViewModels
         }
         
         /// <summary>
-        /// After every action except one in Unknown mode, a read of the current settings is started
-        /// so the screen shows what was actually applied. That read ends with another ActionEnd.
-        /// The chain stops only when m_OptMode is Unknown by the time that event fires.
+        /// After every action except a read, a read of the current settings is started so the
+        /// screen shows what was actually applied. That read ends with another ActionEnd, which
+        /// finds m_OptMode at ReadCurrentSettings and ends the chain.
         /// </summary>
         void ToolModel_ActionEnd(ToolModelBase tool, ActionEventArgs e)
         {
-            if (m_OptMode != OptimizationMode.Unknown)
+            if (m_OptMode != OptimizationMode.ReadCurrentSettings)
             {
                 m_OptMode = OptimizationMode.ReadCurrentSettings;
                 StartToolActionThread();

@@ -505,14 +505,15 @@ namespace SM.Tools.Wizards.ViewModels
                     {
                         if (DrivesEx.Count > i)
                         {
+                            Int32 index = i;
                             System.Windows.Application.Current.Dispatcher.BeginInvoke(
                             DispatcherPriority.Background,
                             new Action(() =>
                             {
-                                DrivesEx[i] = di;
-                                i++;
+                                DrivesEx[index] = di;
                             }));
                         }
+                        i++;
                     }
 
 
@@ -726,7 +727,7 @@ namespace SM.Tools.Wizards.ViewModels
 
 			// This event goes out only from the optimized state, after a run that was not
 			// cancelled.
-			m_EventAggregator.GetEvent<HomePageToolRepairedEvent>().Publish(190);
+			m_EventAggregator.GetEvent<HomePageToolRepairedEvent>().Publish((int)ToolEnum.DiskDefragToolID);
         }
 
         private void SetCanceledState()

@@ -1,7 +1,6 @@
 namespace talnenia.SDKCommon
 {
     [System.Runtime.InteropServices.Guid("2ADE05A1-8992-46B0-BE68-B695E873393E")]
-    [System.Runtime.InteropServices.TypeIdentifier("9C1C72CF-64D2-4BFB-BD53-F94616C03809", "talnenia.SDKCommon.ToolEnum")]
     public enum ToolEnum
     {
         /// <summary>
@@ -164,5 +163,65 @@ namespace talnenia.SDKCommon
         DriveScrubberToolID = 500,
         SearchRecoverToolID = 520,
         SystemShieldToolID = 540,
+        /// <summary>
+        /// Names the callers of other SDK generations use. A name for a tool listed above takes
+        /// that tool's value; the System Shield cards continue 540 with the ids of
+        /// talnenia.Common.ToolEnumExtension. Enum.ToString gives one name per value, so keys built
+        /// from either name are the same key.
+        /// </summary>
+        None = NotATool,
+        Analyze = SuperToolToolID,
+        HOMEPAGE = SuperToolToolID,
+        TOOL_SUPER_TOOL = SuperToolToolID,
+        TOOL_PC_CLEANER = PCCleanerToolID,
+        HealthCheckup = PCCleanerToolID,
+        InternetCleaner = InternetCleanerToolID,
+        WindowsCleaner = WindowsCleanerToolID,
+        WindowsClean_RecycleBin = WinCleanerRecycleBinToolID,
+        RegCleaner = RegCleanerToolID,
+        Registry = RegCleanerToolID,
+        REGISTRYCLEANER = RegCleanerToolID,
+        TOOL_REG_CLEANER = RegCleanerToolID,
+        StartupOptimizer = StartupOptimizerToolID,
+        TOOL_STARTUP_OPTIMIZER = StartupOptimizerToolID,
+        Startup_REGISTRY = StartupRegistryToolID,
+        StartupOptimizer_Registry = StartupRegistryToolID,
+        Startup_SHORTCUT = StartupFoldersToolID,
+        StartupOptimizer_Startupfolder = StartupFoldersToolID,
+        Startup_SERVICE = StartupServicesToolID,
+        StartupOptimizer_Services = StartupServicesToolID,
+        Startup_TASK = StartupTaskToolID,
+        SecurityOptimizer = SecurityOptimizerToolID,
+        TOOL_SECURITY_OPTIMIZER = SecurityOptimizerToolID,
+        MemoryDefrag = MemoryMechanicToolID,
+        RegistryCompactor = RegistryCompactorToolID,
+        AcceleWrite = AcceleWriteToolID,
+        DiskDefrag = DiskDefragToolID,
+        PrivacyShield = PrivacyShieldToolID,
+        NetValueBost = NetBoosterToolID,
+        TOOL_NET_BOOSTER = NetBoosterToolID,
+        ConnectionRepair = RepairConnectionToolID,
+        RealTimeMemoryBoost = OptiCoreToolID,
+        SSAutoMemoryClear = RAMJetToolID,
+        MemInfo = MemoryInfoToolID,
+        /// <summary>
+        /// The firewall page reads its state from the Security Info result (FWList).
+        /// </summary>
+        SecurityInfo = SecurityInfoToolID,
+        FIREWALL = SecurityInfoToolID,
+        StorageInfo = StorageInfoToolID,
+        SS_Install = SystemShieldToolID,
+        SP_Install = 541,
+        SSUptodateCheckTool = 542,
+        SSAntiVirusCheckTool = 543,
+        StartupOptimizerRecommendation = 9010,
+        /// <summary>
+        /// The LiveBoost menu opens the real-time status page with 5, the dashboard's OptiCore and
+        /// RAMJet cards with 11.
+        /// </summary>
+        LiveBoost = 5,
+        PerformanceManager = 11,
+        PowerSenseConfig = PowerSenceToolID,
+        SafetyCheckToolID = 9030,
     }
 }

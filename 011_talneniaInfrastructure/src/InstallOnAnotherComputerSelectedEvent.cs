@@ -1,0 +1,11 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace talnenia.Infrastructure
+{
+    /// <summary>
+    /// payload: int
+    /// </summary>
+    public class InstallOnAnotherComputerSelectedEvent : CompositePresentationEvent<int>
+    {
+    }
+}

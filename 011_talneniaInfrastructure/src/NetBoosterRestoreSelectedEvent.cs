@@ -1,0 +1,11 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace talnenia.Infrastructure
+{
+    /// <summary>
+    /// payload: int
+    /// </summary>
+    public class NetBoosterRestoreSelectedEvent : CompositePresentationEvent<int>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace talnenia.Infrastructure.Events
+{
+    /// <summary>
+    /// Asks the owner of a panel to close it.
+    /// </summary>
+    public delegate void OnCloseRequestEvent();
+}

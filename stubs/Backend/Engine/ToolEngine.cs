@@ -1,0 +1,192 @@
+// Stand-in for the native tool engine of the back-end SDK (the COM server behind
+// talnenia.SDKCommon): it offers the tools and answers their actions from a simulated PC.
+//
+// Input: one JSON file (ToolEngine.json beside this assembly, or the file named by the
+// environment variable TALNENIA_ENGINE_STATE):
+//   "tools": the tool metadata the SDK models are built from (tool_id, names, "profiles" by name,
+//            each with "tools" [{tool_id, enabled, selected, profile}] and "options");
+//   "pc":    by tool id, what that tool finds on the PC: "items" plus any other result fields.
+// An analysis reports the items of the selected tools; a repair or an uninstall removes the
+// selected items from "pc" and writes the file back; a rollback puts a repair's items back. Every
+// other action reports the state like an analysis. Each tool run calls the progress sink.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using talnenia.SDKCommon;
+
+namespace talnenia.SDKController
+{
+    public static class ToolEngine
+    {
+        public const string StateVariable = "TALNENIA_ENGINE_STATE";
+        private static readonly object s_Lock = new object();
+
+        public static string StatePath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable(StateVariable);
+                if (string.IsNullOrEmpty(path))
+                    path = Path.Combine(Path.GetDirectoryName(typeof(ToolEngine).Assembly.Location), "Engine", "ToolEngine.json");
+                return Path.GetFullPath(path);
+            }
+        }
+
+        /// <summary>
+        /// The tools the engine offers: {"tools": [...]}.
+        /// </summary>
+        public static string GetMetadata()
+        {
+            lock (s_Lock)
+                return new JObject { ["tools"] = Load()["tools"] }.ToString();
+        }
+
+        /// <summary>
+        /// Runs the action of one tool in one of its profiles and returns the result JSON.
+        /// </summary>
+        public static string PerformAction(int toolId, int action, string profile, string request, IToolProgressSink sink)
+        {
+            lock (s_Lock)
+            {
+                var run = new Run { State = Load(), Action = action, Sink = sink };
+                JObject data = string.IsNullOrEmpty(request) ? new JObject() : JObject.Parse(request);
+                var act = (ActionEnum)action;
+                run.Mode = act == ActionEnum.Rollback || act == ActionEnum.Revert ? Mode.Restore
+                    : act == ActionEnum.Repair || act == ActionEnum.Uninstall ? Mode.Remove : Mode.Report;
+                JObject result = run.Tool(toolId, profile, (JObject)(data["selected_items"] ?? data["snapshot"]), 0);
+                if (run.Mode != Mode.Report)
+                    File.WriteAllText(StatePath, run.State.ToString());
+                return result.ToString();
+            }
+        }
+
+        private static JObject Load()
+        {
+            return JObject.Parse(File.ReadAllText(StatePath));
+        }
+
+        private enum Mode { Report, Remove, Restore }
+
+        private class Run
+        {
+            public JObject State;
+            public int Action;
+            public Mode Mode;
+            public IToolProgressSink Sink;
+            private int m_Index;
+
+            /// <summary>
+            /// The tool's result; its sub-tools are those of the profile, narrowed to the ones the
+            /// request names when it lists any.
+            /// </summary>
+            public JObject Tool(int toolId, string profile, JObject request, int level)
+            {
+                var watch = Stopwatch.StartNew();
+                int index = m_Index++;
+                JObject meta = State["tools"].Children<JObject>().FirstOrDefault(t => (int)t["tool_id"] == toolId) ?? new JObject();
+                string name = (string)meta["display_name"];
+                var result = new JObject
+                {
+                    ["tool_id"] = toolId,
+                    ["tool_name"] = meta["tool_name"],
+                    ["display_name"] = name,
+                    ["short_name"] = meta["short_name"],
+                    ["description"] = meta["description"],
+                    ["profile"] = profile,
+                    ["action"] = Action,
+                    ["error_code"] = (int)ErrorEnum.NoError,
+                };
+                Sink.ActionBegin(index, level, toolId, Action, name);
+
+                long found = 0, space = 0, removed = 0, freed = 0, skipped = 0;
+                var tools = new JArray();
+                var requested = request == null ? null : request["tools"] as JArray;
+                JToken profiles = meta["profiles"];
+                var subTools = (profile == null || profiles == null ? null : profiles[profile]?["tools"]) as JArray ?? new JArray();
+                foreach (JObject sub in subTools.Where(t => (bool?)t["enabled"] != false))
+                {
+                    int subId = (int)sub["tool_id"];
+                    JObject subRequest = requested == null ? null : requested.Children<JObject>().FirstOrDefault(t => (int?)t["tool_id"] == subId);
+                    if (requested != null && subRequest == null)
+                        continue;
+                    JObject child = Tool(subId, (string)sub["profile"], subRequest, level + 1);
+                    tools.Add(child);
+                    found += (long)child["items_found"];
+                    space += (long)child["space_occupied"];
+                    removed += (long)child["items_removed"];
+                    freed += (long)child["space_freed"];
+                    skipped += (long)child["items_skipped"];
+                }
+
+                var pc = State["pc"] as JObject ?? (JObject)(State["pc"] = new JObject());
+                var entry = pc[toolId.ToString()] as JObject ?? new JObject();
+                var present = entry["items"] as JArray ?? (JArray)(entry["items"] = new JArray());
+                List<JToken> work = Mode == Mode.Report ? present.ToList()
+                    : (request == null ? new List<JToken>() : (request["items"] as JArray ?? new JArray()).ToList());
+                var items = new JArray();
+                for (int i = 0; i < work.Count; i++)
+                {
+                    if (Sink.QueryCancel(index, level, toolId))
+                    {
+                        skipped += work.Count - i;
+                        break;
+                    }
+                    JToken item = work[i];
+                    JToken match = present.FirstOrDefault(p => JToken.DeepEquals(p, item));
+                    if (Mode == Mode.Remove && match == null || Mode == Mode.Restore && match != null)
+                    {
+                        skipped++;
+                        continue;
+                    }
+                    if (Mode == Mode.Remove)
+                        match.Remove();
+                    else if (Mode == Mode.Restore)
+                        present.Add(item);
+                    items.Add(item);
+                    long size = (long?)item["size"] ?? 0;
+                    if (Mode == Mode.Report)
+                    {
+                        found++;
+                        space += size;
+                    }
+                    else
+                    {
+                        removed++;
+                        freed += size;
+                    }
+                    Sink.ItemFound(index, level, toolId, Action, i, ItemPath(item), 0);
+                    Sink.ActionProgress(index, level, toolId, Action, i + 1, work.Count, ItemPath(item), 0);
+                }
+                if (Mode != Mode.Report && items.Count > 0)
+                    pc[toolId.ToString()] = entry;
+
+                foreach (var field in entry.Properties().Where(p => p.Name != "items"))
+                    result[field.Name] = field.Value.DeepClone();
+                result["tools"] = tools;
+                result["items"] = items;
+                result["items_found"] = Mode == Mode.Report ? found : removed + skipped;
+                result["space_occupied"] = space;
+                result["items_removed"] = removed;
+                result["space_freed"] = freed;
+                result["items_skipped"] = skipped;
+                result["time_stamp"] = DateTime.Now;
+                result["elapsed_time"] = (int)watch.ElapsedMilliseconds;
+                Sink.ActionProgress(index, level, toolId, Action, work.Count, work.Count, name, 0);
+                Sink.ActionEnd(index, level, toolId, Action, name, (int)ErrorEnum.NoError);
+                return result;
+            }
+
+            private static string ItemPath(JToken item)
+            {
+                var o = item as JObject;
+                if (o == null)
+                    return item.ToString();
+                return (string)(o["file"] ?? o["path"] ?? o["key"] ?? o["folder"] ?? o["display_name"] ?? o["name"]) ?? o.ToString(Formatting.None);
+            }
+        }
+    }
+}

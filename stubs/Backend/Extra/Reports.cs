@@ -1,0 +1,18 @@
+// Stand-in addition for the Reports history (010): the history rows InsertHistory stored, read
+// back from the settings store's file.
+using System.Linq;
+
+namespace talnenia.Controller.SQLite
+{
+    public partial class UserDBController
+    {
+        public HistoryRow[] SelectHistory()
+        {
+            lock (s_Lock)
+            {
+                Refresh();
+                return m_Store.History.ToArray();
+            }
+        }
+    }
+}

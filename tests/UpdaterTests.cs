@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using SM.SystemShield;
+using talnenia.Controller;
+using talnenia.Controller.SQLite;
+using talnenia.SmartUpdater;
+using Xunit;
+
+/// <summary>
+/// 012 -avdefs: AVDownloader.UpdateDefs as the switch runs it, against a definitions server
+/// made of files (TALNENIA_UPDATE_URL=file://...), with the settings store, the engine's
+/// definitions and the download folder in a sandbox.
+/// A newer product version comes only from the entitlement answer, which the licence back end
+/// never gives: IsNewVersionAvailable has no version to compare here, so it is not tested.
+/// </summary>
+[Collection("Engine")]
+public class UpdaterTests : IDisposable
+{
+    private readonly string m_Sandbox = Path.Combine(Path.GetTempPath(), "UpdaterTests_" + Guid.NewGuid().ToString("N"));
+    private readonly string m_Server;
+    private readonly string m_DefsFolder = SmartUpdaterConstants.DefsFolder;
+    private readonly string m_UserDB = Environment.GetEnvironmentVariable("TALNENIA_USERDB");
+    private readonly string m_UpdateUrl = Environment.GetEnvironmentVariable("TALNENIA_UPDATE_URL");
+
+    public UpdaterTests()
+    {
+        m_Server = Path.Combine(m_Sandbox, "server");
+        Directory.CreateDirectory(Path.Combine(m_Server, "avdefs"));
+        SmartUpdaterConstants.DefsFolder = Path.Combine(m_Sandbox, "Defs");
+        Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(m_Sandbox, "store", "UserDB.json"));
+        Environment.SetEnvironmentVariable("TALNENIA_UPDATE_URL", new Uri(m_Server + "/").AbsoluteUri);
+    }
+
+    public void Dispose()
+    {
+        SmartUpdaterConstants.DefsFolder = m_DefsFolder;
+        Environment.SetEnvironmentVariable("TALNENIA_USERDB", m_UserDB);
+        Environment.SetEnvironmentVariable("TALNENIA_UPDATE_URL", m_UpdateUrl);
+        Directory.Delete(m_Sandbox, true);
+    }
+
+    /// <summary>
+    /// Puts a definitions file on the server; its first line is the version it brings.
+    /// Returns the INI section of the chain entry, hashed from <paramref name="hashedContent"/>.
+    /// </summary>
+    private string Def(string id, string name, string content, string nextId, bool lowerCaseHash = false, string hashedContent = null)
+    {
+        File.WriteAllText(Path.Combine(m_Server, "avdefs", name), content);
+        byte[] hashed = Encoding.UTF8.GetBytes(hashedContent ?? content);
+        string sha = BitConverter.ToString(SHA256.Create().ComputeHash(hashed)).Replace("-", "");
+        string s = "def." + id;
+        return "[" + s + "]\n" + s + ".name=" + name + "\n" + s + ".size=" + hashed.Length + "\n"
+            + s + ".SHA256=" + (lowerCaseHash ? sha.ToLowerInvariant() : sha) + "\n" + s + ".nextId=" + nextId + "\n";
+    }
+
+    private void Publish(string currentVersion, params string[] sections)
+    {
+        File.WriteAllText(Path.Combine(m_Server, "avdefs", "AVDefs.ini"), string.Concat(sections));
+        File.WriteAllText(Path.Combine(m_Server, "avdefs", "ssdefs.ini"), "[defs]\nCurVersion=" + currentVersion
+            + "\nCurDefsFile=" + new Uri(Path.Combine(m_Server, "avdefs", "AVDefs.ini")).AbsoluteUri + "\n");
+    }
+
+    private static string EngineVersion()
+    {
+        using (var engine = new AVDefsDownloader())
+        {
+            return engine.GetDefVersion();
+        }
+    }
+
+    [Fact]
+    public void UpdateDefs_WalksTheChainFromTheEngineVersion_ValidatingUpperAndLowerCaseHashes()
+    {
+        Assert.Equal("1.0", EngineVersion());
+        Publish("1.2",
+            Def("1.0", "d10.dat", "1.1\nfirst step", "1.1"),
+            Def("1.1", "d11.dat", "1.2\nsecond step", "Current", lowerCaseHash: true),
+            Def("Current", "full.dat", "1.2\nfull definitions", "Current"));
+
+        Assert.True(new AVDownloader().UpdateDefs());
+
+        Assert.Equal("1.2", EngineVersion());
+        // The chain's two steps were downloaded and applied, not the full set; then removed.
+        Assert.Equal(new[] { "AVDefs.ini", "ssdefs.ini" }, Directory.GetFiles(SmartUpdaterConstants.DefsFolder).Select(Path.GetFileName).OrderBy(n => n));
+        Assert.False(string.IsNullOrEmpty(UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, ControllerConstants.AVDefsUpdateTime)));
+    }
+
+    [Fact]
+    public void UpdateDefs_RejectsAndDeletesACorruptDefinition_AndAppliesOnlyTheValidOnes()
+    {
+        Publish("1.2",
+            Def("1.0", "d10.dat", "1.1\nfirst step", "1.1"),
+            Def("1.1", "d11.dat", "1.2\ncorrupted", "Current", hashedContent: "1.2\nsecond step"),
+            Def("Current", "full.dat", "1.2\nfull definitions", "Current"));
+
+        new AVDownloader().UpdateDefs();
+
+        Assert.Equal("1.1", EngineVersion());
+        Assert.False(File.Exists(Path.Combine(SmartUpdaterConstants.DefsFolder, "d11.dat")));
+    }
+}
