@@ -60,7 +60,10 @@ namespace talnenia.SDKModels
             get { return SpaceOccupiedString; }
         }
 
-        private bool isSelected;
+        /// <summary>
+        /// Results and items start selected; a plain JSON "selected" value overrides that.
+        /// </summary>
+        private bool isSelected = true;
         public virtual bool IsSelected
         {
             get { return isSelected; }
@@ -93,6 +96,8 @@ namespace talnenia.SDKModels
                 DisplayName = RawData.display_name;
                 Description = RawData.description;
                 ShortName = RawData.short_name;
+                if (RawData.selected is JValue)
+                    IsSelected = (bool)RawData.selected;
                 if (RawData.items_found is JValue)
                     ItemsFound = (long)RawData.items_found;
                 if (RawData.items_removed is JValue)

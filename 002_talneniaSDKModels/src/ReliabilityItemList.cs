@@ -19,7 +19,7 @@ namespace talnenia.SDKModels
     }
 
     /// <summary>
-    /// The stability index values, oldest first; non-array input leaves the list empty.
+    /// The stability index values; non-array input leaves the list empty.
     /// </summary>
     public class StabilityIndexValueList : List<double>
     {

@@ -80,7 +80,7 @@ namespace SM.SystemShield
         /// Maps the saved action to an engine mode. Any index that matches no known ActionType
         /// turns real-time scanning off.
         /// </summary>
-        private tagActiveProtectionScanningMode GetScanningMode(int action)
+        internal static tagActiveProtectionScanningMode GetScanningMode(int action)
         {
             var v_actionScanningMode = tagActiveProtectionScanningMode.eActiveProtectionScanningModeOff;
 

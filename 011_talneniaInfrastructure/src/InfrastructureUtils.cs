@@ -40,14 +40,14 @@ namespace talnenia.Infrastructure
             }
             catch (Exception ex)
             {
-                Controller.Controller.Log(Utils.GetCurrentMethodName(), ex, Microsoft.Practices.Prism.Logging.Category.Exception, Microsoft.Practices.Prism.Logging.Priority.Low);
+                Controller.Controller.Log(Controller.Utils.GetCurrentMethodName(), ex, Microsoft.Practices.Prism.Logging.Category.Exception, Microsoft.Practices.Prism.Logging.Priority.Low);
             }
             return conflictingAvs;
         }
 
         private static string AntivirusInfoAnalyzeThread()
         {
-            Controller.Controller.Log(Utils.GetCurrentMethodName() + " Thread start", Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
+            Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + " Thread start", Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
 
             
             string result = "";
@@ -82,9 +82,9 @@ namespace talnenia.Infrastructure
             }
             catch (Exception ex)
             {
-                Controller.Controller.Log(Utils.GetCurrentMethodName(), ex, Microsoft.Practices.Prism.Logging.Category.Exception, Microsoft.Practices.Prism.Logging.Priority.Medium);
+                Controller.Controller.Log(Controller.Utils.GetCurrentMethodName(), ex, Microsoft.Practices.Prism.Logging.Category.Exception, Microsoft.Practices.Prism.Logging.Priority.Medium);
             }
-            Controller.Controller.Log(Utils.GetCurrentMethodName() + " Thread finish", Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
+            Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + " Thread finish", Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
             
             return result;
         }
@@ -106,7 +106,7 @@ namespace talnenia.Infrastructure
             {
                 foreach (AntivirusItem av in avList)
                 {
-                    Controller.Controller.Log(Utils.GetCurrentMethodName() + ": " + av.DisplayName + ", state: " +av.State.ToString(), Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
+                    Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + ": " + av.DisplayName + ", state: " +av.State.ToString(), Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
                     if (av.State == SecurityProductState.On && av.DisplayName.Contains(SystemShield) == false)
                     {
                         if (talnenia.Common.CommonUtil.IsWindows7())
@@ -116,7 +116,7 @@ namespace talnenia.Infrastructure
                             IsAntiVirusFound = true;
                             result = result + seperator + av.DisplayName;
                             seperator = ", ";
-                            Controller.Controller.Log(Utils.GetCurrentMethodName() + " Win7 : " + result, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
+                            Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + " Win7 : " + result, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
                         }
                         else if (av.DisplayName.Contains(Windows) == false)
                         { // Antivirus conflict for non Windows 7 operating system
@@ -124,7 +124,7 @@ namespace talnenia.Infrastructure
                             IsAntiVirusFound = true;
                             result = result + seperator + av.DisplayName;
                             seperator = ", ";
-                            Controller.Controller.Log(Utils.GetCurrentMethodName() + " : " + result, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
+                            Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + " : " + result, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
                         }
                         else if (av.DisplayName.Contains(Windows))
                         { // There is antivirus present, even if it is not conflict (Windows Defender);
@@ -135,7 +135,7 @@ namespace talnenia.Infrastructure
             }
             catch (Exception ex)
             {
-                Controller.Controller.Log(Utils.GetCurrentMethodName(), ex, Microsoft.Practices.Prism.Logging.Category.Exception, Microsoft.Practices.Prism.Logging.Priority.Medium);
+                Controller.Controller.Log(Controller.Utils.GetCurrentMethodName(), ex, Microsoft.Practices.Prism.Logging.Category.Exception, Microsoft.Practices.Prism.Logging.Priority.Medium);
             }
 
             return result;
@@ -156,14 +156,14 @@ namespace talnenia.Infrastructure
             {
                 foreach (AntiSpywareItem ass in asList)
                 {
-                    Controller.Controller.Log(Utils.GetCurrentMethodName() + ": " + ass.DisplayName + ", Enabled: " + ass.Enabled, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
+                    Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + ": " + ass.DisplayName + ", Enabled: " + ass.Enabled, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
                     // Enabled is nullable; a null value counts as not enabled.
                     if (ass.Enabled != null && ass.Enabled != null && ass.Enabled == true && ass.DisplayName.Contains(SystemShield) == false)
                     {
                         if (talnenia.Common.CommonUtil.IsWindows7())
                         {
                             // Antivirus conflict for Windows 7 operating system
-                            Controller.Controller.Log(Utils.GetCurrentMethodName() + " Win7 Spyware is enabled for " + ass.DisplayName, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
+                            Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + " Win7 Spyware is enabled for " + ass.DisplayName, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
                             MultipleAVsFound = true;
                             IsAntiVirusFound = true;
                             result = true;
@@ -188,7 +188,7 @@ namespace talnenia.Infrastructure
                         }
                         else if (ass.DisplayName.Contains(Windows) == false)
                         {
-                            Controller.Controller.Log(Utils.GetCurrentMethodName() + " Spyware is enabled for " + ass.DisplayName, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
+                            Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + " Spyware is enabled for " + ass.DisplayName, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
                             MultipleAVsFound = true;
                             IsAntiVirusFound = true;
                             result = true;
@@ -217,7 +217,7 @@ namespace talnenia.Infrastructure
             }
             catch (Exception ex)
             {
-                Controller.Controller.Log(Utils.GetCurrentMethodName(), ex, Microsoft.Practices.Prism.Logging.Category.Exception, Microsoft.Practices.Prism.Logging.Priority.Medium);
+                Controller.Controller.Log(Controller.Utils.GetCurrentMethodName(), ex, Microsoft.Practices.Prism.Logging.Category.Exception, Microsoft.Practices.Prism.Logging.Priority.Medium);
             }
 
             return result;

@@ -19,16 +19,6 @@ namespace SM.SystemShield.ViewModels
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class SSHistoryViewModel : NotificationObject
     {
-        /// <summary>
-        /// One line of the list: what happened, what was done, and when.
-        /// </summary>
-        public class SSHistoryItem
-        {
-            public string Name { get; set; }
-            public string Action { get; set; }
-            public string Date { get; set; }
-        }
-
         private readonly List<HistoryRow> m_Rows;
         private List<SSHistoryItem> historyItems;
         private int filterIndex;
@@ -80,6 +70,16 @@ namespace SM.SystemShield.ViewModels
         public bool NoInfectionsFound
         {
             get { return historyItems == null || historyItems.Count == 0; }
+        }
+
+        /// <summary>
+        /// One line of the list: what happened, what was done, and when.
+        /// </summary>
+        public class SSHistoryItem
+        {
+            public string Name { get; set; }
+            public string Action { get; set; }
+            public string Date { get; set; }
         }
     }
 }

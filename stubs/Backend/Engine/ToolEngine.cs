@@ -31,7 +31,7 @@ namespace talnenia.SDKController
             {
                 string path = Environment.GetEnvironmentVariable(StateVariable);
                 if (string.IsNullOrEmpty(path))
-                    path = Path.Combine(Path.GetDirectoryName(typeof(ToolEngine).Assembly.Location), "Engine", "ToolEngine.json");
+                    path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Engine", "ToolEngine.json");
                 return Path.GetFullPath(path);
             }
         }
@@ -87,7 +87,7 @@ namespace talnenia.SDKController
             {
                 var watch = Stopwatch.StartNew();
                 int index = m_Index++;
-                JObject meta = State["tools"].Children<JObject>().FirstOrDefault(t => (int)t["tool_id"] == toolId) ?? new JObject();
+                JObject meta = Meta(toolId);
                 string name = (string)meta["display_name"];
                 var result = new JObject
                 {
@@ -105,9 +105,7 @@ namespace talnenia.SDKController
                 long found = 0, space = 0, removed = 0, freed = 0, skipped = 0;
                 var tools = new JArray();
                 var requested = request == null ? null : request["tools"] as JArray;
-                JToken profiles = meta["profiles"];
-                var subTools = (profile == null || profiles == null ? null : profiles[profile]?["tools"]) as JArray ?? new JArray();
-                foreach (JObject sub in subTools.Where(t => (bool?)t["enabled"] != false))
+                foreach (JObject sub in SubTools(meta, profile))
                 {
                     int subId = (int)sub["tool_id"];
                     JObject subRequest = requested == null ? null : requested.Children<JObject>().FirstOrDefault(t => (int?)t["tool_id"] == subId);
@@ -122,12 +120,15 @@ namespace talnenia.SDKController
                     skipped += (long)child["items_skipped"];
                 }
 
-                var pc = State["pc"] as JObject ?? (JObject)(State["pc"] = new JObject());
-                var entry = pc[toolId.ToString()] as JObject ?? new JObject();
-                var present = entry["items"] as JArray ?? (JArray)(entry["items"] = new JArray());
-                List<JToken> work = Mode == Mode.Report ? present.ToList()
-                    : (request == null ? new List<JToken>() : (request["items"] as JArray ?? new JArray()).ToList());
+                // A repair may name under this tool the items its sub-tools found (results list
+                // them under their parent too), so they are looked for in the whole subtree and
+                // the tool each came from is kept for a rollback.
+                JObject entry = Entry(toolId);
+                List<JToken> work = (Mode == Mode.Report ? entry["items"] : request == null ? null : request["items"] as JArray)?.ToList() ?? new List<JToken>();
+                List<int> subtree = Mode == Mode.Remove ? Subtree(toolId, profile) : null;
+                var origins = request == null ? null : request["item_tools"] as JArray;
                 var items = new JArray();
+                var itemTools = new JArray();
                 for (int i = 0; i < work.Count; i++)
                 {
                     if (Sink.QueryCancel(index, level, toolId))
@@ -136,17 +137,6 @@ namespace talnenia.SDKController
                         break;
                     }
                     JToken item = work[i];
-                    JToken match = present.FirstOrDefault(p => JToken.DeepEquals(p, item));
-                    if (Mode == Mode.Remove && match == null || Mode == Mode.Restore && match != null)
-                    {
-                        skipped++;
-                        continue;
-                    }
-                    if (Mode == Mode.Remove)
-                        match.Remove();
-                    else if (Mode == Mode.Restore)
-                        present.Add(item);
-                    items.Add(item);
                     long size = (long?)item["size"] ?? 0;
                     if (Mode == Mode.Report)
                     {
@@ -155,19 +145,35 @@ namespace talnenia.SDKController
                     }
                     else
                     {
+                        int from = Mode == Mode.Remove
+                            ? subtree.FirstOrDefault(t => Find(t, item) != null)
+                            : (int?)origins?[i] ?? toolId;
+                        JToken match = Find(from, item);
+                        if (Mode == Mode.Remove ? match == null : match != null)
+                        {
+                            skipped++;
+                            continue;
+                        }
+                        if (Mode == Mode.Remove)
+                            match.Remove();
+                        else
+                            ((JArray)Entry(from)["items"]).Add(item);
+                        itemTools.Add(from);
                         removed++;
                         freed += size;
+                        space += size;
                     }
+                    items.Add(item);
                     Sink.ItemFound(index, level, toolId, Action, i, ItemPath(item), 0);
                     Sink.ActionProgress(index, level, toolId, Action, i + 1, work.Count, ItemPath(item), 0);
                 }
-                if (Mode != Mode.Report && items.Count > 0)
-                    pc[toolId.ToString()] = entry;
 
                 foreach (var field in entry.Properties().Where(p => p.Name != "items"))
                     result[field.Name] = field.Value.DeepClone();
                 result["tools"] = tools;
                 result["items"] = items;
+                if (Mode == Mode.Remove)
+                    result["item_tools"] = itemTools;
                 result["items_found"] = Mode == Mode.Report ? found : removed + skipped;
                 result["space_occupied"] = space;
                 result["items_removed"] = removed;
@@ -178,6 +184,47 @@ namespace talnenia.SDKController
                 Sink.ActionProgress(index, level, toolId, Action, work.Count, work.Count, name, 0);
                 Sink.ActionEnd(index, level, toolId, Action, name, (int)ErrorEnum.NoError);
                 return result;
+            }
+
+            private JObject Meta(int toolId)
+            {
+                return State["tools"].Children<JObject>().FirstOrDefault(t => (int)t["tool_id"] == toolId) ?? new JObject();
+            }
+
+            /// <summary>
+            /// The enabled sub-tools of the profile, each with the profile it runs in.
+            /// </summary>
+            private static IEnumerable<JObject> SubTools(JObject meta, string profile)
+            {
+                JToken profiles = meta["profiles"];
+                var tools = (profile == null || profiles == null ? null : profiles[profile]?["tools"]) as JArray;
+                return (tools ?? new JArray()).Children<JObject>().Where(t => (bool?)t["enabled"] != false);
+            }
+
+            private List<int> Subtree(int toolId, string profile)
+            {
+                var ids = new List<int> { toolId };
+                foreach (JObject sub in SubTools(Meta(toolId), profile))
+                    ids.AddRange(Subtree((int)sub["tool_id"], (string)sub["profile"]));
+                return ids;
+            }
+
+            /// <summary>
+            /// The tool's entry in "pc", added when the PC has none.
+            /// </summary>
+            private JObject Entry(int toolId)
+            {
+                var pc = State["pc"] as JObject ?? (JObject)(State["pc"] = new JObject());
+                var entry = pc[toolId.ToString()] as JObject ?? (JObject)(pc[toolId.ToString()] = new JObject());
+                if (!(entry["items"] is JArray))
+                    entry["items"] = new JArray();
+                return entry;
+            }
+
+            private JToken Find(int toolId, JToken item)
+            {
+                var items = State["pc"]?[toolId.ToString()]?["items"] as JArray;
+                return items?.FirstOrDefault(p => JToken.DeepEquals(p, item));
             }
 
             private static string ItemPath(JToken item)

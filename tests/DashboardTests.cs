@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using talnenia.Common;
+using talnenia.Controller;
+using talnenia.Controller.SQLite;
+using talnenia.SDKCommon;
+using talnenia.SDKController;
+using talnenia.SDKModels;
+using Xunit;
+
+/// <summary>
+/// A simulated PC for the engine stand-in (the default tools, the "pc" state given) and an empty
+/// settings store, both in a temporary folder.
+/// </summary>
+internal sealed class EngineSandbox : IDisposable
+{
+    private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "engine-" + Guid.NewGuid().ToString("N"));
+    private readonly string m_OldState = Environment.GetEnvironmentVariable(ToolEngine.StateVariable);
+    private readonly string m_OldUserDB = Environment.GetEnvironmentVariable("TALNENIA_USERDB");
+
+    public EngineSandbox(string pc)
+    {
+        Directory.CreateDirectory(m_Folder);
+        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, null);
+        var state = JObject.Parse(File.ReadAllText(ToolEngine.StatePath));
+        state["pc"] = JObject.Parse(pc);
+        string path = Path.Combine(m_Folder, "pc.json");
+        File.WriteAllText(path, state.ToString());
+        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, path);
+        Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(m_Folder, "UserDB.json"));
+        UserDBController.Instance.PrepareUserData();
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, m_OldState);
+        Environment.SetEnvironmentVariable("TALNENIA_USERDB", m_OldUserDB);
+        UserDBController.Instance.PrepareUserData();
+        Directory.Delete(m_Folder, true);
+    }
+}
+
+// The dashboard (013) loads WPF, so these run the home-page tool as OverviewViewModel does
+// (RunAnalyze, PerformToolRepair) and check what its card, rating and hide rules read.
+[Collection("Engine")]
+public class DashboardTests : IDisposable
+{
+    private static readonly string HomePage = ProfileEnum.HomePage.ToString();
+    private readonly EngineSandbox m_Sandbox = new EngineSandbox(@"{
+        '30': { 'chrome_running': true },
+        '31000': { 'items': [" + string.Join(",", Enumerable.Range(1, 25).Select(i => "{ 'file': 'C:\\\\cache\\\\f" + i + "', 'size': 300000 }")) + @"] },
+        '6010': { 'items': [ { 'display_name': 'HKCU\\Software\\Classes\\.abc', 'root': 1, 'key': 'Software\\Classes\\.abc', 'problem': 'Missing file', 'problem_type': 1 } ] },
+        '140': { 'health_score': 2, 'memory_load': 71, 'total_memory': 8589934592, 'available_memory': 2491416576 },
+        '190': { 'drives': [ { 'drive': 'C:', 'fragmented_files': 340, 'overdue': -1 } ] } }");
+
+    public void Dispose()
+    {
+        m_Sandbox.Dispose();
+    }
+
+    private static HomePageToolModel Tool
+    {
+        get { return (HomePageToolModel)SDKModel.Tools[ToolEnum.Analyze]; }
+    }
+
+    private static HomePageToolResult AnalyzeAndRead()
+    {
+        Tool.PerformAnalysis(HomePage, true, "");
+        return (HomePageToolResult)Tool.ReadToolResult(ActionEnum.Analyze, HomePage);
+    }
+
+    [Fact]
+    public void SavedHomePageAnalysisGivesEachCardItsResult()
+    {
+        HomePageToolResult result = AnalyzeAndRead();
+
+        // Junk card: count and size of the cleaner's sub-tools, and the browsers that block it.
+        var internet = Assert.IsType<InternetCleanerToolModel.InternetCleanerToolResult>(result.Tools[ToolEnum.InternetCleaner]);
+        Assert.Equal(25, internet.ItemsFound);
+        Assert.Equal(25 * 300000, internet.SpaceOccupied);
+        Assert.True(internet.IsChromeRunning);
+        Assert.False(internet.IsFirefoxRunning);
+        // Memory card: the load, with nothing recovered yet.
+        var memory = Assert.IsType<MemoryDefragToolResult>(result.Tools[ToolEnum.MemoryDefrag]);
+        Assert.Equal(71, memory.MemoryLoad);
+        Assert.True(string.IsNullOrEmpty(memory.RecoveredMemoryFmt));
+        Assert.Equal(2, memory.HealthScore);
+        // Defrag card: the first drive's overdue mark.
+        var defrag = Assert.IsType<DiskDefragToolResult>(result.Tools[ToolEnum.DiskDefrag]);
+        Assert.Equal(-1, ((DiskDefragItem)defrag.Items[0]).Overdue);
+        Assert.Equal(1, result.Tools[ToolEnum.RegCleaner].ItemsFound);
+    }
+
+    [Fact]
+    public void RepairHidesEachRepairedCardForItsCreditAndKeepsTheCancelledOne()
+    {
+        HomePageToolResult analysis = AnalyzeAndRead();
+        var repair = (HomePageToolResult)Tool.PerformRepair(analysis, true, "");
+
+        DateTime before = Utils.DateTimeNow;
+        repair.UpdateHomePageResult(new List<ToolEnum> { ToolEnum.RegCleaner });
+
+        // The card is hidden for the home page's 24 hours of repair credit, under the key the
+        // dashboard's UseSavedToolResult reads.
+        string hiddenUntil = UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, UserDataTableColumns.CreditHideToolExpiryDate + "_" + (int)ToolEnum.InternetCleaner);
+        Assert.InRange(Utils.ConvertToDate(hiddenUntil), before.AddHours(24), Utils.DateTimeNow.AddHours(24));
+        Assert.Null(UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, UserDataTableColumns.CreditHideToolExpiryDate + "_" + (int)ToolEnum.RegCleaner));
+        Assert.Equal(new[] { ToolEnum.RegCleanerToolID }, repair.Tools.Select(t => t.ToolID).ToArray());
+    }
+}

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Threading;
+using talnenia.Common;
+using talnenia.Infrastructure;
+using Xunit;
+
+public class InfrastructureTests
+{
+    // The updater tells the running program about new definitions through CommonUtil's pipe
+    // message; the program's MessagingServer hands it on, and CloseServer ends the server.
+    [Fact]
+    public void PipeMessageReachesTheMessagingServer()
+    {
+        var server = new MessagingServer();
+        var received = new List<string>();
+        var arrived = new ManualResetEvent(false);
+        var serverThread = new Thread(() => server.StartServer(message => { received.Add(message); arrived.Set(); }));
+        serverThread.Start();
+
+        CommonUtil.SendPipeMessage(CommonConstants.AVDefsMessage);
+
+        Assert.True(arrived.WaitOne(10000));
+        server.CloseServer();
+        Assert.True(serverThread.Join(10000));
+        Assert.Equal(new[] { CommonConstants.AVDefsMessage }, received);
+    }
+
+    // Options opened from a wizard goes back to the wizard, then to the dashboard.
+    [Fact]
+    public void ShowPreviousViewGoesBackThroughTheScreensShown()
+    {
+        var shown = new List<string>();
+        SM.AppContext.Initialize(name => name, (region, view) => shown.Add(region + ":" + view));
+        string callbackView = null;
+
+        SM.AppContext.DisplayView("Overview", view => callbackView = view, true);
+        SM.AppContext.DisplayFullView("WizardParentControl");
+        SM.AppContext.DisplayFullView("SMOptionsControl");
+        SM.AppContext.ShowPreviousView();
+        Assert.Equal("WorkspaceRegion:WizardParentControl", shown[shown.Count - 1]);
+        SM.AppContext.ShowPreviousView();
+
+        Assert.Equal("Overview", callbackView);
+        Assert.Equal(new[]
+        {
+            "WorkspaceRegion:MainUserControl", "MainRegion:Overview",
+            "WorkspaceRegion:WizardParentControl", "WorkspaceRegion:SMOptionsControl",
+            "WorkspaceRegion:WizardParentControl",
+            "WorkspaceRegion:MainUserControl", "MainRegion:Overview"
+        }, shown);
+    }
+}
