@@ -1,7 +1,13 @@
+using System;
 using talnenia.SDKCommon;
 
 namespace talnenia.SDKModels
 {
+    public static partial class SDKModel
+    {
+        static readonly Type acceleWriteModel = ToolsMap[ToolEnum.AcceleWrite] = typeof(AcceleWriteToolModel);
+    }
+
     /// <summary>
     /// AcceleWrite (the file-fragmentation prevention driver): Data reads its counters and drives,
     /// EnableAll and DisableAll switch it on every drive.

@@ -14,9 +14,9 @@ namespace SM
         /// </summary>
         public static void Initialize(CompositionContainer container, IDictionary<string, ContentControl> regionHosts)
         {
-            Initialize(
-                name => Application.Current.Dispatcher.Invoke(() => container.GetExportedValue<object>(name)),
-                (regionName, view) => Application.Current.Dispatcher.Invoke(() =>
+            InitializeNavigation(
+                name => container.GetExportedValue<object>(name),
+                (regionName, view) =>
                 {
                     ContentControl host = regionHosts[regionName];
                     ContentControl oldHost = LogicalTreeHelper.GetParent(view as DependencyObject) as ContentControl;
@@ -25,7 +25,8 @@ namespace SM
                         oldHost.Content = null;
                     }
                     host.Content = view;
-                }));
+                },
+                action => Application.Current.Dispatcher.Invoke(action));
         }
     }
 }

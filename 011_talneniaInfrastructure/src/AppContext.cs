@@ -13,27 +13,26 @@ namespace SM
     public static partial class AppContext
     {
         private const string MainControl = "MainUserControl";
-        private static readonly object s_Lock = new object();
         private static readonly Stack<KeyValuePair<string, string>> s_History = new Stack<KeyValuePair<string, string>>();
         private static Func<string, object> s_GetView;
         private static Action<string, object> s_ShowView;
+        private static Action<Action> s_Run = action => action();
         private static string s_FullView;
         private static string s_MainView;
 
         /// <summary>
         /// getView gives the exported view of a name; showView puts a view into the region of
-        /// that name. Starts with no screen and an empty back-stack.
+        /// that name; run, when given, runs each navigation (on the UI thread), one at a time.
+        /// Starts with no screen and an empty back-stack.
         /// </summary>
-        public static void Initialize(Func<string, object> getView, Action<string, object> showView)
+        public static void InitializeNavigation(Func<string, object> getView, Action<string, object> showView, Action<Action> run = null)
         {
-            lock (s_Lock)
-            {
-                s_GetView = getView;
-                s_ShowView = showView;
-                s_FullView = null;
-                s_MainView = null;
-                s_History.Clear();
-            }
+            s_GetView = getView;
+            s_ShowView = showView;
+            s_Run = run ?? (action => action());
+            s_FullView = null;
+            s_MainView = null;
+            s_History.Clear();
         }
 
         public static void DisplayView(string viewName)
@@ -47,11 +46,8 @@ namespace SM
         /// </summary>
         public static void DisplayView(string viewName, Action<string> navigationCallback, bool showMainControl)
         {
-            bool shown;
-            lock (s_Lock)
-            {
-                shown = Navigate(showMainControl ? MainControl : s_FullView, viewName, true);
-            }
+            bool shown = false;
+            s_Run(() => shown = Navigate(showMainControl ? MainControl : s_FullView, viewName, true));
             if (shown && navigationCallback != null)
             {
                 navigationCallback(viewName);
@@ -63,18 +59,12 @@ namespace SM
         /// </summary>
         public static void DisplayFullView(string viewName)
         {
-            lock (s_Lock)
-            {
-                Navigate(viewName, s_MainView, true);
-            }
+            s_Run(() => Navigate(viewName, s_MainView, true));
         }
 
         public static void ShowMainControl()
         {
-            lock (s_Lock)
-            {
-                Navigate(MainControl, s_MainView, true);
-            }
+            s_Run(() => Navigate(MainControl, s_MainView, true));
         }
 
         /// <summary>
@@ -82,7 +72,7 @@ namespace SM
         /// </summary>
         public static void ShowPreviousView()
         {
-            lock (s_Lock)
+            s_Run(() =>
             {
                 while (s_History.Count > 0)
                 {
@@ -94,7 +84,7 @@ namespace SM
                     }
                 }
                 Navigate(MainControl, s_MainView, false);
-            }
+            });
         }
 
         private static bool Navigate(string fullView, string mainView, bool keepHistory)

@@ -1,5 +1,6 @@
 using talnenia.Common;
 using talnenia.Controller;
+using Controller = talnenia.Controller;
 using talnenia.Infrastructure;
 using talnenia.SDKCommon;
 using talnenia.SDKModels;

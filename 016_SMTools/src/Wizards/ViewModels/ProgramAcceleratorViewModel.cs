@@ -20,7 +20,6 @@ using Microsoft.Win32;
 using System.Windows.Threading;
 using talnenia.SDKModels;
 using talnenia.SDKCommon;
-using talnenia.SDKModels.WPF;
 
 
 namespace SM.Tools.Wizards.ViewModels

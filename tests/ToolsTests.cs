@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Microsoft.Practices.Prism.Events;
+using Newtonsoft.Json.Linq;
+using SM.Tools;
+using SM.Tools.Wizards.ViewModels;
+using talnenia.Controller;
+using talnenia.Controller.SQLite;
+using talnenia.Infrastructure;
+using talnenia.SDKCommon;
+using talnenia.SDKController;
+using talnenia.SDKModels;
+using Xunit;
+
+// The Toolbox and its tool wizards (016) on a simulated PC written by each test. The view models
+// that post to the WPF dispatcher (cleaner wizard results, Memory Mechanic, Program Accelerator,
+// the Net Tuner's display) cannot run under Mono: those jobs are run through the models they call.
+[Collection("Engine")]
+public class ToolsTests : IDisposable
+{
+    private readonly string m_Sandbox = Path.Combine(Path.GetTempPath(), "tools-" + Guid.NewGuid().ToString("N"));
+    private readonly string m_State;
+    private readonly string m_OldState = Environment.GetEnvironmentVariable(ToolEngine.StateVariable);
+    private readonly string m_OldUserDB = Environment.GetEnvironmentVariable("TALNENIA_USERDB");
+    private readonly EventAggregator m_Events = new EventAggregator();
+
+    public ToolsTests()
+    {
+        Directory.CreateDirectory(m_Sandbox);
+        m_State = Path.Combine(m_Sandbox, "pc.json");
+        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, null);
+        var state = JObject.Parse(File.ReadAllText(ToolEngine.StatePath));
+        state["pc"]["290"] = JObject.Parse("{ 'smartscreen_status': 'Prompt', 'telemetry_enabled': true, 'wifisense_enabled': false, 'wudo_enabled': false }");
+        state["pc"]["190"] = JObject.Parse(@"{ 'drives': [
+            { 'drive': 'C:', 'file_fragmentation': 12, 'fragmented_files': 340, 'defragmented_files': 300, 'defragmented_files_size': 1000 },
+            { 'drive': 'D:', 'file_fragmentation': 3, 'fragmented_files': 20, 'defragmented_files': 15, 'defragmented_files_size': 500 },
+            { 'drive': 'E:', 'file_fragmentation': 40, 'fragmented_files': 90, 'defragmented_files': 60 } ] }");
+        File.WriteAllText(m_State, state.ToString());
+        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, m_State);
+        Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(m_Sandbox, "UserDB.json"));
+        UserDBController.Instance.PrepareUserData();
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, m_OldState);
+        Environment.SetEnvironmentVariable("TALNENIA_USERDB", m_OldUserDB);
+        UserDBController.Instance.PrepareUserData();
+        Directory.Delete(m_Sandbox, true);
+    }
+
+    private static void WaitFor(Func<bool> condition)
+    {
+        Assert.True(SpinWait.SpinUntil(condition, 10000));
+    }
+
+    private List<int> Repaired()
+    {
+        var repaired = new List<int>();
+        m_Events.GetEvent<HomePageToolRepairedEvent>().Subscribe(id => { lock (repaired) repaired.Add(id); });
+        return repaired;
+    }
+
+    // The Toolbox buttons open the cleaner wizard on their tool, and the other tools through the
+    // event their view model waits for.
+    [Fact]
+    public void ToolboxButtonsOpenTheirTools()
+    {
+        var wizard = new WizardParentViewModel(m_Events, null);
+        var toolbox = new ToolsViewModel(m_Events, wizard, new AdvancedUninstallerViewModel(m_Events), new WindowsDialogs());
+        int? defragAction = null;
+        m_Events.GetEvent<ProgramAcceleratorSelectedEvent>().Subscribe(id => defragAction = id);
+
+        toolbox.RegistryCleanupCommand.Execute(null);
+        Assert.Equal(ToolEnum.RegCleanerToolID, wizard.ToolId);
+        Assert.True(wizard.IsAnalyzeState);
+        Assert.Equal("Registry Tuner", wizard.TxtHeaderToolName);
+
+        toolbox.DiskDefragCommand.Execute(null);
+        Assert.Equal(0, defragAction);
+        toolbox.ProgramAcceleratorCommand.Execute(null);
+        Assert.Equal(1, defragAction);
+    }
+
+    // Opening the cleaner wizard puts back the parts the user left out last time, and the analysis
+    // covers only the parts selected.
+    [Fact]
+    public void CleanerWizardAnalyzesThePartsSavedAsSelected()
+    {
+        UserDBController.Instance.InsertValue(ControllerTables.WizardToolSelection, ((int)ToolEnum.WinCleanerRecycleBinToolID).ToString(), false);
+        var wizard = new WizardParentViewModel(m_Events, null);
+        ToolModelBase recycleBin = SDKModel.Tools[ToolEnum.WindowsCleanerToolID].Profiles["AllSelected"].Tools[ToolEnum.WinCleanerRecycleBinToolID];
+        try
+        {
+            wizard.Init(ToolEnum.WindowsCleanerToolID);
+            Assert.False(recycleBin.IsSelected);
+            Assert.True(wizard.IsAnalyzeEnabled);
+
+            var result = wizard.ToolModel.PerformAnalysis("AllSelected", false);
+            Assert.Equal(new[] { ToolEnum.WinCleanerTempFilesToolID }, result.Tools.Select(t => t.ToolID).ToArray());
+        }
+        finally
+        {
+            recycleBin.IsSelected = true;
+        }
+    }
+
+    [Fact]
+    public void AdvancedUninstallerListsSortsAndUninstallsTheSelectedProgram()
+    {
+        var uninstaller = new AdvancedUninstallerViewModel(m_Events);
+        uninstaller.PerformToolAction(false);
+        Assert.Equal(2, uninstaller.InventoryItems.Count);
+
+        uninstaller.SortDescendingCommand.Execute("Name");
+        Assert.Equal(new[] { "Old Toolbar", "Example Photo Viewer" }, uninstaller.InventoryItems.Select(i => i.DisplayName).ToArray());
+
+        uninstaller.SelectedItem = uninstaller.InventoryItems[0];
+        uninstaller.UninstallCommand.Execute(null);
+        WaitFor(() => !uninstaller.IsProgressState && uninstaller.InventoryItems != null && uninstaller.InventoryItems.Count == 1);
+        Assert.Equal("Example Photo Viewer", uninstaller.InventoryItems[0].DisplayName);
+        Assert.Single(JObject.Parse(File.ReadAllText(m_State))["pc"]["250"]["items"]);
+    }
+
+    // A drive counts toward the defrag totals only with all three figures (E: lacks its size).
+    [Fact]
+    public void DefragTotalsCountOnlyTheDrivesWithAllTheirFigures()
+    {
+        var defrag = (DiskDefragToolModel)SDKModel.Tools[ToolEnum.DiskDefragToolID];
+        var result = defrag.PerformDefragAction(ActionEnum.Repair, new List<string> { "C:", "D:", "E:" }, "DiskDefragment", false);
+        Assert.Equal(3, result.Items.Count);
+        Assert.Equal(360, result.FragmentedFiles);
+        Assert.Equal(315, result.DeFragmentedFiles);
+        Assert.Equal(1500, result.DeFragmentedFilesSize);
+    }
+
+    [Fact]
+    public void NetBoosterOptimizeShowsItsResultAndTellsTheDashboard()
+    {
+        var repaired = Repaired();
+        var optimize = new NetBoosterOptimizeViewModel(null, m_Events);
+        m_Events.GetEvent<NetBoosterOptimizeSelectedEvent>().Publish(0);
+        Assert.True(optimize.InitialState);
+
+        optimize.OptimizeButtonCommand.Execute(null);
+        Assert.True(optimize.NetBoosterConfirm);
+        optimize.OptimizeOKButtonCommand.Execute(null);
+        WaitFor(() => optimize.OptimizeResultsState);
+        Assert.False(optimize.NetBoosterConfirm);
+        WaitFor(() => { lock (repaired) return repaired.Contains((int)ToolEnum.NetBoosterToolID); });
+    }
+
+    [Fact]
+    public void NetBoosterRestoreToWindowsDefaultShowsItsResult()
+    {
+        var restore = new NetBoosterRestoreViewModel(null, m_Events);
+        m_Events.GetEvent<NetBoosterRestoreSelectedEvent>().Publish(0);
+        Assert.True(restore.RadioRestoreOriginal);
+
+        restore.RadioRestoreOriginal = false;
+        restore.RestoreButtonCommand.Execute(null);
+        restore.OptimizeOKButtonCommand.Execute(null);
+        WaitFor(() => restore.RestoreResultsWindowsState);
+        Assert.False(restore.RestoreResultsState);
+    }
+
+    private class NetTunerProbe : NetTunerViewModel
+    {
+        public NetTunerProbe(IEventAggregator events) : base(null, events) { }
+        public dynamic Settings { get { return prop; } }
+        public string Mode { get { return m_OptMode.ToString(); } }
+    }
+
+    // Apply sends the typed numbers as text and every other setting as its code; after the write
+    // the settings are read once more, and the reads stop there.
+    [Fact]
+    public void NetTunerApplySendsSettingCodesThenReadsTheSettingsOnce()
+    {
+        var tuner = new NetTunerProbe(m_Events);
+        int ends = 0;
+        m_Events.GetEvent<NetTunerSelectedEvent>().Publish(0);
+        tuner.ToolModel.ActionEnd += (tool, e) => Interlocked.Increment(ref ends);
+        WaitFor(() => tuner.Mode == "ReadCurrentSettings" && !tuner.OKButtonCommandEnabled && ends == 0 || ends >= 1);
+
+        tuner.TCP_MTU_Value = "1400";
+        tuner.TCP_ECN_CAPABILITY_idx = 2;
+        tuner.TCP_RCV_WIN_AUTO_TUN_idx = 3;
+        tuner.ApplyButtonCommand.Execute(null);
+        Assert.Equal("WriteCurrentSettings", tuner.Mode);
+        Assert.True(tuner.NetBoosterConfirm);
+        Assert.Equal("1400", (string)tuner.Settings.TCP_MTU_Value);
+        Assert.Equal(2, (int)tuner.Settings.TCP_ECN_CAPABILITY);
+        Assert.Equal(3, (int)tuner.Settings.TCP_RCV_WIN_AUTO_TUN);
+
+        int before = ends;
+        tuner.OptimizeOKButtonCommand.Execute(null);
+        WaitFor(() => ends >= before + 2);
+        Thread.Sleep(500);
+        Assert.Equal(before + 2, ends);
+        Assert.Equal("ReadCurrentSettings", tuner.Mode);
+    }
+
+    // On = index 0, off = 1; SmartScreen "Prompt" = 1. The tool counts as repaired once
+    // telemetry, Wi-Fi Sense and peer delivery are all off.
+    [Fact]
+    public void PrivacyShieldShowsTheSettingsAndReportsRepairedWhenAllAreOff()
+    {
+        var repaired = Repaired();
+        var shield = new PrivacyShieldViewModel(null, m_Events);
+        m_Events.GetEvent<PrivacyShieldSelectedEvent>().Publish(0);
+        WaitFor(() => shield.TxtHeaderToolName != null);
+        Assert.Equal(0, shield.TelemetryIdx);
+        Assert.Equal(1, shield.WifiSenseIdx);
+        Assert.Equal(1, shield.WUDOIdx);
+        Assert.Equal(1, shield.SmartScreenIdx);
+
+        shield.TelemetryIdx = 1;
+        WaitFor(() => { lock (repaired) return repaired.Contains((int)ToolEnum.PrivacyShieldToolID); });
+        Assert.NotNull(shield.ToolModel.ReadToolResult(ActionEnum.Apply, "Normal"));
+    }
+}
