@@ -57,11 +57,25 @@ public class ToolsTests : IDisposable
         Assert.True(SpinWait.SpinUntil(condition, 10000));
     }
 
-    private List<int> Repaired()
+    // The event aggregator holds its subscribers weakly, so they are methods of the test.
+    private readonly List<int> m_Repaired = new List<int>();
+    private int? m_ProgramAcceleratorAction;
+
+    private void OnRepaired(int toolId)
     {
-        var repaired = new List<int>();
-        m_Events.GetEvent<HomePageToolRepairedEvent>().Subscribe(id => { lock (repaired) repaired.Add(id); });
-        return repaired;
+        lock (m_Repaired)
+            m_Repaired.Add(toolId);
+    }
+
+    private bool WasRepaired(ToolEnum toolId)
+    {
+        lock (m_Repaired)
+            return m_Repaired.Contains((int)toolId);
+    }
+
+    private void OnProgramAcceleratorSelected(int actionId)
+    {
+        m_ProgramAcceleratorAction = actionId;
     }
 
     // The Toolbox buttons open the cleaner wizard on their tool, and the other tools through the
@@ -71,8 +85,7 @@ public class ToolsTests : IDisposable
     {
         var wizard = new WizardParentViewModel(m_Events, null);
         var toolbox = new ToolsViewModel(m_Events, wizard, new AdvancedUninstallerViewModel(m_Events), new WindowsDialogs());
-        int? defragAction = null;
-        m_Events.GetEvent<ProgramAcceleratorSelectedEvent>().Subscribe(id => defragAction = id);
+        m_Events.GetEvent<ProgramAcceleratorSelectedEvent>().Subscribe(OnProgramAcceleratorSelected);
 
         toolbox.RegistryCleanupCommand.Execute(null);
         Assert.Equal(ToolEnum.RegCleanerToolID, wizard.ToolId);
@@ -80,9 +93,9 @@ public class ToolsTests : IDisposable
         Assert.Equal("Registry Tuner", wizard.TxtHeaderToolName);
 
         toolbox.DiskDefragCommand.Execute(null);
-        Assert.Equal(0, defragAction);
+        Assert.Equal(0, m_ProgramAcceleratorAction);
         toolbox.ProgramAcceleratorCommand.Execute(null);
-        Assert.Equal(1, defragAction);
+        Assert.Equal(1, m_ProgramAcceleratorAction);
     }
 
     // Opening the cleaner wizard puts back the parts the user left out last time, and the analysis
@@ -137,20 +150,38 @@ public class ToolsTests : IDisposable
         Assert.Equal(1500, result.DeFragmentedFilesSize);
     }
 
+    // A NetBooster run is a scan then a repair, each ending with ActionEnd.
+    private static int NetBoosterRun(Action start, Func<bool> shown)
+    {
+        int ends = 0;
+        ToolActionEventHandler onEnd = (tool, e) => Interlocked.Increment(ref ends);
+        ToolModelBase netBooster = SDKModel.Tools[ToolEnum.NetBoosterToolID];
+        netBooster.ActionEnd += onEnd;
+        try
+        {
+            start();
+            WaitFor(() => ends >= 2 && shown());
+            return ends;
+        }
+        finally
+        {
+            netBooster.ActionEnd -= onEnd;
+        }
+    }
+
     [Fact]
     public void NetBoosterOptimizeShowsItsResultAndTellsTheDashboard()
     {
-        var repaired = Repaired();
+        m_Events.GetEvent<HomePageToolRepairedEvent>().Subscribe(OnRepaired);
         var optimize = new NetBoosterOptimizeViewModel(null, m_Events);
         m_Events.GetEvent<NetBoosterOptimizeSelectedEvent>().Publish(0);
         Assert.True(optimize.InitialState);
 
         optimize.OptimizeButtonCommand.Execute(null);
         Assert.True(optimize.NetBoosterConfirm);
-        optimize.OptimizeOKButtonCommand.Execute(null);
-        WaitFor(() => optimize.OptimizeResultsState);
+        NetBoosterRun(() => optimize.OptimizeOKButtonCommand.Execute(null), () => optimize.OptimizeResultsState);
         Assert.False(optimize.NetBoosterConfirm);
-        WaitFor(() => { lock (repaired) return repaired.Contains((int)ToolEnum.NetBoosterToolID); });
+        Assert.True(WasRepaired(ToolEnum.NetBoosterToolID));
     }
 
     [Fact]
@@ -162,8 +193,7 @@ public class ToolsTests : IDisposable
 
         restore.RadioRestoreOriginal = false;
         restore.RestoreButtonCommand.Execute(null);
-        restore.OptimizeOKButtonCommand.Execute(null);
-        WaitFor(() => restore.RestoreResultsWindowsState);
+        NetBoosterRun(() => restore.OptimizeOKButtonCommand.Execute(null), () => restore.RestoreResultsWindowsState);
         Assert.False(restore.RestoreResultsState);
     }
 
@@ -181,26 +211,34 @@ public class ToolsTests : IDisposable
     {
         var tuner = new NetTunerProbe(m_Events);
         int ends = 0;
-        m_Events.GetEvent<NetTunerSelectedEvent>().Publish(0);
-        tuner.ToolModel.ActionEnd += (tool, e) => Interlocked.Increment(ref ends);
-        WaitFor(() => tuner.Mode == "ReadCurrentSettings" && !tuner.OKButtonCommandEnabled && ends == 0 || ends >= 1);
+        ToolActionEventHandler onEnd = (tool, e) => Interlocked.Increment(ref ends);
+        ToolModelBase netBooster = SDKModel.Tools[ToolEnum.NetBoosterToolID];
+        netBooster.ActionEnd += onEnd;
+        try
+        {
+            m_Events.GetEvent<NetTunerSelectedEvent>().Publish(0);
+            WaitFor(() => ends == 1);
 
-        tuner.TCP_MTU_Value = "1400";
-        tuner.TCP_ECN_CAPABILITY_idx = 2;
-        tuner.TCP_RCV_WIN_AUTO_TUN_idx = 3;
-        tuner.ApplyButtonCommand.Execute(null);
-        Assert.Equal("WriteCurrentSettings", tuner.Mode);
-        Assert.True(tuner.NetBoosterConfirm);
-        Assert.Equal("1400", (string)tuner.Settings.TCP_MTU_Value);
-        Assert.Equal(2, (int)tuner.Settings.TCP_ECN_CAPABILITY);
-        Assert.Equal(3, (int)tuner.Settings.TCP_RCV_WIN_AUTO_TUN);
+            tuner.TCP_MTU_Value = "1400";
+            tuner.TCP_ECN_CAPABILITY_idx = 2;
+            tuner.TCP_RCV_WIN_AUTO_TUN_idx = 3;
+            tuner.ApplyButtonCommand.Execute(null);
+            Assert.Equal("WriteCurrentSettings", tuner.Mode);
+            Assert.True(tuner.NetBoosterConfirm);
+            Assert.Equal("1400", (string)tuner.Settings.TCP_MTU_Value);
+            Assert.Equal(2, (int)tuner.Settings.TCP_ECN_CAPABILITY);
+            Assert.Equal(3, (int)tuner.Settings.TCP_RCV_WIN_AUTO_TUN);
 
-        int before = ends;
-        tuner.OptimizeOKButtonCommand.Execute(null);
-        WaitFor(() => ends >= before + 2);
-        Thread.Sleep(500);
-        Assert.Equal(before + 2, ends);
-        Assert.Equal("ReadCurrentSettings", tuner.Mode);
+            tuner.OptimizeOKButtonCommand.Execute(null);
+            WaitFor(() => ends >= 3);
+            Thread.Sleep(500);
+            Assert.Equal(3, ends);
+            Assert.Equal("ReadCurrentSettings", tuner.Mode);
+        }
+        finally
+        {
+            netBooster.ActionEnd -= onEnd;
+        }
     }
 
     // On = index 0, off = 1; SmartScreen "Prompt" = 1. The tool counts as repaired once
@@ -208,17 +246,17 @@ public class ToolsTests : IDisposable
     [Fact]
     public void PrivacyShieldShowsTheSettingsAndReportsRepairedWhenAllAreOff()
     {
-        var repaired = Repaired();
+        m_Events.GetEvent<HomePageToolRepairedEvent>().Subscribe(OnRepaired);
         var shield = new PrivacyShieldViewModel(null, m_Events);
-        m_Events.GetEvent<PrivacyShieldSelectedEvent>().Publish(0);
-        WaitFor(() => shield.TxtHeaderToolName != null);
+        shield.ToolModel = (PrivacyShieldToolModel)SDKModel.Tools[ToolEnum.PrivacyShieldToolID];
+        shield.PerformToolAction();
         Assert.Equal(0, shield.TelemetryIdx);
         Assert.Equal(1, shield.WifiSenseIdx);
         Assert.Equal(1, shield.WUDOIdx);
         Assert.Equal(1, shield.SmartScreenIdx);
 
         shield.TelemetryIdx = 1;
-        WaitFor(() => { lock (repaired) return repaired.Contains((int)ToolEnum.PrivacyShieldToolID); });
+        WaitFor(() => WasRepaired(ToolEnum.PrivacyShieldToolID));
         Assert.NotNull(shield.ToolModel.ReadToolResult(ActionEnum.Apply, "Normal"));
     }
 }

@@ -74,7 +74,8 @@ namespace talnenia.SDKModels
         {
             twmDOD,         //default
             twmCustomPattern,
-            twmCustomRandom
+            twmCustomRandom,
+            MinimalWipe
         };
     }
 }

@@ -136,22 +136,20 @@ namespace SM
             }
 
             string defaultView;
-            if (DefaultViews.TryGetValue(regionName, out defaultView))
+            try
             {
-                ShowInHost(regionName, m_Container.GetExportedValue<object>(defaultView));
+                if (DefaultViews.TryGetValue(regionName, out defaultView))
+                {
+                    ((ContentControl)host).Content = m_Container.GetExportedValue<object>(defaultView);
+                }
+                else if (views.Count > 0)
+                {
+                    ((ContentControl)host).Content = views[0];
+                }
             }
-            else if (views.Count > 0)
+            catch (Exception ex)
             {
-                ShowInHost(regionName, views[0]);
-            }
-        }
-
-        private void ShowInHost(string regionName, object view)
-        {
-            ContentControl host = m_RegionHosts[regionName];
-            if (host.Content != view)
-            {
-                host.Content = view;
+                Controller.Log("Bootstrapper: the default view of " + regionName + " cannot be shown", ex, Category.Exception, Priority.High);
             }
         }
 
