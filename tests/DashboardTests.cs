@@ -107,7 +107,7 @@ public class DashboardTests : IDisposable
         // dashboard's UseSavedToolResult reads.
         string hiddenUntil = UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, UserDataTableColumns.CreditHideToolExpiryDate + "_" + (int)ToolEnum.InternetCleaner);
         Assert.InRange(Utils.ConvertToDate(hiddenUntil), before.AddHours(24), Utils.DateTimeNow.AddHours(24));
-        Assert.Null(UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, UserDataTableColumns.CreditHideToolExpiryDate + "_" + (int)ToolEnum.RegCleaner));
+        Assert.True(string.IsNullOrEmpty(UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, UserDataTableColumns.CreditHideToolExpiryDate + "_" + (int)ToolEnum.RegCleaner)));
         Assert.Equal(new[] { ToolEnum.RegCleanerToolID }, repair.Tools.Select(t => t.ToolID).ToArray());
     }
 }

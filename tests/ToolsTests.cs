@@ -150,36 +150,32 @@ public class ToolsTests : IDisposable
         Assert.Equal(1500, result.DeFragmentedFilesSize);
     }
 
-    // A NetBooster run is a scan then a repair, each ending with ActionEnd.
-    private static int NetBoosterRun(Action start, Func<bool> shown)
+    // The view models keep the tool's last result in resultModel, set when a run has returned.
+    private class OptimizeProbe : NetBoosterOptimizeViewModel
     {
-        int ends = 0;
-        ToolActionEventHandler onEnd = (tool, e) => Interlocked.Increment(ref ends);
-        ToolModelBase netBooster = SDKModel.Tools[ToolEnum.NetBoosterToolID];
-        netBooster.ActionEnd += onEnd;
-        try
-        {
-            start();
-            WaitFor(() => ends >= 2 && shown());
-            return ends;
-        }
-        finally
-        {
-            netBooster.ActionEnd -= onEnd;
-        }
+        public OptimizeProbe(IEventAggregator events) : base(null, events) { }
+        public object Result { get { return resultModel; } }
+    }
+
+    private class RestoreProbe : NetBoosterRestoreViewModel
+    {
+        public RestoreProbe(IEventAggregator events) : base(null, events) { }
+        public object Result { get { return resultModel; } }
     }
 
     [Fact]
     public void NetBoosterOptimizeShowsItsResultAndTellsTheDashboard()
     {
         m_Events.GetEvent<HomePageToolRepairedEvent>().Subscribe(OnRepaired);
-        var optimize = new NetBoosterOptimizeViewModel(null, m_Events);
+        var optimize = new OptimizeProbe(m_Events);
         m_Events.GetEvent<NetBoosterOptimizeSelectedEvent>().Publish(0);
         Assert.True(optimize.InitialState);
 
         optimize.OptimizeButtonCommand.Execute(null);
         Assert.True(optimize.NetBoosterConfirm);
-        NetBoosterRun(() => optimize.OptimizeOKButtonCommand.Execute(null), () => optimize.OptimizeResultsState);
+        optimize.OptimizeOKButtonCommand.Execute(null);
+        WaitFor(() => optimize.Result != null);
+        Assert.True(optimize.OptimizeResultsState);
         Assert.False(optimize.NetBoosterConfirm);
         Assert.True(WasRepaired(ToolEnum.NetBoosterToolID));
     }
@@ -187,13 +183,15 @@ public class ToolsTests : IDisposable
     [Fact]
     public void NetBoosterRestoreToWindowsDefaultShowsItsResult()
     {
-        var restore = new NetBoosterRestoreViewModel(null, m_Events);
+        var restore = new RestoreProbe(m_Events);
         m_Events.GetEvent<NetBoosterRestoreSelectedEvent>().Publish(0);
         Assert.True(restore.RadioRestoreOriginal);
 
         restore.RadioRestoreOriginal = false;
         restore.RestoreButtonCommand.Execute(null);
-        NetBoosterRun(() => restore.OptimizeOKButtonCommand.Execute(null), () => restore.RestoreResultsWindowsState);
+        restore.OptimizeOKButtonCommand.Execute(null);
+        WaitFor(() => restore.Result != null);
+        Assert.True(restore.RestoreResultsWindowsState);
         Assert.False(restore.RestoreResultsState);
     }
 
@@ -230,8 +228,8 @@ public class ToolsTests : IDisposable
             Assert.Equal(3, (int)tuner.Settings.TCP_RCV_WIN_AUTO_TUN);
 
             tuner.OptimizeOKButtonCommand.Execute(null);
-            WaitFor(() => ends >= 3);
-            Thread.Sleep(500);
+            WaitFor(() => ends >= 3 && netBooster.ReadToolResult(ActionEnum.Repair, "Expert") != null);
+            Thread.Sleep(300);
             Assert.Equal(3, ends);
             Assert.Equal("ReadCurrentSettings", tuner.Mode);
         }

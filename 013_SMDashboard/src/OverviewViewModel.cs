@@ -277,9 +277,9 @@ namespace SM.Dashboard
                 {
                     m_StartupOptimizer.QueryCancel -= SOQueryCancelCallback;
                     m_StartupOptimizer.ResetCancel -= SOResetCancelCallback;
+                    m_StartupOptimizer.QueryCancel += SOQueryCancelCallback;
+                    m_StartupOptimizer.ResetCancel += SOResetCancelCallback;
                 }
-                m_StartupOptimizer.QueryCancel += SOQueryCancelCallback;
-                m_StartupOptimizer.ResetCancel += SOResetCancelCallback;
                 var result = ((StartupOptimizerToolResult)m_StartupOptimizer.PerformAnalysis(ProfileEnum.Start.ToString(), false, "")).ToString();
                 // Stored as text. OnViewLoadedEvent only checks whether this column is empty.
                 UserDBController.Instance.InsertValue(ControllerTables.HomePageTable, UserDataTableColumns.SOSnapshot, result);

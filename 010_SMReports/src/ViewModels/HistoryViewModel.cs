@@ -2,9 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using System.Linq;
-using System.Windows.Input;
 
-using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.ViewModel;
@@ -26,18 +24,10 @@ namespace SM.Reports.ViewModels
         [ImportingConstructor]
         public HistoryViewModel(IEventAggregator eventAggregator)
         {
-            RefreshCommand = new DelegateCommand(LoadHistory);
             eventAggregator.GetEvent<HistorySelectedEvent>().Subscribe(OnViewLoadedEvent);
         }
 
-        public ICommand RefreshCommand { get; set; }
-
         void OnViewLoadedEvent(int toolId)
-        {
-            LoadHistory();
-        }
-
-        void LoadHistory()
         {
             try
             {

@@ -85,7 +85,7 @@ namespace SM.Tools.Wizards.ViewModels
         #region Constructors
 
         /// <summary>
-        /// The class is exported as a shared part, so one instance serves every load of the view
+        /// The view model is exported as a shared part, so one instance serves every load of the view
         /// and keeps its fields between visits.
         /// </summary>
         [ImportingConstructor]
