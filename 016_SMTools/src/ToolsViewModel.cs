@@ -16,6 +16,8 @@ namespace SM.Tools
     /// wizards full size with the event their view model waits for, and the System Shield, Drive
     /// Scrubber and Search and Recover pages in the main region. Those pages check their own
     /// licence when they load; the flags below only hide the sections the licence does not cover.
+    /// The Incinerator, System Troubleshooter, System Restore, Reset and Super Control Panel
+    /// buttons name no screen of the program, so they have no command.
     /// </summary>
     [Export(typeof(ToolsViewModel))]
     [PartCreationPolicy(CreationPolicy.Shared)]
@@ -88,7 +90,11 @@ namespace SM.Tools
                 m_EventAggregator.GetEvent<SSQuarantineSelectedEvent>().Publish(0);
             });
             SystemShieldHistoryCommand = new DelegateCommand(() => AppContext.DisplayView("SSHistoryControl"));
-            DriveScrubberCommand = new DelegateCommand(() => AppContext.DisplayView("DriveScrubberWipeWizardControl"));
+            DriveScrubberCommand = new DelegateCommand(() =>
+            {
+                AppContext.DisplayView("DriveScrubberWipeWizardControl");
+                m_EventAggregator.GetEvent<DriveScrubberWipeWizardSelectedEvent>().Publish(0);
+            });
             DriveScrubberBootUSBCommand = new DelegateCommand(() =>
             {
                 AppContext.DisplayView("DSCreateBootableUSBWizardControl");
