@@ -5,6 +5,7 @@ using talnenia.Common;
 using talnenia.Infrastructure;
 using Xunit;
 
+[Collection("Engine")]
 public class InfrastructureTests
 {
     // The updater tells the running program about new definitions through CommonUtil's pipe

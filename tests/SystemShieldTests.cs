@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Microsoft.Practices.Prism.Events;
 using SM.SystemShield;
 using SM.SystemShield.ViewModels;
 using talnenia.Controller;
@@ -88,6 +90,31 @@ public class SystemShieldTests : IDisposable
 
         Assert.Equal(Eicar, File.ReadAllText(m_Infected));
         Assert.Empty(Quarantine());
+    }
+
+    [Fact]
+    public void QuarantineScreenRestoresOrDeletesTheQuarantinedFileOfARow()
+    {
+        string second = Path.Combine(m_ScanFolder, "second.com");
+        File.WriteAllText(second, Eicar);
+        int[] counts;
+        Assert.Equal(2, Scan(out counts).Count);
+
+        // The rows as the screen's listing builds them; the listing hands them over through the
+        // WPF dispatcher (which Mono lacks), so the screen's action on one row is called directly.
+        var rows = Quarantine().ToDictionary(i => i.Name, i => new SSQuarantineModel { Name = i.Name, Reason = i.Reason, Owner = i.Owner, Date = i.Date, SizeH = i.SizeH, SizeL = i.SizeL });
+        var screen = new SSQuarantineViewModel(new EventAggregator());
+        MethodInfo action = typeof(SSQuarantineViewModel).GetMethod("QuarantineItem", BindingFlags.NonPublic | BindingFlags.Instance);
+        Type actions = typeof(SSQuarantineViewModel).GetNestedType("QuarantineActions", BindingFlags.NonPublic);
+        Func<string, string, bool> take = (file, name) => (bool)action.Invoke(screen, new[] { rows[file], Enum.Parse(actions, name) });
+
+        Assert.True(take(m_Infected, "Restore"));
+        Assert.Equal(Eicar, File.ReadAllText(m_Infected));
+        Assert.True(take(second, "Delete"));
+        Assert.False(File.Exists(second));
+        Assert.Empty(Quarantine());
+        // A row whose item has left the quarantine finds nothing to act on.
+        Assert.False(take(second, "Delete"));
     }
 
     [Fact]

@@ -98,6 +98,24 @@ public class ToolsTests : IDisposable
         Assert.Equal(1, m_ProgramAcceleratorAction);
     }
 
+    // The dashboard cards' "Open tool" opens the cleaner wizard on the card's tool, and the
+    // NetBooster card NetBooster's own wizard.
+    [Fact]
+    public void DashboardOpenToolOpensTheWizardOfTheCard()
+    {
+        var wizard = new WizardParentViewModel(m_Events, null);
+        var optimize = new OptimizeProbe(m_Events);
+
+        m_Events.GetEvent<WizardSelectedEvent>().Publish((int)ToolEnum.SecurityOptimizer);
+        Assert.Equal(ToolEnum.SecurityOptimizerToolID, wizard.ToolId);
+        Assert.True(wizard.IsAnalyzeState);
+        Assert.False(optimize.InitialState);
+
+        m_Events.GetEvent<WizardSelectedEvent>().Publish((int)ToolEnum.NetValueBost);
+        Assert.True(optimize.InitialState);
+        Assert.Equal(ToolEnum.SecurityOptimizerToolID, wizard.ToolId);
+    }
+
     // Opening the cleaner wizard puts back the parts the user left out last time, and the analysis
     // covers only the parts selected.
     [Fact]

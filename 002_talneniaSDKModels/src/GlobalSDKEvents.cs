@@ -16,8 +16,7 @@ namespace talnenia.SDKModels
 
         public static void FirePendingActionEvent(ToolEnum toolId, ActionEnum action, bool pending)
         {
-            // This throws too when there are no subscribers.
-            PendingActionEvent(toolId, action, pending);
+            PendingActionEvent?.Invoke(toolId, action, pending);
         }
     }
 }

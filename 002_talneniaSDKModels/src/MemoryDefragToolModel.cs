@@ -44,7 +44,8 @@ namespace talnenia.SDKModels
                 TotalMemoryFmt = Utils.FormatBytes(TotalMemory);
                 AvailableMemoryFmt = Utils.FormatBytes(available);
                 MemoryInUseFmt = Utils.FormatBytes(TotalMemory - available);
-                RecoveredMemoryFmt = Utils.FormatBytes(RecoveredMemory);
+                // Empty when nothing was recovered, as the memory card and Memory Mechanic read it.
+                RecoveredMemoryFmt = RecoveredMemory > 0 ? Utils.FormatBytes(RecoveredMemory) : string.Empty;
             }
         }
     }

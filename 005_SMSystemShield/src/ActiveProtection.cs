@@ -34,8 +34,7 @@ namespace SM.SystemShield
                 // The callback is stored before the engine starts, so a detection raised during
                 // setup already reaches the caller.
                 VirusDetected = virusDetect;
-                protection = (CVSEActiveProtection)Activator.CreateInstance(
-                    Type.GetTypeFromCLSID(new Guid("42C0AB1E-AA62-4C9C-BC16-B5D0ED048246")));
+                protection = new CVSEActiveProtection();
                 protection.Initialize();
 
                 // Events are hooked before the scanning mode is applied, so no detection raised

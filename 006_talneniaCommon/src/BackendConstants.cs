@@ -4,11 +4,11 @@ namespace talnenia.Common
 {
     /// <summary>
     /// Download and upload locations. They lie under one base address, taken from the
-    /// TALNENIA_UPDATE_URL environment variable when it is set.
+    /// TALNENIA_UPDATE_URL environment variable when it is set, else this machine.
     /// </summary>
     public static class BackendConstants
     {
-        private const string DefaultUpdateUrl = "https://update.talnenia.com/";
+        private const string DefaultUpdateUrl = "http://localhost/";
 
         private static string UpdateUrl
         {

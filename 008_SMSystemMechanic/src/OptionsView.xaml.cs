@@ -356,7 +356,7 @@ namespace SM.SystemMechanic
             HideToolId = toolId;
             try
             {
-                ToolModelBase toolModel = SDKModel.Tools[HideToolId];
+                ToolModelBase toolModel = SDKModel.Tools[(ToolEnum)HideToolId];
                 HideDialogTitle = toolModel.ProblemDescription;
                 // For this id the tool's DisplayName is the title rather than its problem
                 // description.

@@ -10,7 +10,7 @@ namespace SM.Reports
     /// Interaction logic for IntelliStatusView.xaml
     /// </summary>
     [Export("IntelliStatusView")]
-    [ViewExport(RegionName = "MainRegion")]
+    [ViewExport(RegionName = "Reports_PCStatusRegion")]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class IntelliStatusView : UserControl
     {

@@ -2,6 +2,8 @@
 // its typed UserData and NameValueColumns). The tables of name/value rows, the list settings and
 // the history rows are kept in one JSON file, by default
 // %LOCALAPPDATA%\talnenia\UserDB.json; the environment variable TALNENIA_USERDB names another file.
+// Until that file is written, the store holds the installed defaults of UserDB.default.json
+// (in the program's folder).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -240,11 +242,13 @@ namespace talnenia.Controller.SQLite
             m_Store = new Store();
             m_LoadedPath = path;
             m_LoadedWriteTime = default(DateTime);
-            if (!File.Exists(path))
+            // A store not written yet holds the settings the product installs with.
+            string source = File.Exists(path) ? path : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UserDB.default.json");
+            if (!File.Exists(source))
                 return;
             try
             {
-                m_Store = JsonConvert.DeserializeObject<Store>(File.ReadAllText(path)) ?? new Store();
+                m_Store = JsonConvert.DeserializeObject<Store>(File.ReadAllText(source)) ?? new Store();
                 m_LoadedWriteTime = File.GetLastWriteTimeUtc(path);
             }
             catch (Exception ex)

@@ -145,9 +145,9 @@ namespace SM.SystemShield.ViewModels
             // handed over through the Dispatcher below.
             SSModels = new ObservableCollection<SSQuarantineModel>();
 
-            // The engine's quarantine manager is created from its COM class id; it must be
-            // initialized before enumerating and uninitialized afterwards.
-            var manager = (CVSEQuarantineManager)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("497EAC25-ACDE-4055-915B-DCE4F823DDB1")));
+            // The engine's quarantine manager must be initialized before enumerating and
+            // uninitialized afterwards.
+            var manager = new CVSEQuarantineManager();
             var models = new ObservableCollection<SSQuarantineModel>();
             try
             {
@@ -362,7 +362,7 @@ namespace SM.SystemShield.ViewModels
         private bool QuarantineItem(SSQuarantineModel qModel, QuarantineActions actionId)
         {
             bool returnValue = false;
-            var manager = (CVSEQuarantineManager)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("497EAC25-ACDE-4055-915B-DCE4F823DDB1")));
+            var manager = new CVSEQuarantineManager();
             try
             {
                 manager.Initialize(0);

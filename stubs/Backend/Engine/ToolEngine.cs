@@ -8,7 +8,8 @@
 //   "pc":    by tool id, what that tool finds on the PC: "items" plus any other result fields.
 // An analysis reports the items of the selected tools; a repair or an uninstall removes the
 // selected items from "pc" and writes the file back; a rollback puts a repair's items back. Every
-// other action reports the state like an analysis. Each tool run calls the progress sink.
+// other action reports the state like an analysis. Each tool run calls the progress sink; a run
+// the sink cancels stops there and calls its ResetCancel.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -20,7 +21,7 @@ using talnenia.SDKCommon;
 
 namespace talnenia.SDKController
 {
-    public static class ToolEngine
+    public static partial class ToolEngine
     {
         public const string StateVariable = "TALNENIA_ENGINE_STATE";
         private static readonly object s_Lock = new object();
@@ -133,7 +134,9 @@ namespace talnenia.SDKController
                 {
                     if (Sink.QueryCancel(index, level, toolId))
                     {
+                        // The tool stops and tells its listeners the cancel is done.
                         skipped += work.Count - i;
+                        Sink.ResetCancel(index, level, toolId);
                         break;
                     }
                     JToken item = work[i];

@@ -53,6 +53,7 @@ namespace SM.Tools.Wizards.ViewModels
             if (eventAggregator != null)
             {
                 m_EventAggregator.GetEvent<AppCloseEvent>().Subscribe(OnAppCloseEvent);
+                m_EventAggregator.GetEvent<WizardSelectedEvent>().Subscribe(OnWizardSelectedEvent);
             }
 
             ExitButtonCommand = new DelegateCommand(ExitButtonClick);
@@ -103,6 +104,22 @@ namespace SM.Tools.Wizards.ViewModels
         void OnAppCloseEvent(string appClose)
         {
             CancelClickEvent();
+        }
+
+        /// <summary>
+        /// The dashboard cards' "Open tool": the cleaner wizard on that tool, or NetBooster's own
+        /// wizard, opened as the Toolbox opens them.
+        /// </summary>
+        void OnWizardSelectedEvent(int toolId)
+        {
+            if (toolId == (int)ToolEnum.NetBoosterToolID)
+            {
+                AppContext.DisplayFullView("NetBoosterOptimizeView");
+                m_EventAggregator.GetEvent<NetBoosterOptimizeSelectedEvent>().Publish(0);
+                return;
+            }
+            Init((ToolEnum)toolId);
+            AppContext.DisplayFullView("WizardParentControl");
         }
 
         void ExcludeItemClick(object obj)
