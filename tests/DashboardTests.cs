@@ -1,47 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using talnenia.Common;
 using talnenia.Controller;
 using talnenia.Controller.SQLite;
 using talnenia.SDKCommon;
-using talnenia.SDKController;
 using talnenia.SDKModels;
 using Xunit;
-
-/// <summary>
-/// A simulated PC for the engine stand-in (the default tools, the "pc" state given) and an empty
-/// settings store, both in a temporary folder.
-/// </summary>
-internal sealed class EngineSandbox : IDisposable
-{
-    private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "engine-" + Guid.NewGuid().ToString("N"));
-    private readonly string m_OldState = Environment.GetEnvironmentVariable(ToolEngine.StateVariable);
-    private readonly string m_OldUserDB = Environment.GetEnvironmentVariable("TALNENIA_USERDB");
-
-    public EngineSandbox(string pc)
-    {
-        Directory.CreateDirectory(m_Folder);
-        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, null);
-        var state = JObject.Parse(File.ReadAllText(ToolEngine.StatePath));
-        state["pc"] = JObject.Parse(pc);
-        string path = Path.Combine(m_Folder, "pc.json");
-        File.WriteAllText(path, state.ToString());
-        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, path);
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(m_Folder, "UserDB.json"));
-        UserDBController.Instance.PrepareUserData();
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, m_OldState);
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", m_OldUserDB);
-        UserDBController.Instance.PrepareUserData();
-        Directory.Delete(m_Folder, true);
-    }
-}
 
 // The dashboard (013) loads WPF, so these run the home-page tool as OverviewViewModel does
 // (RunAnalyze, PerformToolRepair) and check what its card, rating and hide rules read.

@@ -51,7 +51,8 @@ public class InstallerHelperTests : IDisposable
         Assert.False(Directory.Exists(Path.Combine(commonData, "talneniaGovernor")));
 
         string exe = typeof(SMInstallerHelper.InstallerHelper).Assembly.Location;
-        var start = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args)) { UseShellExecute = false };
+        // Its Windows paths (C:\Program Files\...) are relative names here: they resolve in the sandbox.
+        var start = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args)) { UseShellExecute = false, WorkingDirectory = m_Root };
         start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Registry;
         start.EnvironmentVariables["HOME"] = Home;
         start.EnvironmentVariables["TMPDIR"] = Path.Combine(m_Root, "tmp");

@@ -1,11 +1,9 @@
 using System;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using talnenia.Controller;
 using talnenia.Controller.SQLite;
 using talnenia.SDKCommon;
-using talnenia.SDKController;
 using talnenia.SDKModels;
 using Xunit;
 
@@ -14,35 +12,16 @@ using Xunit;
 [Collection("Engine")]
 public class SDKModelsTests : IDisposable
 {
-    private readonly string m_Sandbox = Path.Combine(Path.GetTempPath(), "sdkmodels-" + Guid.NewGuid().ToString("N"));
-    private readonly string m_State;
-    private readonly string m_OldState = Environment.GetEnvironmentVariable(ToolEngine.StateVariable);
-    private readonly string m_OldUserDB = Environment.GetEnvironmentVariable("TALNENIA_USERDB");
-
-    public SDKModelsTests()
-    {
-        Directory.CreateDirectory(m_Sandbox);
-        m_State = Path.Combine(m_Sandbox, "pc.json");
-        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, null);
-        var state = JObject.Parse(File.ReadAllText(ToolEngine.StatePath));
-        state["pc"] = JObject.Parse(@"{
-            '6010': { 'items': [
-                { 'display_name': 'HKCU\\Software\\Classes\\.abc', 'root': 1, 'key': 'Software\\Classes\\.abc', 'problem': 'Missing file', 'problem_type': 1 },
-                { 'display_name': 'HKCU\\Software\\Classes\\.xyz', 'root': 1, 'key': 'Software\\Classes\\.xyz', 'problem': 'Missing file', 'problem_type': 1 } ] },
-            '6050': { 'items': [
-                { 'display_name': 'HKLM\\Uninstall\\OldTool', 'root': 2, 'key': 'Uninstall\\OldTool', 'problem': 'Not installed', 'problem_type': 0 } ] } }");
-        File.WriteAllText(m_State, state.ToString());
-        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, m_State);
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(m_Sandbox, "UserDB.json"));
-        UserDBController.Instance.PrepareUserData();
-    }
+    private readonly EngineSandbox m_Sandbox = new EngineSandbox(@"{
+        '6010': { 'items': [
+            { 'display_name': 'HKCU\\Software\\Classes\\.abc', 'root': 1, 'key': 'Software\\Classes\\.abc', 'problem': 'Missing file', 'problem_type': 1 },
+            { 'display_name': 'HKCU\\Software\\Classes\\.xyz', 'root': 1, 'key': 'Software\\Classes\\.xyz', 'problem': 'Missing file', 'problem_type': 1 } ] },
+        '6050': { 'items': [
+            { 'display_name': 'HKLM\\Uninstall\\OldTool', 'root': 2, 'key': 'Uninstall\\OldTool', 'problem': 'Not installed', 'problem_type': 0 } ] } }");
 
     public void Dispose()
     {
-        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, m_OldState);
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", m_OldUserDB);
-        UserDBController.Instance.PrepareUserData();
-        Directory.Delete(m_Sandbox, true);
+        m_Sandbox.Dispose();
     }
 
     private static ToolModelBase Registry

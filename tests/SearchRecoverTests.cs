@@ -1,10 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
-using talnenia.Controller.SQLite;
 using talnenia.SDKCommon;
-using talnenia.SDKController;
 using talnenia.SDKModels;
 using Xunit;
 
@@ -15,32 +12,14 @@ using Xunit;
 [Collection("Engine")]
 public class SearchRecoverTests : IDisposable
 {
-    readonly string m_Sandbox = Path.Combine(Path.GetTempPath(), "sr-tests-" + Guid.NewGuid().ToString("N"));
-    readonly string m_State = Environment.GetEnvironmentVariable(ToolEngine.StateVariable);
-    readonly string m_UserDB = Environment.GetEnvironmentVariable("TALNENIA_USERDB");
-
-    public SearchRecoverTests()
-    {
-        Directory.CreateDirectory(m_Sandbox);
-        // The engine's own tools, with a simulated PC holding two deleted files.
-        string defaultState = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Engine", "ToolEngine.json");
-        JObject state = JObject.Parse(File.ReadAllText(defaultState));
-        state["pc"] = JObject.Parse(@"{ '520': { 'items': [
-            { 'id': 1, 'name': 'report.doc', 'path': 'C:\\Users\\me', 'size': 2048, 'cond': 2, 'type': 'Document', 'del': '2024-01-05T00:00:00' },
-            { 'id': 2, 'name': 'photo.jpg', 'path': 'C:\\Users\\me', 'size': 4096, 'cond': 1, 'type': 'Picture', 'del': '2024-01-06T00:00:00' } ] } }");
-        string statePath = Path.Combine(m_Sandbox, "engine.json");
-        File.WriteAllText(statePath, state.ToString());
-        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, statePath);
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(m_Sandbox, "UserDB.json"));
-        UserDBController.Instance.PrepareUserData();
-    }
+    // The engine's own tools, with a simulated PC holding two deleted files.
+    readonly EngineSandbox m_Sandbox = new EngineSandbox(@"{ '520': { 'items': [
+        { 'id': 1, 'name': 'report.doc', 'path': 'C:\\Users\\me', 'size': 2048, 'cond': 2, 'type': 'Document', 'del': '2024-01-05T00:00:00' },
+        { 'id': 2, 'name': 'photo.jpg', 'path': 'C:\\Users\\me', 'size': 4096, 'cond': 1, 'type': 'Picture', 'del': '2024-01-06T00:00:00' } ] } }");
 
     public void Dispose()
     {
-        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, m_State);
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", m_UserDB);
-        UserDBController.Instance.PrepareUserData();
-        Directory.Delete(m_Sandbox, true);
+        m_Sandbox.Dispose();
     }
 
     [Fact]
@@ -58,7 +37,7 @@ public class SearchRecoverTests : IDisposable
             Assert.Equal(6144, result.Items.Sum(i => i.SpaceOccupied));
 
             result.Items[1].IsSelected = true;
-            SearchRecoverToolResult recovered = model.Recover(result, Path.Combine(m_Sandbox, "saved"));
+            SearchRecoverToolResult recovered = model.Recover(result, Path.Combine(m_Sandbox.Folder, "saved"));
             Assert.Equal(1, recovered.FilesRecovered);
             Assert.Equal(2, found);
 

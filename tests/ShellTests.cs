@@ -1,12 +1,12 @@
 using System;
+using System.Reflection;
 using Microsoft.Practices.Prism.Events;
 using talnenia.Infrastructure.Utils;
 using Xunit;
 
 // The activation panel as MainUserControlViewModel opens it (a new SerialNumberValidationViewModel,
-// then OnActivateNowEvent) and as its Activate button runs it: the key is refused (here already by
-// the connectivity check, which finds no Windows Internet API; on Windows by the licence back end)
-// and the panel shows an error with the key entry still open. The main program's views and
+// then OnActivateNowEvent) and as its Activate button runs it: the key is refused and the panel
+// shows an error with the key entry still open. The main program's views and
 // OptionsViewModel load WPF and cannot run here.
 [Collection("Engine")]
 public class ShellTests : IDisposable
@@ -32,9 +32,14 @@ public class ShellTests : IDisposable
         panel.SerialNumberActivationCommand.Execute(null);
 
         Assert.False(panel.SuccessDisplayState);
-        Assert.True(panel.ErrorOneState || panel.ErrorTwoState || panel.ErrorFourState || panel.ErrorSixState);
+        // Mono has no Windows Internet API: the connectivity check refuses first (code 1, error one).
+        Assert.True(panel.ErrorOneState);
         Assert.True(panel.SerialNumberDisplayState);
         Assert.True(panel.IsActivationEnabled);
         Assert.False(closed);
+
+        // Past that check, the licence back end's refusal comes back as code 4, the fourth error screen.
+        MethodInfo check = typeof(SerialNumberValidationViewModel).GetMethod("CheckForSerialNumber", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.Equal(4, check.Invoke(panel, new object[] { "ABCDEFGHIJKLMNOP", "" }));
     }
 }

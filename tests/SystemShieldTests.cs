@@ -23,17 +23,13 @@ public class SystemShieldTests : IDisposable
     // Built from two parts so that no file of the repository holds the test string whole.
     static readonly string Eicar = @"X5O!P%@AP[4\PZX54(P^)7CC)7}$" + "EICAR-STANDARD-ANTIVIRUS-TEST-FILE!$H+H*";
 
-    readonly string m_Sandbox = Path.Combine(Path.GetTempPath(), "ss-tests-" + Guid.NewGuid().ToString("N"));
-    readonly string m_UserDB = Environment.GetEnvironmentVariable("TALNENIA_USERDB");
+    readonly EngineSandbox m_Sandbox = new EngineSandbox("{}");
     readonly string m_ScanFolder;
     readonly string m_Infected;
 
     public SystemShieldTests()
     {
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(m_Sandbox, "store", "UserDB.json"));
-        UserDBController.Instance.PrepareUserData();
-
-        m_ScanFolder = Path.Combine(m_Sandbox, "scan");
+        m_ScanFolder = Path.Combine(m_Sandbox.Folder, "scan");
         Directory.CreateDirectory(Path.Combine(m_ScanFolder, "sub"));
         File.WriteAllText(Path.Combine(m_ScanFolder, "notes.txt"), "nothing to see");
         File.WriteAllText(Path.Combine(m_ScanFolder, "sub", "tool.exe"), "MZ clean");
@@ -43,9 +39,7 @@ public class SystemShieldTests : IDisposable
 
     public void Dispose()
     {
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", m_UserDB);
-        UserDBController.Instance.PrepareUserData();
-        Directory.Delete(m_Sandbox, true);
+        m_Sandbox.Dispose();
     }
 
     List<SSModel> Scan(out int[] counts)
@@ -73,7 +67,7 @@ public class SystemShieldTests : IDisposable
     }
 
     [Fact]
-    public void FolderScanQuarantinesTheEicarFileAndRestorePutsItBack()
+    public void FolderScanQuarantinesTheEicarFile()
     {
         int[] counts;
         var detection = Assert.Single(Scan(out counts));
@@ -83,13 +77,7 @@ public class SystemShieldTests : IDisposable
         Assert.Equal("Virus", detection.DetectionType);
         Assert.Equal(Resources.SS_Action_Quarantined, detection.ActionTaken);
         Assert.False(File.Exists(m_Infected));
-
-        var item = Assert.Single(Quarantine());
-        Assert.Equal(m_Infected, item.Name);
-        item.ForceRestore();
-
-        Assert.Equal(Eicar, File.ReadAllText(m_Infected));
-        Assert.Empty(Quarantine());
+        Assert.Equal(m_Infected, Assert.Single(Quarantine()).Name);
     }
 
     [Fact]

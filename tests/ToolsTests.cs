@@ -11,7 +11,6 @@ using talnenia.Controller;
 using talnenia.Controller.SQLite;
 using talnenia.Infrastructure;
 using talnenia.SDKCommon;
-using talnenia.SDKController;
 using talnenia.SDKModels;
 using Xunit;
 
@@ -21,35 +20,17 @@ using Xunit;
 [Collection("Engine")]
 public class ToolsTests : IDisposable
 {
-    private readonly string m_Sandbox = Path.Combine(Path.GetTempPath(), "tools-" + Guid.NewGuid().ToString("N"));
-    private readonly string m_State;
-    private readonly string m_OldState = Environment.GetEnvironmentVariable(ToolEngine.StateVariable);
-    private readonly string m_OldUserDB = Environment.GetEnvironmentVariable("TALNENIA_USERDB");
-    private readonly EventAggregator m_Events = new EventAggregator();
-
-    public ToolsTests()
-    {
-        Directory.CreateDirectory(m_Sandbox);
-        m_State = Path.Combine(m_Sandbox, "pc.json");
-        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, null);
-        var state = JObject.Parse(File.ReadAllText(ToolEngine.StatePath));
-        state["pc"]["290"] = JObject.Parse("{ 'smartscreen_status': 'Prompt', 'telemetry_enabled': true, 'wifisense_enabled': false, 'wudo_enabled': false }");
-        state["pc"]["190"] = JObject.Parse(@"{ 'drives': [
+    private readonly EngineSandbox m_Sandbox = new EngineSandbox(@"{
+        '290': { 'smartscreen_status': 'Prompt', 'telemetry_enabled': true, 'wifisense_enabled': false, 'wudo_enabled': false },
+        '190': { 'drives': [
             { 'drive': 'C:', 'file_fragmentation': 12, 'fragmented_files': 340, 'defragmented_files': 300, 'defragmented_files_size': 1000 },
             { 'drive': 'D:', 'file_fragmentation': 3, 'fragmented_files': 20, 'defragmented_files': 15, 'defragmented_files_size': 500 },
-            { 'drive': 'E:', 'file_fragmentation': 40, 'fragmented_files': 90, 'defragmented_files': 60 } ] }");
-        File.WriteAllText(m_State, state.ToString());
-        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, m_State);
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(m_Sandbox, "UserDB.json"));
-        UserDBController.Instance.PrepareUserData();
-    }
+            { 'drive': 'E:', 'file_fragmentation': 40, 'fragmented_files': 90, 'defragmented_files': 60 } ] } }", true);
+    private readonly EventAggregator m_Events = new EventAggregator();
 
     public void Dispose()
     {
-        Environment.SetEnvironmentVariable(ToolEngine.StateVariable, m_OldState);
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", m_OldUserDB);
-        UserDBController.Instance.PrepareUserData();
-        Directory.Delete(m_Sandbox, true);
+        m_Sandbox.Dispose();
     }
 
     private static void WaitFor(Func<bool> condition)
@@ -116,10 +97,10 @@ public class ToolsTests : IDisposable
         Assert.Equal(ToolEnum.SecurityOptimizerToolID, wizard.ToolId);
     }
 
-    // Opening the cleaner wizard puts back the parts the user left out last time, and the analysis
-    // covers only the parts selected.
+    // Opening the cleaner wizard puts back the parts the user left out last time (that an analysis
+    // covers only the selected parts is SDKModelsTests' rule).
     [Fact]
-    public void CleanerWizardAnalyzesThePartsSavedAsSelected()
+    public void CleanerWizardPutsBackThePartsSavedAsSelected()
     {
         UserDBController.Instance.InsertValue(ControllerTables.WizardToolSelection, ((int)ToolEnum.WinCleanerRecycleBinToolID).ToString(), false);
         var wizard = new WizardParentViewModel(m_Events, null);
@@ -129,9 +110,6 @@ public class ToolsTests : IDisposable
             wizard.Init(ToolEnum.WindowsCleanerToolID);
             Assert.False(recycleBin.IsSelected);
             Assert.True(wizard.IsAnalyzeEnabled);
-
-            var result = wizard.ToolModel.PerformAnalysis("AllSelected", false);
-            Assert.Equal(new[] { ToolEnum.WinCleanerTempFilesToolID }, result.Tools.Select(t => t.ToolID).ToArray());
         }
         finally
         {
@@ -153,7 +131,7 @@ public class ToolsTests : IDisposable
         uninstaller.UninstallCommand.Execute(null);
         WaitFor(() => !uninstaller.IsProgressState && uninstaller.InventoryItems != null && uninstaller.InventoryItems.Count == 1);
         Assert.Equal("Example Photo Viewer", uninstaller.InventoryItems[0].DisplayName);
-        Assert.Single(JObject.Parse(File.ReadAllText(m_State))["pc"]["250"]["items"]);
+        Assert.Single(JObject.Parse(File.ReadAllText(m_Sandbox.StateFile))["pc"]["250"]["items"]);
     }
 
     // A drive counts toward the defrag totals only with all three figures (E: lacks its size).

@@ -19,27 +19,24 @@ using Xunit;
 [Collection("Engine")]
 public class UpdaterTests : IDisposable
 {
-    private readonly string m_Sandbox = Path.Combine(Path.GetTempPath(), "UpdaterTests_" + Guid.NewGuid().ToString("N"));
+    private readonly EngineSandbox m_Sandbox = new EngineSandbox("{}");
     private readonly string m_Server;
     private readonly string m_DefsFolder = SmartUpdaterConstants.DefsFolder;
-    private readonly string m_UserDB = Environment.GetEnvironmentVariable("TALNENIA_USERDB");
     private readonly string m_UpdateUrl = Environment.GetEnvironmentVariable("TALNENIA_UPDATE_URL");
 
     public UpdaterTests()
     {
-        m_Server = Path.Combine(m_Sandbox, "server");
+        m_Server = Path.Combine(m_Sandbox.Folder, "server");
         Directory.CreateDirectory(Path.Combine(m_Server, "avdefs"));
-        SmartUpdaterConstants.DefsFolder = Path.Combine(m_Sandbox, "Defs");
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(m_Sandbox, "store", "UserDB.json"));
+        SmartUpdaterConstants.DefsFolder = Path.Combine(m_Sandbox.Folder, "Defs");
         Environment.SetEnvironmentVariable("TALNENIA_UPDATE_URL", new Uri(m_Server + "/").AbsoluteUri);
     }
 
     public void Dispose()
     {
         SmartUpdaterConstants.DefsFolder = m_DefsFolder;
-        Environment.SetEnvironmentVariable("TALNENIA_USERDB", m_UserDB);
         Environment.SetEnvironmentVariable("TALNENIA_UPDATE_URL", m_UpdateUrl);
-        Directory.Delete(m_Sandbox, true);
+        m_Sandbox.Dispose();
     }
 
     /// <summary>

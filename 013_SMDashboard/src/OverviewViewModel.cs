@@ -157,7 +157,7 @@ namespace SM.Dashboard
                 eventAggregator.GetEvent<OverviewSelectedEvent>().Subscribe(OnViewLoadedEvent);
                 eventAggregator.GetEvent<EntitlementUpdatedEvent>().Subscribe(OnEntitlementUpdate);
                 eventAggregator.GetEvent<HideClearedEvent>().Subscribe(OnHideClearned);
-                eventAggregator.GetEvent<SSDefsUpdatedEvent>().Subscribe(OnAVDefsUpdate);
+                eventAggregator.GetEvent<SystemShieldUpdateEvent>().Subscribe(OnAVDefsUpdate);
             }
             IsProgressVisible = false;
             this.AnalyzeNowCommand = new DelegateCommand(AnalyzeNowClick);

@@ -3,8 +3,8 @@
 // talnenia.EntitlementDefinitions.Entitlements. It answers as a product that was never activated
 // and it always refuses: no serial number exists, every serial or e-mail check answers
 // EntitlementErrorCode.ErrorCodeFour (activation key not found), the entitlement request raises
-// its ErrorEvent, every feature gate is closed and no repair quota is granted. Nothing (setting,
-// date, environment variable) changes that.
+// its ErrorEvent, the service counts as expired, every feature gate is closed and no repair quota
+// is granted. Nothing (setting, date, environment variable) changes that.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -118,9 +118,9 @@ namespace talnenia.Controller
         public static LicenseState LicenseState { get { return LicenseState.NoKey; } }
 
         /// <summary>
-        /// Never activated, so no service period ever began or ended.
+        /// The licence server refuses: no service period is in force.
         /// </summary>
-        public static bool IsServiceExpired { get { return false; } }
+        public static bool IsServiceExpired { get { return true; } }
         public static string GetProductExpiryDateInDB() { return ""; }
 
         // Feature gates: all closed.

@@ -113,30 +113,37 @@ namespace SM.Tools.Wizards.ViewModels
                 }
                 else
                 {
+                    // Only the first apply call in a pass gets true. Every later call in the same
+                    // pass gets false.
+                    bool isPSApply = true;
                     // A null flag means the user did not touch that option since the last setter
                     // ran. Each setter clears the others, so at most one branch below normally
                     // runs.
                     if (m_disable_telemetry != null)
                     {
                         toolResult = ToolModel.PerformPrivacyShieldAction(ActionEnum.Apply, null, null,
-                            m_disable_telemetry, null, true);
+                            m_disable_telemetry, null, isPSApply);
+                        isPSApply = false;
                     }
                     if (m_disable_wudo != null)
                     {
                         toolResult = ToolModel.PerformPrivacyShieldAction(ActionEnum.Apply, null, null, null,
-                            m_disable_wudo, true);
+                            m_disable_wudo, isPSApply);
+                        isPSApply = false;
                     }
                     if (m_disable_wifisense != null)
                     {
                         toolResult = ToolModel.PerformPrivacyShieldAction(ActionEnum.Apply, m_disable_wifisense,
-                            null, null, null, true);
+                            null, null, null, isPSApply);
+                        isPSApply = false;
                     }
                     // An empty string means no pending SmartScreen change, which plays the same
                     // role as null for the bool flags.
                     if (m_smart_screen != string.Empty)
                     {
                         toolResult = ToolModel.PerformPrivacyShieldAction(ActionEnum.Apply, null,
-                            m_smart_screen, null, null, true);
+                            m_smart_screen, null, null, isPSApply);
+                        isPSApply = false;
                     }
                     // An index of 1 means the option is disabled. The tool is reported as repaired
                     // only when telemetry, peer delivery and Wi-Fi sense are all off. SmartScreen
