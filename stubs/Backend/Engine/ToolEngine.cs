@@ -7,9 +7,14 @@
 //            each with "tools" [{tool_id, enabled, selected, profile}] and "options");
 //   "pc":    by tool id, what that tool finds on the PC: "items" plus any other result fields.
 // An analysis reports the items of the selected tools; a repair or an uninstall removes the
-// selected items from "pc" and writes the file back; a rollback puts a repair's items back. Every
-// other action reports the state like an analysis. Each tool run calls the progress sink; a run
-// the sink cancels stops there and calls its ResetCancel.
+// selected items from "pc" and writes the file back (a repair that names no items removes those
+// that agree with the request's own fields, e.g. a wipe's drive); a rollback puts a repair's items
+// back. Every other action reports the state like an analysis. Settings change the state first:
+// a tool's "switch" (a state field; "items.x" for one in each item) is set on or off by the on/off
+// actions, and each request setting that the tool's "settings" names is written into the state
+// field named there ("!" for the opposite of a yes/no setting). A tool's "reports" gives a result
+// field the value of another (e.g. the memory recovered is the space freed). Each tool run calls
+// the progress sink; a run the sink cancels stops there and calls its ResetCancel.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -58,8 +63,12 @@ namespace talnenia.SDKController
                 var act = (ActionEnum)action;
                 run.Mode = act == ActionEnum.Rollback || act == ActionEnum.Revert ? Mode.Restore
                     : act == ActionEnum.Repair || act == ActionEnum.Uninstall ? Mode.Remove : Mode.Report;
-                JObject result = run.Tool(toolId, profile, (JObject)(data["selected_items"] ?? data["snapshot"]), 0);
-                if (run.Mode != Mode.Report)
+                var selected = (JObject)(data["selected_items"] ?? data["snapshot"]);
+                if (selected == null && run.Mode == Mode.Remove)
+                    selected = new JObject { ["items"] = new JArray(run.Items(toolId).Where(i => Agrees(i, data))) };
+                bool set = run.Set(toolId, act, data);
+                JObject result = run.Tool(toolId, profile, selected, 0);
+                if (run.Mode != Mode.Report || set)
                     File.WriteAllText(StatePath, run.State.ToString());
                 return result.ToString();
             }
@@ -71,6 +80,41 @@ namespace talnenia.SDKController
         }
 
         private enum Mode { Report, Remove, Restore }
+
+        private static readonly Dictionary<ActionEnum, bool> s_Switches = new Dictionary<ActionEnum, bool>
+        {
+            [ActionEnum.EnableAll] = true, [ActionEnum.DisableAll] = false,
+            [ActionEnum.ACTION_TYPE_ENABLE_FIREWALL] = true, [ActionEnum.ACTION_TYPE_DISABLE_FIREWALL] = false,
+        };
+
+        /// <summary>
+        /// Whether the item has no field that the request gives another value.
+        /// </summary>
+        private static bool Agrees(JToken item, JObject request)
+        {
+            var o = item as JObject;
+            return o != null && request.Properties().All(p => !(p.Value is JValue) || o[p.Name] == null || JToken.DeepEquals(o[p.Name], p.Value));
+        }
+
+        /// <summary>
+        /// Writes the value at the dotted path under the node, into each element of an array met.
+        /// </summary>
+        private static void Put(JToken node, string[] path, int at, JToken value)
+        {
+            if (node is JArray)
+            {
+                foreach (JToken element in node)
+                    Put(element, path, at, value);
+                return;
+            }
+            var o = node as JObject;
+            if (o == null)
+                return;
+            if (at == path.Length - 1)
+                o[path[at]] = value;
+            else
+                Put(o[path[at]] ?? (o[path[at]] = new JObject()), path, at + 1, value);
+        }
 
         private class Run
         {
@@ -184,9 +228,41 @@ namespace talnenia.SDKController
                 result["items_skipped"] = skipped;
                 result["time_stamp"] = DateTime.Now;
                 result["elapsed_time"] = (int)watch.ElapsedMilliseconds;
+                foreach (JProperty field in (meta["reports"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+                    result[field.Name] = result[(string)field.Value]?.DeepClone();
                 Sink.ActionProgress(index, level, toolId, Action, work.Count, work.Count, name, 0);
                 Sink.ActionEnd(index, level, toolId, Action, name, (int)ErrorEnum.NoError);
                 return result;
+            }
+
+            public IEnumerable<JToken> Items(int toolId)
+            {
+                return ((JArray)Entry(toolId)["items"]).ToList();
+            }
+
+            /// <summary>
+            /// Applies the action's switch and the request's settings to the tool's state; tells
+            /// whether anything was written.
+            /// </summary>
+            public bool Set(int toolId, ActionEnum action, JObject request)
+            {
+                JObject meta = Meta(toolId);
+                bool on, set = false;
+                if (meta["switch"] != null && s_Switches.TryGetValue(action, out on))
+                {
+                    Put(Entry(toolId), ((string)meta["switch"]).Split('.'), 0, on);
+                    set = true;
+                }
+                var settings = meta["settings"] as JObject ?? new JObject();
+                foreach (JValue value in request.Descendants().OfType<JValue>().ToList())
+                {
+                    string field = (string)settings[value.Path];
+                    if (field == null)
+                        continue;
+                    Put(Entry(toolId), field.TrimStart('!').Split('.'), 0, field.StartsWith("!") ? new JValue(!(bool)value) : value.DeepClone());
+                    set = true;
+                }
+                return set;
             }
 
             private JObject Meta(int toolId)
