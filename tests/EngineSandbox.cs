@@ -18,6 +18,14 @@ internal sealed class EngineSandbox : IDisposable
     private readonly string m_OldUserDB = Environment.GetEnvironmentVariable("TALNENIA_USERDB");
     private readonly string m_OldLogFolder = TalneniaFolderPaths.TempLogFolderPath;
 
+    // Between sandboxes (and for work that outlives one), the store and the back end's log stay
+    // in a temporary folder of this test run, never in the user's profile.
+    static EngineSandbox()
+    {
+        if (Environment.GetEnvironmentVariable("TALNENIA_USERDB") == null)
+            Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(Path.GetTempPath(), "engine-run-" + Guid.NewGuid().ToString("N"), "UserDB.json"));
+    }
+
     public EngineSandbox(string pc, bool onDefaultPC = false)
     {
         Directory.CreateDirectory(Folder);

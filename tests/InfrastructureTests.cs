@@ -6,8 +6,15 @@ using talnenia.Infrastructure;
 using Xunit;
 
 [Collection("Engine")]
-public class InfrastructureTests
+public class InfrastructureTests : IDisposable
 {
+    private readonly EngineSandbox m_Sandbox = new EngineSandbox("{}");
+
+    public void Dispose()
+    {
+        m_Sandbox.Dispose();
+    }
+
     // The updater tells the running program about new definitions through CommonUtil's pipe
     // message; the program's MessagingServer hands it on, and CloseServer ends the server.
     [Fact]

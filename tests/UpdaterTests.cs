@@ -69,7 +69,7 @@ public class UpdaterTests : IDisposable
     }
 
     [Fact]
-    public void UpdateDefs_WalksTheChainFromTheEngineVersion_ValidatingUpperAndLowerCaseHashes()
+    public void UpdateDefs_WalksTheChainFromTheEngineVersion_ValidatingUpperAndLowerCaseHashes_ThenSeesNothingNew()
     {
         Assert.Equal("1.0", EngineVersion());
         Publish("1.2",
@@ -83,6 +83,11 @@ public class UpdaterTests : IDisposable
         // The chain's two steps were downloaded and applied, not the full set; then removed.
         Assert.Equal(new[] { "AVDefs.ini", "ssdefs.ini" }, Directory.GetFiles(SmartUpdaterConstants.DefsFolder).Select(Path.GetFileName).OrderBy(n => n));
         Assert.False(string.IsNullOrEmpty(UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, ControllerConstants.AVDefsUpdateTime)));
+
+        // The same version again is not new: the chain is not fetched a second time.
+        File.Delete(Path.Combine(SmartUpdaterConstants.DefsFolder, "AVDefs.ini"));
+        new AVDownloader().UpdateDefs();
+        Assert.False(File.Exists(Path.Combine(SmartUpdaterConstants.DefsFolder, "AVDefs.ini")));
     }
 
     [Fact]
