@@ -19,11 +19,15 @@ internal sealed class EngineSandbox : IDisposable
     private readonly string m_OldLogFolder = TalneniaFolderPaths.TempLogFolderPath;
 
     // Between sandboxes (and for work that outlives one), the store and the back end's log stay
-    // in a temporary folder of this test run, never in the user's profile.
+    // in a temporary folder of this test run, never in the user's profile; so does Mono's HKLM,
+    // whose folder Mono reads once, at the process's first registry access.
     static EngineSandbox()
     {
+        string run = Path.Combine(Path.GetTempPath(), "engine-run-" + Guid.NewGuid().ToString("N"));
         if (Environment.GetEnvironmentVariable("TALNENIA_USERDB") == null)
-            Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(Path.GetTempPath(), "engine-run-" + Guid.NewGuid().ToString("N"), "UserDB.json"));
+            Environment.SetEnvironmentVariable("TALNENIA_USERDB", Path.Combine(run, "UserDB.json"));
+        if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(run, "registry"));
     }
 
     public EngineSandbox(string pc, bool onDefaultPC = false)

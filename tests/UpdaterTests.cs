@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using Microsoft.Win32;
 using SM.SystemShield;
 using talnenia.Controller;
 using talnenia.Controller.SQLite;
@@ -12,7 +13,8 @@ using Xunit;
 /// <summary>
 /// 012 -avdefs: AVDownloader.UpdateDefs as the switch runs it, against a definitions server
 /// made of files (TALNENIA_UPDATE_URL=file://...), with the settings store, the engine's
-/// definitions and the download folder in a sandbox.
+/// definitions and the download folder in a sandbox, on a machine where the engine's installer
+/// left System Shield's Uninstall key.
 /// A newer product version comes only from the entitlement answer, which the licence back end
 /// never gives: IsNewVersionAvailable has no version to compare here, so it is not tested.
 /// </summary>
@@ -23,6 +25,7 @@ public class UpdaterTests : IDisposable
     private readonly string m_Server;
     private readonly string m_DefsFolder = SmartUpdaterConstants.DefsFolder;
     private readonly string m_UpdateUrl = Environment.GetEnvironmentVariable("TALNENIA_UPDATE_URL");
+    private const string UninstallKey = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\" + talnenia.Common.CommonConstants.SystemShieldGuid;
 
     public UpdaterTests()
     {
@@ -30,10 +33,13 @@ public class UpdaterTests : IDisposable
         Directory.CreateDirectory(Path.Combine(m_Server, "avdefs"));
         SmartUpdaterConstants.DefsFolder = Path.Combine(m_Sandbox.Folder, "Defs");
         Environment.SetEnvironmentVariable("TALNENIA_UPDATE_URL", new Uri(m_Server + "/").AbsoluteUri);
+        using (var key = Registry.LocalMachine.CreateSubKey(UninstallKey))
+            key.SetValue("AVEngineGuid", "{11111111-2222-3333-4444-555555555555}");
     }
 
     public void Dispose()
     {
+        Registry.LocalMachine.DeleteSubKeyTree(UninstallKey);
         SmartUpdaterConstants.DefsFolder = m_DefsFolder;
         Environment.SetEnvironmentVariable("TALNENIA_UPDATE_URL", m_UpdateUrl);
         m_Sandbox.Dispose();
@@ -91,16 +97,16 @@ public class UpdaterTests : IDisposable
     }
 
     [Fact]
-    public void UpdateDefs_RejectsAndDeletesACorruptDefinition_AndAppliesOnlyTheValidOnes()
+    public void UpdateDefs_WithACorruptStep_TheEngineRejectsTheChain_AndTheFullDefinitionsAreApplied()
     {
         Publish("1.2",
             Def("1.0", "d10.dat", "1.1\nfirst step", "1.1"),
             Def("1.1", "d11.dat", "1.2\ncorrupted", "Current", hashedContent: "1.2\nsecond step"),
             Def("Current", "full.dat", "1.2\nfull definitions", "Current"));
 
-        new AVDownloader().UpdateDefs();
+        Assert.True(new AVDownloader().UpdateDefs());
 
-        Assert.Equal("1.1", EngineVersion());
+        Assert.Equal("1.2", EngineVersion());
         Assert.False(File.Exists(Path.Combine(SmartUpdaterConstants.DefsFolder, "d11.dat")));
     }
 }

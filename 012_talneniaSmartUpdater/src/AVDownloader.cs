@@ -92,7 +92,6 @@ namespace talnenia.SmartUpdater
                 UpdaterUtil.Log("AVDefs Download Exception 1: ", e);
                 try
                 {
-                    if (avIniReader == null || string.IsNullOrEmpty(avDefsUrl)) throw;
                     if (avIniReader != null)
                     {
                         if (!string.IsNullOrEmpty(avDefsUrl))
@@ -165,9 +164,8 @@ namespace talnenia.SmartUpdater
                 UpdaterUtil.Log("DownloadAVDefs invalid definition file name: " + avDef.Name);
                 return false;
             }
-            bool valid = UpdaterUtil.DownloadAndValidateFile(downloadPath + avDef.Name, destination, avDef.Size, avDef.SHA256);
-            if (valid) DefList.Add(destination);
-            return valid;
+            DefList.Add(destination);
+            return UpdaterUtil.DownloadAndValidateFile(downloadPath + avDef.Name, destination, avDef.Size, avDef.SHA256);
         }
 
         private static bool IsInsideFolder(string path, string folder)

@@ -62,7 +62,7 @@ namespace vsecapi
     public delegate void CVSEScanProgressEventHandler(string name, int scanned, int detected, int neutralized);
 
     /// <summary>
-    /// Scan settings. Lists are pipe-separated ("C:\a|C:\b"; extensions without dot or with).
+    /// Scan settings. Lists are pipe-separated ("C:\a|C:\b"; extensions as "txt", ".txt" or "*.txt").
     /// </summary>
     public partial class CVSESettings
     {
@@ -108,7 +108,10 @@ namespace vsecapi
 
     public partial class CVSEVersion
     {
-        public string DatVersion { get { return CVSEEngine.DatVersion; } }
+        /// <summary>
+        /// The version the last applied definitions brought, else the built-in one.
+        /// </summary>
+        public string DatVersion { get { return SM.SystemShield.AVDefsDownloader.LoadedVersion; } }
     }
 
     /// <summary>
@@ -354,7 +357,7 @@ namespace vsecapi
             string extension = Path.GetExtension(file);
             if (Split(settings.ExcludedFiles).Any(f => Path.GetFullPath(f).Equals(Path.GetFullPath(file), StringComparison.OrdinalIgnoreCase)))
                 return false;
-            if (Split(settings.ExcludedExtensions).Any(x => ("." + x.TrimStart('.')).Equals(extension, StringComparison.OrdinalIgnoreCase)))
+            if (Split(settings.ExcludedExtensions).Any(x => ("." + x.TrimStart('*').TrimStart('.')).Equals(extension, StringComparison.OrdinalIgnoreCase)))
                 return false;
             return settings.ScanAll || s_CodeExtensions.Contains(extension, StringComparer.OrdinalIgnoreCase);
         }

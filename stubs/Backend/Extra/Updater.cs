@@ -18,17 +18,23 @@ namespace SM.SystemShield
         private static string VersionFile { get { return Path.Combine(DefsFolder, "defs.version"); } }
 
         /// <summary>
-        /// Loads the engine's definitions updater: the engine runs in this process, so it loads.
+        /// Loads the engine's definitions updater: it loads where the engine is installed
+        /// (Controller.IsAVInstalled).
         /// </summary>
         public bool Init()
         {
             Directory.CreateDirectory(DefsFolder);
-            return !m_Disposed;
+            return !m_Disposed && talnenia.Controller.Controller.Instance.IsAVInstalled();
         }
 
         public string GetDefVersion()
         {
-            return File.Exists(VersionFile) ? File.ReadAllText(VersionFile).Trim() : vsecapi.CVSEEngine.DatVersion;
+            return LoadedVersion;
+        }
+
+        internal static string LoadedVersion
+        {
+            get { return File.Exists(VersionFile) ? File.ReadAllText(VersionFile).Trim() : vsecapi.CVSEEngine.DatVersion; }
         }
 
         /// <summary>
