@@ -14,7 +14,8 @@ using Xunit;
 
 /// <summary>
 /// Drive Scrubber's wipe wizard (004) on a simulated PC whose drives E: and F: hold files. The
-/// licence back end keeps the wizard from opening, so the test sets what its opening sets.
+/// licence back end keeps the wizard from opening, so the test sets what its opening sets (the
+/// tool, its progress handler, the drives).
 /// </summary>
 [Collection("Engine")]
 public class DriveScrubberTests : IDisposable
@@ -43,6 +44,8 @@ public class DriveScrubberTests : IDisposable
         Assert.Null(wizard.ToolModel);
 
         wizard.ToolModel = (DriveScrubberToolModel)SDKModel.Tools[ToolEnum.DriveScrubberToolID];
+        var progress = (ToolProgressEventHandler)Delegate.CreateDelegate(typeof(ToolProgressEventHandler), wizard, "ToolModel_ActionProgress");
+        wizard.ToolModel.ActionProgress += progress;
         wizard.EligibleDriveList = new ObservableCollection<EligibleDrive> { new EligibleDrive { DriveName = "F:\\" }, new EligibleDrive { DriveName = "E:\\" } };
         wizard.EligibleDriveListIdx = 1;
 
@@ -57,5 +60,7 @@ public class DriveScrubberTests : IDisposable
         Assert.True(SpinWait.SpinUntil(() => UserDBController.Instance.SelectHistory().Any(h => h.ToolId == "500"), 10000));
         Assert.Equal(new[] { "F:\\backup.zip" }, FilesLeft());
         Assert.Equal("2", UserDBController.Instance.SelectHistory().Single(h => h.ToolId == "500").Count);
+        Assert.Equal(100, wizard.TotalProgress);
+        wizard.ToolModel.ActionProgress -= progress;
     }
 }

@@ -37,6 +37,8 @@ public class MemoryMechanicTests : IDisposable
         var optimized = (MemoryDefragToolResult)tool.PerformAction(ActionEnum.Repair, profile, false);
         Assert.Equal(524288000, optimized.RecoveredMemory);
         Assert.Equal("500 MB", optimized.RecoveredMemoryFmt);
+        Assert.Equal(69, optimized.MemoryLoad);
+        Assert.Equal("5.51 GB", optimized.MemoryInUseFmt);
 
         var again = (MemoryDefragToolResult)tool.PerformAnalysis(profile, false);
         Assert.Equal(0, again.ItemsFound);

@@ -7,15 +7,17 @@ using Xunit;
 
 /// <summary>
 /// Search and Recover through SearchRecoverModel on the tool engine stand-in: the simulated PC
-/// holds the deleted files the search finds; a recovery takes the selected ones off it.
+/// holds the deleted files the search finds on a drive; a recovery takes the selected ones off it
+/// and writes them into the save folder.
 /// </summary>
 [Collection("Engine")]
 public class SearchRecoverTests : IDisposable
 {
-    // The engine's own tools, with a simulated PC holding two deleted files.
+    // The engine's own tools, with a simulated PC holding two deleted files on C: and one on D:.
     readonly EngineSandbox m_Sandbox = new EngineSandbox(@"{ '520': { 'items': [
         { 'id': 1, 'name': 'report.doc', 'path': 'C:\\Users\\me', 'size': 2048, 'cond': 2, 'type': 'Document', 'del': '2024-01-05T00:00:00' },
-        { 'id': 2, 'name': 'photo.jpg', 'path': 'C:\\Users\\me', 'size': 4096, 'cond': 1, 'type': 'Picture', 'del': '2024-01-06T00:00:00' } ] } }");
+        { 'id': 2, 'name': 'photo.jpg', 'path': 'C:\\Users\\me', 'size': 4096, 'cond': 1, 'type': 'Picture', 'del': '2024-01-06T00:00:00', 'content': 'jpeg' },
+        { 'id': 3, 'name': 'old.txt', 'path': 'D:\\old', 'size': 10, 'cond': 1, 'type': 'Document', 'del': '2024-01-07T00:00:00' } ] } }");
 
     public void Dispose()
     {
@@ -39,6 +41,7 @@ public class SearchRecoverTests : IDisposable
             result.Items[1].IsSelected = true;
             SearchRecoverToolResult recovered = model.Recover(result, Path.Combine(m_Sandbox.Folder, "saved"));
             Assert.Equal(1, recovered.FilesRecovered);
+            Assert.Equal("jpeg", File.ReadAllText(Path.Combine(m_Sandbox.Folder, "saved", "photo.jpg")));
             Assert.Equal(2, found);
 
             SearchRecoverToolResult again = model.Analyze("C:\\", true, false);

@@ -139,7 +139,7 @@ public class ToolsTests : IDisposable
     public void DefragTotalsCountOnlyTheDrivesWithAllTheirFigures()
     {
         var defrag = (DiskDefragToolModel)SDKModel.Tools[ToolEnum.DiskDefragToolID];
-        var result = defrag.PerformDefragAction(ActionEnum.Repair, new List<string> { "C:", "D:", "E:" }, "DiskDefragment", false);
+        var result = defrag.PerformDefragAction(ActionEnum.Analyze, new List<string> { "C:", "D:", "E:" }, "DiskDefragment", false);
         Assert.Equal(3, result.Items.Count);
         Assert.Equal(360, result.FragmentedFiles);
         Assert.Equal(315, result.DeFragmentedFiles);
@@ -174,6 +174,9 @@ public class ToolsTests : IDisposable
         Assert.True(optimize.OptimizeResultsState);
         Assert.False(optimize.NetBoosterConfirm);
         Assert.True(WasRepaired(ToolEnum.NetBoosterToolID));
+        NetBoosterToolResult read = NetTunerRead();
+        Assert.Equal(2000, read.CurrentTCP.InitialRTO);
+        Assert.Equal(3000, read.OriginalTCP.InitialRTO);
     }
 
     [Fact]
@@ -189,6 +192,13 @@ public class ToolsTests : IDisposable
         WaitFor(() => restore.Result != null);
         Assert.True(restore.RestoreResultsWindowsState);
         Assert.False(restore.RestoreResultsState);
+        Assert.Equal(3, NetTunerRead().CurrentTCP.RCV_WIN_AUTO_TUN);
+    }
+
+    // The settings as the Net Tuner reads them.
+    private static NetBoosterToolResult NetTunerRead()
+    {
+        return ((NetBoosterToolModel)SDKModel.Tools[ToolEnum.NetBoosterToolID]).PerformAction(ActionEnum.Analyze, "Optimal", false);
     }
 
     private class NetTunerProbe : NetTunerViewModel
@@ -252,5 +262,38 @@ public class ToolsTests : IDisposable
         shield.TelemetryIdx = 1;
         WaitFor(() => WasRepaired(ToolEnum.PrivacyShieldToolID));
         Assert.NotNull(shield.ToolModel.ReadToolResult(ActionEnum.Apply, "Normal"));
+    }
+
+    // Program Accelerator asks for the drives that the storage information lists (C:\ on the
+    // shipped PC) by their letter: the analysis covers only those, a repair defragments them.
+    [Fact]
+    public void ProgramAcceleratorAnalysesTheShippedDrivesAndDefragmentsThem()
+    {
+        var storage = ((StorageInfoToolModel)SDKModel.Tools[ToolEnum.StorageInfoToolID]).PerformAction(ActionEnum.Analyze, "recommended", false);
+        List<string> drives = storage.LDrives.Select(d => d.Drive.Remove(2)).ToList();
+        var defrag = (DiskDefragToolModel)SDKModel.Tools[ToolEnum.DiskDefragToolID];
+        Assert.Equal(new[] { "C:" }, defrag.PerformDefragAction(ActionEnum.Analyze, drives, "DiskDefragment", false).Items.Cast<DiskDefragItem>().Select(d => d.Drive));
+
+        var repaired = (DiskDefragItem)Assert.Single(defrag.PerformDefragAction(ActionEnum.Repair, drives, "DiskDefragment", false).Items);
+        Assert.Equal(340, repaired.DeFragmentedFilesAndFolders);
+        Assert.Equal(0, repaired.FileFragmentation);
+    }
+
+    // PC Cleanup lists the Internet items under Internet Cleanup, each counting one, so the
+    // wizard's filter keeps them for the clean.
+    [Fact]
+    public void PCCleanupCountsEachInternetItem()
+    {
+        ToolResultModelBase internet = SDKModel.Tools[ToolEnum.PCCleanerToolID].PerformAnalysis("AllSelected", false).Tools[ToolEnum.InternetCleanerToolID];
+        Assert.Equal(new[] { "1", "1", "1" }, internet.Items.Select(i => i.ItemsCount));
+    }
+
+    // An Internet item excluded as the wizard's Exclude does is left out of the next analysis.
+    [Fact]
+    public void InternetCleanupLeavesOutTheExcludedItem()
+    {
+        ToolModelBase cleaner = SDKModel.Tools[ToolEnum.InternetCleanerToolID];
+        UserDBController.Instance.InsertValue(ControllerTables.InternetExclusionTable, "1", "Browser cookies", true);
+        Assert.Equal(new[] { "Browser cache: data_1", "Browser cache: data_2" }, cleaner.PerformAnalysis("AllSelected", false).Items.Select(i => i.DisplayName));
     }
 }

@@ -87,7 +87,8 @@ namespace talnenia.SDKModels
         }
 
         /// <summary>
-        /// Reads the fields every result and item share; absent ones keep their defaults.
+        /// Reads the fields every result and item share; absent ones keep their defaults, but for
+        /// an item (no tool_id) a missing count is one.
         /// </summary>
         public virtual void Deserialize()
         {
@@ -100,6 +101,8 @@ namespace talnenia.SDKModels
                     IsSelected = (bool)RawData.selected;
                 if (RawData.items_found is JValue)
                     ItemsFound = (long)RawData.items_found;
+                else if (RawData.tool_id == null)
+                    ItemsFound = 1; // a problem item with no count of its own is one item found
                 if (RawData.items_removed is JValue)
                     ItemsRemoved = (long)RawData.items_removed;
                 if (RawData.items_skipped is JValue)

@@ -26,12 +26,13 @@ namespace talnenia.SDKModels
         }
 
         /// <summary>
-        /// This runs a scan with the Expert profile first and saves it. The repair runs on that
-        /// scan's result only when it reported no error. Otherwise this returns null.
+        /// This runs a scan with the given profile first and saves it. The repair runs on that
+        /// scan's result, in that profile, only when it reported no error. Otherwise this returns
+        /// null.
         /// </summary>
         public NetBoosterToolResult PerformRepair(string ProfileName,bool SaveResult)
         {
-            ToolResultModelBase toolResult = PerformAction( talnenia.SDKCommon.ActionEnum.Scan, Common.ProfileEnum.Expert.ToString(), true);
+            ToolResultModelBase toolResult = PerformAction( talnenia.SDKCommon.ActionEnum.Scan, ProfileName, true);
             if (toolResult.ErrorCode == talnenia.SDKCommon.ErrorEnum.None)
             {
                 return (NetBoosterToolResult)PerformRepair(toolResult, SaveResult, "");

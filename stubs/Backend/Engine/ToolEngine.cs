@@ -6,15 +6,22 @@
 //   "tools": the tool metadata the SDK models are built from (tool_id, names, "profiles" by name,
 //            each with "tools" [{tool_id, enabled, selected, profile}] and "options");
 //   "pc":    by tool id, what that tool finds on the PC: "items" plus any other result fields.
-// An analysis reports the items of the selected tools; a repair or an uninstall removes the
-// selected items from "pc" and writes the file back (a repair that names no items removes those
-// that agree with the request's own fields, e.g. a wipe's drive); a rollback puts a repair's items
-// back. Every other action reports the state like an analysis. Settings change the state first:
-// a tool's "switch" (a state field; "items.x" for one in each item) is set on or off by the on/off
-// actions, and each request setting that the tool's "settings" names is written into the state
-// field named there ("!" for the opposite of a yes/no setting). A tool's "reports" gives a result
-// field the value of another (e.g. the memory recovered is the space freed). Each tool run calls
-// the progress sink; a run the sink cancels stops there and calls its ResetCancel.
+// An analysis reports the items of the selected tools (only those on the drive the request names,
+// and none whose name is in the settings table the tool's "excluded_by" names); a repair or an
+// uninstall removes the selected items from "pc" and writes the file back (a repair that names no
+// items removes those that agree with the request's own fields, e.g. a wipe's drive; a recovery
+// writes each item, its "name" holding its "content", into the request's "save_folder"); a
+// rollback puts a repair's items back. Every other action reports the state like an analysis.
+// Settings change the state first: a tool's "switch" (a state field; "items.x" for one in each
+// item) is set on or off by the on/off actions, and each request setting that the tool's
+// "settings" names is written into the state field named there ("!" for the opposite of a yes/no
+// setting). A repair also writes the state fields its profile's "repair" names, and those that the
+// tool's "requests" names under each request field that is true: each the value of the state field
+// given (or the value given when it is no name; "?field" only when the state has none). A repair
+// frees the memory it recovers (available_memory, memory_load) and defragments the "drives" the
+// request names; a result lists only those. A tool's "reports" gives a result field the value of
+// another (e.g. the memory recovered is the space freed). Each tool run calls the progress sink
+// with its percent done; a run the sink cancels stops there and calls its ResetCancel.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -22,6 +29,7 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using talnenia.Controller.SQLite;
 using talnenia.SDKCommon;
 
 namespace talnenia.SDKController
@@ -60,14 +68,18 @@ namespace talnenia.SDKController
             {
                 var run = new Run { State = Load(), Action = action, Sink = sink };
                 JObject data = string.IsNullOrEmpty(request) ? new JObject() : JObject.Parse(request);
+                run.Request = data;
                 var act = (ActionEnum)action;
                 run.Mode = act == ActionEnum.Rollback || act == ActionEnum.Revert ? Mode.Restore
                     : act == ActionEnum.Repair || act == ActionEnum.Uninstall ? Mode.Remove : Mode.Report;
                 var selected = (JObject)(data["selected_items"] ?? data["snapshot"]);
                 if (selected == null && run.Mode == Mode.Remove)
                     selected = new JObject { ["items"] = new JArray(run.Items(toolId).Where(i => Agrees(i, data))) };
-                bool set = run.Set(toolId, act, data);
+                bool set = run.Set(toolId, profile, act, data);
                 JObject result = run.Tool(toolId, profile, selected, 0);
+                var drives = data["drives"] as JArray;
+                if (drives != null && result["drives"] is JArray)
+                    result["drives"] = new JArray(result["drives"].Where(d => Named(drives, d)));
                 if (run.Mode != Mode.Report || set)
                     File.WriteAllText(StatePath, run.State.ToString());
                 return result.ToString();
@@ -97,6 +109,25 @@ namespace talnenia.SDKController
         }
 
         /// <summary>
+        /// Whether the drive is one of the names (e.g. "C:").
+        /// </summary>
+        private static bool Named(JArray names, JToken drive)
+        {
+            return names.Any(n => string.Equals((string)n, (string)drive["drive"], StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// Writes into the state field the value of the state field the source names, or the
+        /// source itself when it is no name; "?field" only when the state has no such field.
+        /// </summary>
+        private static void Copy(JObject entry, string field, JToken source)
+        {
+            JToken value = source.Type == JTokenType.String ? entry[(string)source] : source;
+            if (value != null && !(field.StartsWith("?") && entry[field.Substring(1)] != null))
+                entry[field.TrimStart('?')] = value.DeepClone();
+        }
+
+        /// <summary>
         /// Writes the value at the dotted path under the node, into each element of an array met.
         /// </summary>
         private static void Put(JToken node, string[] path, int at, JToken value)
@@ -122,6 +153,7 @@ namespace talnenia.SDKController
             public int Action;
             public Mode Mode;
             public IToolProgressSink Sink;
+            public JObject Request;
             private int m_Index;
 
             /// <summary>
@@ -170,6 +202,14 @@ namespace talnenia.SDKController
                 // the tool each came from is kept for a rollback.
                 JObject entry = Entry(toolId);
                 List<JToken> work = (Mode == Mode.Report ? entry["items"] : request == null ? null : request["items"] as JArray)?.ToList() ?? new List<JToken>();
+                if (Mode == Mode.Report)
+                {
+                    string drive = (string)Request["drive"], table = (string)meta["excluded_by"];
+                    string[] excluded = table == null ? new string[0] : UserDBController.Instance.GetTable(table).Select(r => r.Value).ToArray();
+                    work = work.Where(i => (drive == null || ItemPath(i).StartsWith(drive.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
+                        && !excluded.Contains((string)(i as JObject)?["display_name"] ?? ItemPath(i), StringComparer.OrdinalIgnoreCase)).ToList();
+                }
+                string saveFolder = (string)Request["save_folder"];
                 List<int> subtree = Mode == Mode.Remove ? Subtree(toolId, profile) : null;
                 var origins = request == null ? null : request["item_tools"] as JArray;
                 var items = new JArray();
@@ -205,6 +245,11 @@ namespace talnenia.SDKController
                             match.Remove();
                         else
                             ((JArray)Entry(from)["items"]).Add(item);
+                        if (Mode == Mode.Remove && saveFolder != null)
+                        {
+                            Directory.CreateDirectory(saveFolder);
+                            File.WriteAllText(Path.Combine(saveFolder, Path.GetFileName((string)item["name"])), (string)item["content"] ?? "");
+                        }
                         itemTools.Add(from);
                         removed++;
                         freed += size;
@@ -212,7 +257,16 @@ namespace talnenia.SDKController
                     }
                     items.Add(item);
                     Sink.ItemFound(index, level, toolId, Action, i, ItemPath(item), 0);
-                    Sink.ActionProgress(index, level, toolId, Action, i + 1, work.Count, ItemPath(item), 0);
+                    Sink.ActionProgress(index, level, toolId, Action, (i + 1) * 100 / work.Count, 100, ItemPath(item), 0);
+                }
+
+                // Memory Mechanic's repair makes the memory it recovered available.
+                long total = (long?)entry["total_memory"] ?? 0;
+                if (Mode == Mode.Remove && freed > 0 && total > 0 && entry["available_memory"] != null)
+                {
+                    long available = Math.Min(total, (long)entry["available_memory"] + freed);
+                    entry["available_memory"] = available;
+                    entry["memory_load"] = (int)Math.Round(100.0 * (total - available) / total);
                 }
 
                 foreach (var field in entry.Properties().Where(p => p.Name != "items"))
@@ -230,7 +284,7 @@ namespace talnenia.SDKController
                 result["elapsed_time"] = (int)watch.ElapsedMilliseconds;
                 foreach (JProperty field in (meta["reports"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
                     result[field.Name] = result[(string)field.Value]?.DeepClone();
-                Sink.ActionProgress(index, level, toolId, Action, work.Count, work.Count, name, 0);
+                Sink.ActionProgress(index, level, toolId, Action, 100, 100, name, 0);
                 Sink.ActionEnd(index, level, toolId, Action, name, (int)ErrorEnum.NoError);
                 return result;
             }
@@ -244,7 +298,7 @@ namespace talnenia.SDKController
             /// Applies the action's switch and the request's settings to the tool's state; tells
             /// whether anything was written.
             /// </summary>
-            public bool Set(int toolId, ActionEnum action, JObject request)
+            public bool Set(int toolId, string profile, ActionEnum action, JObject request)
             {
                 JObject meta = Meta(toolId);
                 bool on, set = false;
@@ -261,6 +315,27 @@ namespace talnenia.SDKController
                         continue;
                     Put(Entry(toolId), field.TrimStart('!').Split('.'), 0, field.StartsWith("!") ? new JValue(!(bool)value) : value.DeepClone());
                     set = true;
+                }
+                if (Mode != Mode.Remove)
+                    return set;
+                JObject entry = Entry(toolId);
+                var writes = (meta["profiles"]?[profile]?["repair"] as JObject)?.Properties().ToList() ?? new List<JProperty>();
+                foreach (JProperty flag in (meta["requests"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+                    if ((request[flag.Name] as JValue)?.Value as bool? == true)
+                        writes.AddRange(((JObject)flag.Value).Properties());
+                foreach (JProperty write in writes)
+                    Copy(entry, write.Name, write.Value);
+
+                // A defragmentation counts what was fragmented on each drive asked for as done.
+                var names = request["drives"] as JArray;
+                foreach (JObject drive in (entry["drives"] as JArray)?.Children<JObject>().Where(d => names != null && Named(names, d)) ?? Enumerable.Empty<JObject>())
+                {
+                    drive["defragmented_files"] = drive["defragmented_files_and_folders"] = drive["fragmented_files"]?.DeepClone() ?? 0;
+                    drive["defragmented_files_size"] = drive["fragmented_files_size"]?.DeepClone() ?? 0;
+                    drive["data_defragmented_files_and_folders"] = drive["data_fragmented_files"]?.DeepClone() ?? 0;
+                    drive["data_defragmented_files_size"] = drive["data_fragmented_files_size"]?.DeepClone() ?? 0;
+                    foreach (string left in new[] { "file_fragmentation", "fragmented_files", "fragmented_files_size", "data_fragmented_files", "data_fragmented_files_size", "fragmented_files_left", "data_fragmented_files_left", "overdue" })
+                        drive[left] = 0;
                 }
                 return set;
             }
