@@ -2,14 +2,15 @@ using System;
 using System.Linq;
 using talnenia.SDKCommon;
 using talnenia.SDKModels;
+using SM.LiveBoost;
 using Xunit;
 
 /// <summary>
-/// LiveBoost's AcceleWrite toggle (007 RealTimeStatusViewModel, which holds WPF fields and does not
-/// load under Mono) through the calls it makes: EnableAll / DisableAll in the QuickQuad profile,
-/// then its status read (Data in the Default profile), where AcceleWrite counts as on when a
-/// system drive has it enabled. OptiCore, RAMJet and PowerSense go to the governor driver library,
-/// not to the engine.
+/// LiveBoost's toggles (007 RealTimeStatusViewModel, which holds WPF fields and does not load under
+/// Mono) through the calls it makes. AcceleWrite goes to the engine: EnableAll / DisableAll in the
+/// QuickQuad profile, then its status read (Data in the Default profile), where AcceleWrite counts
+/// as on when a system drive has it enabled. OptiCore, RAMJet and PowerSense go to the governor
+/// library through 007's LBGovernorWrapper; its stand-in keeps their state beside the store.
 /// </summary>
 [Collection("Engine")]
 public class LiveBoostTests : IDisposable
@@ -45,5 +46,18 @@ public class LiveBoostTests : IDisposable
 
         Tool.PerformAction(ActionEnum.DisableAll, "QuickQuad", false);
         Assert.False(IsAcceleWriteOn());
+    }
+
+    /// <summary>
+    /// OptiCore's switch as InvokeOptiCore sets it and ApplyEntitlement reads it back.
+    /// </summary>
+    [Fact]
+    public void OptiCoreToggleReadsBackFromTheGovernor()
+    {
+        Assert.True(LBGovernorWrapper.SetProBalanceEnabled(false));
+        Assert.False(LBGovernorWrapper.IsProBalanceEnabled());
+
+        Assert.True(LBGovernorWrapper.SetProBalanceEnabled(true));
+        Assert.True(LBGovernorWrapper.IsProBalanceEnabled());
     }
 }
