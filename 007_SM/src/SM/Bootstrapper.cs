@@ -71,6 +71,12 @@ namespace SM
                 return;
             }
 
+            // The scheduled tasks follow the licence: the updater's always, the toaster's with
+            // ActiveCare, the paid ones (ActiveCare, TUDs, and with System Shield the definitions and
+            // its tray) only for a paid product whose service is in force; otherwise they are removed.
+            TaskScheduleUtils.VerifyScheduledTasks(EntitlementController.IsSystemShield,
+                !EntitlementController.IsFreeProduct && !EntitlementController.IsServiceExpired, EntitlementController.ActiveCare);
+
             AppContext.Initialize(m_Container, m_RegionHosts);
             RegionManager.RegionNameSet += OnRegionNameSet;
 
