@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json.Linq;
@@ -252,5 +253,36 @@ public class ToolsTests : IDisposable
         shield.TelemetryIdx = 1;
         WaitFor(() => WasRepaired(ToolEnum.PrivacyShieldToolID));
         Assert.NotNull(shield.ToolModel.ReadToolResult(ActionEnum.Apply, "Normal"));
+    }
+
+    // An Internet item the user excludes leaves the tab's list, which the clean sends with the
+    // parts' lists; the wizard's clean (run here through its tool) then leaves that item.
+    [Fact]
+    public void ExcludedInternetItemIsLeftByTheClean()
+    {
+        var wizard = new WizardParentViewModel(m_Events, null);
+        ToolModelBase cleaner = SDKModel.Tools[ToolEnum.InternetCleanerToolID];
+        ToolResultModelBase tab = cleaner.PerformAnalysis("RecommendedSelected", false);
+        Assert.Equal(3, tab.Items.Count);
+        typeof(WizardParentViewModel).GetMethod("DeleteToolItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(wizard, new object[] { tab, tab.Items[0] });
+
+        cleaner.PerformRepair(tab, false);
+
+        Assert.Equal(1, cleaner.PerformAnalysis("RecommendedSelected", false).ItemsFound);
+    }
+
+    // By size in bytes, 512 KB < 9 MB < 10 MB (by their texts "10 MB" came first).
+    [Fact]
+    public void AdvancedUninstallerSortsBySizeInBytes()
+    {
+        JObject state = JObject.Parse(File.ReadAllText(m_Sandbox.StateFile));
+        state["pc"]["250"]["items"] = JArray.Parse("[{ 'display_name': 'Ten', 'size': 10485760 }, { 'display_name': 'Half', 'size': 524288 }, { 'display_name': 'Nine', 'size': 9437184 }]");
+        File.WriteAllText(m_Sandbox.StateFile, state.ToString());
+        var uninstaller = new AdvancedUninstallerViewModel(m_Events);
+        uninstaller.PerformToolAction(false);
+
+        uninstaller.SortAscendingCommand.Execute("Size");
+
+        Assert.Equal(new[] { "Half", "Nine", "Ten" }, uninstaller.InventoryItems.Select(i => i.DisplayName).ToArray());
     }
 }

@@ -54,7 +54,7 @@ namespace talnenia.SDKModels
             else if (sortOrder == SortOrder.Size)
             {
                 Items.SortingDirection = sortDirection;
-                return Items.SortData(ItemsList, a => a.EstimatedSizeString);
+                return Items.SortData(ItemsList, a => a.SpaceOccupied);
             }
             else if (sortOrder == SortOrder.Version)
             {

@@ -94,7 +94,7 @@ namespace SM.SystemMechanic
 
         private void ShowView(string viewName)
         {
-            AppContext.DisplayView(viewName);
+            AppContext.DisplayView(viewName, Controller.NavigationCallback, true);
             m_EventAggregator.GetEvent<MenuSelectedEvent>().Publish(0);
         }
 

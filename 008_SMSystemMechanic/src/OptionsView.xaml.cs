@@ -114,9 +114,11 @@ namespace SM.SystemMechanic
                 this.PromptBeforeRepair = UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.PromptBeforeRepair);
                 this.DisplaySummaryAfterRepair = UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.DisplaySummaryAfterRepair);
                 // The undo flag is stored per tool: the column name is SaveUndo with the tool enum
-                // name appended. The same key is built in the SaveUndoRegistryRepairProblems
-                // setter, so the two must stay in step.
+                // name appended. The same keys are built in the three SaveUndo setters, so each
+                // read must stay in step with its setter.
                 this.SaveUndoRegistryRepairProblems = UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.SaveUndo + ToolEnum.RegCleanerToolID.ToString());
+                this.SaveUndoInternetSettings = UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.SaveUndo + ToolEnum.NetBoosterToolID.ToString());
+                this.SaveUndoSecurityVulnerabilities = UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.SaveUndo + ToolEnum.SecurityOptimizerToolID.ToString());
                 this.ShowHintsAndTips = UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.ShowHintsAndTips);
                 this.DisplayDesktopMessages = UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.DisplayDesktopMessages);
 

@@ -158,6 +158,7 @@ namespace SM.Dashboard
                 eventAggregator.GetEvent<EntitlementUpdatedEvent>().Subscribe(OnEntitlementUpdate);
                 eventAggregator.GetEvent<HideClearedEvent>().Subscribe(OnHideClearned);
                 eventAggregator.GetEvent<SystemShieldUpdateEvent>().Subscribe(OnAVDefsUpdate);
+                eventAggregator.GetEvent<HistorySelectedEvent>().Subscribe(OnHistorySelected);
             }
             IsProgressVisible = false;
             this.AnalyzeNowCommand = new DelegateCommand(AnalyzeNowClick);
@@ -957,6 +958,16 @@ namespace SM.Dashboard
         private void HistoryCommandClick()
         {
             m_EventAggregator.GetEvent<HistorySelectedEvent>().Publish(0);
+        }
+
+        /// <summary>
+        /// The menu's History entry shows ProblemsView, then publishes this: its History tab (the
+        /// third) is selected. The dashboard's own publishes (on load, after a tool's repair)
+        /// select it too; the next DisplayResult picks the tab from the issue count again.
+        /// </summary>
+        private void OnHistorySelected(int toolId)
+        {
+            SelectedTabIndex = 2;
         }
 
         private void PCStatusCommandClick()

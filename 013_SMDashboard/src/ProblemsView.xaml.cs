@@ -85,6 +85,14 @@ namespace SM.Dashboard
                 this.DataContext = value;
             }
         }
+
+        /// <summary>
+        /// Choosing the PC Status tab asks for a fresh status.
+        /// </summary>
+        private void PCStatusTab_Selected(object sender, RoutedEventArgs e)
+        {
+            ViewModel.PCStatusCommand.Execute(null);
+        }
     }
     #endregion
 }

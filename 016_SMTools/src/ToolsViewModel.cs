@@ -13,9 +13,10 @@ namespace SM.Tools
     /// <summary>
     /// Data context of the five Toolbox pages. Each command opens its tool the way the dashboard
     /// and the reports page do: the cleaner wizard through WizardParentViewModel.Init, the other
-    /// wizards full size with the event their view model waits for, and the System Shield, Drive
-    /// Scrubber and Search and Recover pages in the main region. Those pages check their own
-    /// licence when they load; the flags below only hide the sections the licence does not cover.
+    /// wizards, System Shield, Drive Scrubber and Search and Recover pages full size (their Exit
+    /// brings the main control back) with the event their view model waits for. Those pages check
+    /// their own licence when they load; the flags below only hide the sections the licence does
+    /// not cover.
     /// The Incinerator, System Troubleshooter, System Restore, Reset and Super Control Panel
     /// buttons name no screen of the program, so they have no command.
     /// </summary>
@@ -86,18 +87,18 @@ namespace SM.Tools
             });
             SystemShieldQuarantineCommand = new DelegateCommand(() =>
             {
-                AppContext.DisplayView("SSQuarantineControl");
+                AppContext.DisplayFullView("SSQuarantineControl");
                 m_EventAggregator.GetEvent<SSQuarantineSelectedEvent>().Publish(0);
             });
-            SystemShieldHistoryCommand = new DelegateCommand(() => AppContext.DisplayView("SSHistoryControl"));
+            SystemShieldHistoryCommand = new DelegateCommand(() => AppContext.DisplayFullView("SSHistoryControl"));
             DriveScrubberCommand = new DelegateCommand(() =>
             {
-                AppContext.DisplayView("DriveScrubberWipeWizardControl");
+                AppContext.DisplayFullView("DriveScrubberWipeWizardControl");
                 m_EventAggregator.GetEvent<DriveScrubberWipeWizardSelectedEvent>().Publish(0);
             });
             DriveScrubberBootUSBCommand = new DelegateCommand(() =>
             {
-                AppContext.DisplayView("DSCreateBootableUSBWizardControl");
+                AppContext.DisplayFullView("DSCreateBootableUSBWizardControl");
                 m_EventAggregator.GetEvent<DriveScrubberBootableUSBWizardSelectedEvent>().Publish(0);
             });
             SecurityOptimizerCommand = new DelegateCommand(() => OpenCleanerWizard(ToolEnum.SecurityOptimizerToolID));
@@ -110,7 +111,7 @@ namespace SM.Tools
             // Recover
             SearchAndRecoverCommand = new DelegateCommand(() =>
             {
-                AppContext.DisplayView("SearchAndRecoverWizardControl");
+                AppContext.DisplayFullView("SearchAndRecoverWizardControl");
                 m_EventAggregator.GetEvent<SearchRecoverySelectedEvent>().Publish(0);
             });
         }
@@ -189,7 +190,7 @@ namespace SM.Tools
         /// </summary>
         private void StartSystemShieldScan(string scanPath)
         {
-            AppContext.DisplayView("SSWizardScanControl");
+            AppContext.DisplayFullView("SSWizardScanControl");
             m_EventAggregator.GetEvent<SSWizardScanSelectedEvent>().Publish(scanPath);
         }
     }

@@ -170,14 +170,17 @@ namespace SM.Tools.Wizards.ViewModels
         }
 
         /// <summary>
-        /// Searches two levels below toolResult for the problem and removes it from the first list
-        /// that holds it. A sub-tool left with no items is removed from its parent; a first-level
-        /// tool left empty is removed from toolResult. Exceptions are logged and swallowed.
+        /// Removes the problem from toolResult's own Items (the list the tab shows, which a clean
+        /// sends too), then searches two levels below toolResult for it and removes it from the
+        /// first list that holds it. A sub-tool left with no items is removed from its parent; a
+        /// first-level tool left empty is removed from toolResult. Exceptions are logged and
+        /// swallowed.
         /// </summary>
         void DeleteToolItem(ToolResultModelBase toolResult, BaseProblemItem problem)
         {
             try
             {
+                toolResult.Items.Remove(problem);
                 var maxSizeII = (ToolResultModelBase)null;
                 var item = (ToolResultModelBase)null;
                 foreach (var item1 in toolResult.Tools)
