@@ -108,9 +108,8 @@ namespace SM
 
         /// <summary>
         /// Creates every view exported to the region, so that their view models exist and listen
-        /// before any screen publishes to them. A host that lists views (MenuToolRegion) takes them
-        /// all in ViewSortHint order; a host that shows one takes the region's default view, or
-        /// its only one. A view that cannot compose is logged and left out.
+        /// before any screen publishes to them. The host takes the region's default view, or its
+        /// only one. A view that cannot compose is logged and left out.
         /// </summary>
         private void FillRegion(DependencyObject host, string regionName)
         {
@@ -131,16 +130,6 @@ namespace SM
                 }
             }
 
-            ItemsControl itemsHost = host as ItemsControl;
-            if (itemsHost != null)
-            {
-                foreach (object view in views.OrderBy(SortHint, StringComparer.Ordinal))
-                {
-                    itemsHost.Items.Add(view);
-                }
-                return;
-            }
-
             string defaultView;
             try
             {
@@ -157,12 +146,6 @@ namespace SM
             {
                 Controller.Log("Bootstrapper: the default view of " + regionName + " cannot be shown", ex, Category.Exception, Priority.High);
             }
-        }
-
-        private static string SortHint(object view)
-        {
-            ViewSortHintAttribute hint = (ViewSortHintAttribute)Attribute.GetCustomAttribute(view.GetType(), typeof(ViewSortHintAttribute));
-            return hint == null ? string.Empty : hint.Hint;
         }
 
         /// <summary>
