@@ -18,8 +18,9 @@ public class DashboardTests : IDisposable
         '30': { 'chrome_running': true },
         '31000': { 'items': [" + string.Join(",", Enumerable.Range(1, 25).Select(i => "{ 'file': 'C:\\\\cache\\\\f" + i + "', 'size': 300000 }")) + @"] },
         '6010': { 'items': [ { 'display_name': 'HKCU\\Software\\Classes\\.abc', 'root': 1, 'key': 'Software\\Classes\\.abc', 'problem': 'Missing file', 'problem_type': 1 } ] },
-        '140': { 'health_score': 2, 'memory_load': 71, 'total_memory': 8589934592, 'available_memory': 2491416576 },
-        '190': { 'drives': [ { 'drive': 'C:', 'fragmented_files': 340, 'overdue': -1 } ] } }");
+        '140': { 'health_score': 2, 'memory_load': 71, 'total_memory': 8589934592, 'available_memory': 2491416576, 'items': [ { 'process': 'browser.exe', 'size': 314572800 } ] },
+        '190': { 'drives': [ { 'drive': 'C:', 'fragmented_files': 340, 'overdue': -1 } ] },
+        '400': { 'optimal_tcp_configuration': false, 'current_tcp': { 'initial_rto': 3000 }, 'optimal_tcp': { 'initial_rto': 2000 } } }");
 
     public void Dispose()
     {
@@ -57,6 +58,20 @@ public class DashboardTests : IDisposable
         var defrag = Assert.IsType<DiskDefragToolResult>(result.Tools[ToolEnum.DiskDefrag]);
         Assert.Equal(-1, ((DiskDefragItem)defrag.Items[0]).Overdue);
         Assert.Equal(1, result.Tools[ToolEnum.RegCleaner].ItemsFound);
+    }
+
+    [Fact]
+    public void RepairOfAllDoesWhatEachToolsRepairDoes()
+    {
+        Tool.PerformRepair(AnalyzeAndRead(), true, "");
+        HomePageToolResult after = AnalyzeAndRead();
+
+        // The ended process's memory is free, the drive defragmented, the optimal settings applied.
+        Assert.Equal(67, ((MemoryDefragToolResult)after.Tools[ToolEnum.MemoryDefrag]).MemoryLoad);
+        Assert.Equal(0, ((DiskDefragItem)after.Tools[ToolEnum.DiskDefrag].Items[0]).FragmentedFiles);
+        var netBooster = (NetBoosterToolResult)after.Tools[ToolEnum.NetBoosterToolID];
+        Assert.True(netBooster.OptimalTCPConfiguration);
+        Assert.Equal(2000, netBooster.CurrentTCP.InitialRTO);
     }
 
     [Fact]

@@ -61,6 +61,8 @@ namespace SM.Dashboard
         /// started by PerformToolRepair itself or by SummaryCloseClick.
         /// </summary>
         private bool m_AnalyzeRequired;
+        // Set while the dashboard publishes HistorySelectedEvent to refresh the history.
+        private bool m_IsRefreshingHistory;
         /// <summary>
         /// Re-entry guard for DisplayResult.
         /// </summary>
@@ -233,7 +235,9 @@ namespace SM.Dashboard
                     StartStartupOptimizerThread();
                 }
                 ExecuteFirstAction();
+                m_IsRefreshingHistory = true;
                 m_EventAggregator.GetEvent<HistorySelectedEvent>().Publish(0);
+                m_IsRefreshingHistory = false;
             }
             // Checked on every load, the first one included. While System Shield is not installed
             // and the stored setting asks for it, the install prompt is raised again.
@@ -962,12 +966,13 @@ namespace SM.Dashboard
 
         /// <summary>
         /// The menu's History entry shows ProblemsView, then publishes this: its History tab (the
-        /// third) is selected. The dashboard's own publishes (on load, after a tool's repair)
-        /// select it too; the next DisplayResult picks the tab from the issue count again.
+        /// third) is selected. The dashboard's own publishes (on load, after a tool's repair) only
+        /// refresh the history.
         /// </summary>
         private void OnHistorySelected(int toolId)
         {
-            SelectedTabIndex = 2;
+            if (!m_IsRefreshingHistory)
+                SelectedTabIndex = 2;
         }
 
         private void PCStatusCommandClick()
@@ -1444,7 +1449,9 @@ namespace SM.Dashboard
                 //HistorySelectedEvent to refresh History
                 if (m_EventAggregator != null)
                 {
+                    m_IsRefreshingHistory = true;
                     m_EventAggregator.GetEvent<HistorySelectedEvent>().Publish(0);
+                    m_IsRefreshingHistory = false;
                 }
 
             }

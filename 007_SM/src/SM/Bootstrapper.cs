@@ -87,7 +87,7 @@ namespace SM
             // Once every region is filled, the dashboard is told that it is shown.
             shell.Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action(() =>
             {
-                AppContext.DisplayView(DefaultViews[RegionNames.MainRegion]);
+                AppContext.DisplayView(DefaultViews[RegionNames.MainRegion], Controller.NavigationCallback, true);
                 m_EventAggregator.GetEvent<OverviewSelectedEvent>().Publish(0);
             }));
         }

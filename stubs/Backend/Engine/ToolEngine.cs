@@ -15,11 +15,12 @@
 // Settings change the state first: a tool's "switch" (a state field; "items.x" for one in each
 // item) is set on or off by the on/off actions, and each request setting that the tool's
 // "settings" names is written into the state field named there ("!" for the opposite of a yes/no
-// setting). A repair also writes the state fields its profile's "repair" names, and those that the
-// tool's "requests" names under each request field that is true: each the value of the state field
-// given (or the value given when it is no name; "?field" only when the state has none). A repair
-// frees the memory it recovers (available_memory, memory_load) and defragments the "drives" the
-// request names; a result lists only those. A tool's "reports" gives a result field the value of
+// setting). A repair, of the tool and of each sub-tool it runs, also writes the state fields its
+// profile's "repair" names, and those that the tool's "requests" names under each request field
+// that is true: each the value of the state field given (or the value given when it is no name;
+// "?field" only when the state has none). A repair frees the memory of the items it removes in the
+// tool they came from (available_memory, memory_load) and defragments the "drives" the request
+// names, or the drives among its items; a result lists only the drives named. A tool's "reports" gives a result field the value of
 // another (e.g. the memory recovered is the space freed). Each tool run calls the progress sink
 // with its percent done; a run the sink cancels stops there and calls its ResetCancel.
 using System;
@@ -201,7 +202,13 @@ namespace talnenia.SDKController
                 // them under their parent too), so they are looked for in the whole subtree and
                 // the tool each came from is kept for a rollback.
                 JObject entry = Entry(toolId);
+                if (level > 0 && Mode == Mode.Remove)
+                    Set(toolId, profile, (ActionEnum)Action, request ?? new JObject());
                 List<JToken> work = (Mode == Mode.Report ? entry["items"] : request == null ? null : request["items"] as JArray)?.ToList() ?? new List<JToken>();
+                // A drive named for defragmentation is done by Set, not removed.
+                var drives = entry["drives"] as JArray;
+                if (Mode == Mode.Remove && drives != null)
+                    work = work.Where(i => !Named(new JArray(drives.Select(d => d["drive"])), i)).ToList();
                 if (Mode == Mode.Report)
                 {
                     string drive = (string)Request["drive"], table = (string)meta["excluded_by"];
@@ -242,7 +249,10 @@ namespace talnenia.SDKController
                             continue;
                         }
                         if (Mode == Mode.Remove)
+                        {
                             match.Remove();
+                            Free(Entry(from), size);
+                        }
                         else
                             ((JArray)Entry(from)["items"]).Add(item);
                         if (Mode == Mode.Remove && saveFolder != null)
@@ -258,15 +268,6 @@ namespace talnenia.SDKController
                     items.Add(item);
                     Sink.ItemFound(index, level, toolId, Action, i, ItemPath(item), 0);
                     Sink.ActionProgress(index, level, toolId, Action, (i + 1) * 100 / work.Count, 100, ItemPath(item), 0);
-                }
-
-                // Memory Mechanic's repair makes the memory it recovered available.
-                long total = (long?)entry["total_memory"] ?? 0;
-                if (Mode == Mode.Remove && freed > 0 && total > 0 && entry["available_memory"] != null)
-                {
-                    long available = Math.Min(total, (long)entry["available_memory"] + freed);
-                    entry["available_memory"] = available;
-                    entry["memory_load"] = (int)Math.Round(100.0 * (total - available) / total);
                 }
 
                 foreach (var field in entry.Properties().Where(p => p.Name != "items"))
@@ -287,6 +288,20 @@ namespace talnenia.SDKController
                 Sink.ActionProgress(index, level, toolId, Action, 100, 100, name, 0);
                 Sink.ActionEnd(index, level, toolId, Action, name, (int)ErrorEnum.NoError);
                 return result;
+            }
+
+            /// <summary>
+            /// Memory Mechanic's repair makes the memory of each process it ended available.
+            /// </summary>
+            private static void Free(JObject entry, long size)
+            {
+                long total = (long?)entry["total_memory"] ?? 0;
+                if (total > 0 && entry["available_memory"] != null)
+                {
+                    long available = Math.Min(total, (long)entry["available_memory"] + size);
+                    entry["available_memory"] = available;
+                    entry["memory_load"] = (int)Math.Round(100.0 * (total - available) / total);
+                }
             }
 
             public IEnumerable<JToken> Items(int toolId)
@@ -327,7 +342,7 @@ namespace talnenia.SDKController
                     Copy(entry, write.Name, write.Value);
 
                 // A defragmentation counts what was fragmented on each drive asked for as done.
-                var names = request["drives"] as JArray;
+                var names = request["drives"] as JArray ?? new JArray(request["items"]?.Children<JObject>().Select(i => i["drive"]).Where(d => d != null) ?? Enumerable.Empty<JToken>());
                 foreach (JObject drive in (entry["drives"] as JArray)?.Children<JObject>().Where(d => names != null && Named(names, d)) ?? Enumerable.Empty<JObject>())
                 {
                     drive["defragmented_files"] = drive["defragmented_files_and_folders"] = drive["fragmented_files"]?.DeepClone() ?? 0;

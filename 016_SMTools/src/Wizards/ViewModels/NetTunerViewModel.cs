@@ -344,12 +344,13 @@ namespace SM.Tools.Wizards.ViewModels
         
         /// <summary>
         /// After every action except a read, a read of the current settings is started so the
-        /// screen shows what was actually applied. That read ends with another ActionEnd, which
-        /// finds m_OptMode at ReadCurrentSettings and ends the chain.
+        /// screen shows what was actually applied. A repair's own scan ends first and is passed
+        /// over, so the read starts once the repair has ended. That read ends with another
+        /// ActionEnd, which finds m_OptMode at ReadCurrentSettings and ends the chain.
         /// </summary>
         void ToolModel_ActionEnd(ToolModelBase tool, ActionEventArgs e)
         {
-            if (m_OptMode != OptimizationMode.ReadCurrentSettings)
+            if (m_OptMode != OptimizationMode.ReadCurrentSettings && e.Action != (int)ActionEnum.Scan)
             {
                 m_OptMode = OptimizationMode.ReadCurrentSettings;
                 StartToolActionThread();

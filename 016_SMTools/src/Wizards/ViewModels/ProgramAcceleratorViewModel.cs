@@ -499,10 +499,10 @@ namespace SM.Tools.Wizards.ViewModels
                     SetOptimizingState();
                     DiskDefragToolResult = ToolModel.PerformDefragAction(ActionEnum.Repair, drives, m_ProfileName, true);
 
-                    Int32 i = 0;
                     foreach (DiskDefragItem di in DiskDefragToolResult.Items)
                     {
-                        if (DrivesEx.Count > i)
+                        Int32 i = DrivesEx.ToList().FindIndex(d => d.Drive == di.Drive);
+                        if (i >= 0)
                         {
                             Int32 index = i;
                             System.Windows.Application.Current.Dispatcher.BeginInvoke(
@@ -512,7 +512,6 @@ namespace SM.Tools.Wizards.ViewModels
                                 DrivesEx[index] = di;
                             }));
                         }
-                        i++;
                     }
 
 
