@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Practices.Prism.Events;
 using SM.SystemShield;
 using SM.SystemShield.ViewModels;
+using talnenia.Common;
 using talnenia.Controller;
 using talnenia.Controller.SQLite;
 using vsecqrt;
@@ -64,6 +66,25 @@ public class SystemShieldTests : IDisposable
     {
         var manager = new CVSEQuarantineManager();
         return manager.Cast<CVSEQuarantineStorage>().SelectMany(s => s.Cast<CVSEQuarantineItem>()).ToList();
+    }
+
+    // The tray program, built beside the tests as beside the main program, run under mono with the
+    // sandbox's store and registry: the licence refuses System Shield, so it ends at once.
+    [Fact]
+    public void TrayEndsAtOnceWithoutTheLicence()
+    {
+        string tray = Path.Combine(Path.GetDirectoryName(typeof(ActiveProtection).Assembly.Location), TaskSchedulerConstants.SSActionExecutableName);
+        var start = new ProcessStartInfo("mono", "\"" + tray + "\"") { UseShellExecute = false };
+        start.EnvironmentVariables["TALNENIA_USERDB"] = Path.Combine(m_Sandbox.Folder, "UserDB.json");
+        start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(m_Sandbox.Folder, "registry");
+        start.EnvironmentVariables["HOME"] = m_Sandbox.Folder;
+        using (Process process = Process.Start(start))
+        {
+            bool ended = process.WaitForExit(30000);
+            if (!ended)
+                process.Kill();
+            Assert.True(ended);
+        }
     }
 
     [Fact]
