@@ -20,8 +20,8 @@
 // that is true: each the value of the state field given (or the value given when it is no name;
 // "?field" only when the state has none). A repair frees the memory of the items it removes in the
 // tool they came from (available_memory, memory_load) and defragments the "drives" the request
-// names, or the drives among its items; a result lists only the drives named. A tool's "reports" gives a result field the value of
-// another (e.g. the memory recovered is the space freed). Each tool run calls the progress sink
+// names, or the drives among its items; a result lists only the drives named. A tool's "reports"
+// gives a result field the value of another (e.g. the memory recovered is the space freed). Each tool run calls the progress sink
 // with its percent done; a run the sink cancels stops there and calls its ResetCancel.
 using System;
 using System.Collections.Generic;
@@ -208,7 +208,10 @@ namespace talnenia.SDKController
                 // A drive named for defragmentation is done by Set, not removed.
                 var drives = entry["drives"] as JArray;
                 if (Mode == Mode.Remove && drives != null)
-                    work = work.Where(i => !Named(new JArray(drives.Select(d => d["drive"])), i)).ToList();
+                {
+                    var driveNames = new JArray(drives.Select(d => d["drive"]));
+                    work = work.Where(i => !Named(driveNames, i)).ToList();
+                }
                 if (Mode == Mode.Report)
                 {
                     string drive = (string)Request["drive"], table = (string)meta["excluded_by"];
@@ -343,7 +346,7 @@ namespace talnenia.SDKController
 
                 // A defragmentation counts what was fragmented on each drive asked for as done.
                 var names = request["drives"] as JArray ?? new JArray(request["items"]?.Children<JObject>().Select(i => i["drive"]).Where(d => d != null) ?? Enumerable.Empty<JToken>());
-                foreach (JObject drive in (entry["drives"] as JArray)?.Children<JObject>().Where(d => names != null && Named(names, d)) ?? Enumerable.Empty<JObject>())
+                foreach (JObject drive in (entry["drives"] as JArray)?.Children<JObject>().Where(d => Named(names, d)) ?? Enumerable.Empty<JObject>())
                 {
                     drive["defragmented_files"] = drive["defragmented_files_and_folders"] = drive["fragmented_files"]?.DeepClone() ?? 0;
                     drive["defragmented_files_size"] = drive["fragmented_files_size"]?.DeepClone() ?? 0;
