@@ -75,6 +75,20 @@ public class DashboardTests : IDisposable
     }
 
     [Fact]
+    public void RepairOfSelectedCardsLeavesTheUntickedOnesAndCountsEachRemovalOnItsTool()
+    {
+        HomePageToolResult analysis = AnalyzeAndRead();
+        analysis.Tools[ToolEnum.MemoryDefrag].IsSelected = false;
+        var repair = (HomePageToolResult)Tool.PerformRepair(analysis, true, "");
+
+        HomePageToolResult after = AnalyzeAndRead();
+        Assert.Equal(71, ((MemoryDefragToolResult)after.Tools[ToolEnum.MemoryDefrag]).MemoryLoad);
+        Assert.Equal(1, after.Tools[ToolEnum.MemoryDefrag].ItemsFound);
+        Assert.Equal(25, repair.Tools[ToolEnum.InternetCleaner].Tools[ToolEnum.InetCacheFilesToolID].ItemsRemoved);
+        Assert.Equal(0, after.Tools[ToolEnum.InternetCleaner].ItemsFound);
+    }
+
+    [Fact]
     public void RepairHidesEachRepairedCardForItsCreditAndKeepsTheCancelledOne()
     {
         HomePageToolResult analysis = AnalyzeAndRead();

@@ -69,10 +69,12 @@ public class SystemShieldTests : IDisposable
     }
 
     // The tray program, built beside the tests as beside the main program, run under mono with the
-    // sandbox's store and registry: the licence refuses System Shield, so it ends at once.
+    // sandbox's store and registry: protection is switched on, but the licence refuses System
+    // Shield, so it ends at once.
     [Fact]
     public void TrayEndsAtOnceWithoutTheLicence()
     {
+        UserDBController.Instance.InsertValue(ControllerTables.UserSettingsTable, UserDataTableColumns.SSEnableRealTimeProtectionIsChecked, true.ToString(), true);
         string tray = Path.Combine(Path.GetDirectoryName(typeof(ActiveProtection).Assembly.Location), TaskSchedulerConstants.SSActionExecutableName);
         var start = new ProcessStartInfo("mono", "\"" + tray + "\"") { UseShellExecute = false };
         start.EnvironmentVariables["TALNENIA_USERDB"] = Path.Combine(m_Sandbox.Folder, "UserDB.json");
@@ -84,6 +86,7 @@ public class SystemShieldTests : IDisposable
             if (!ended)
                 process.Kill();
             Assert.True(ended);
+            Assert.Equal(0, process.ExitCode);
         }
     }
 

@@ -1,7 +1,10 @@
-// The System Shield tray's start (SSTray.exe): runs 005's real-time protection and keeps running
-// while it is on; ends at once when it does not start (as without the System Shield licence).
+// The System Shield tray's start (SSTray.exe): runs 005's real-time protection while it is
+// switched on, until the settings screen sets the tray's event; ends at once when it is switched
+// off or does not start (as without the System Shield licence).
 // The tray's notification window is not in the tree.
 using System.Threading;
+using talnenia.Controller;
+using talnenia.Controller.SQLite;
 
 namespace SM.SystemShield.Tray
 {
@@ -11,8 +14,13 @@ namespace SM.SystemShield.Tray
 
         private static void Main()
         {
-            if (s_Protection.Init(detected => 0))
-                Thread.Sleep(Timeout.Infinite);
+            if (!UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.SSEnableRealTimeProtectionIsChecked))
+                return;
+            if (!s_Protection.Init(detected => 0))
+                return;
+            using (var trayEvent = new EventWaitHandle(false, EventResetMode.AutoReset, ProductExpiredBehavior.SSTrayRTPEventName))
+                trayEvent.WaitOne();
+            s_Protection.Dispose();
         }
     }
 }

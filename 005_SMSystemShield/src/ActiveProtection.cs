@@ -44,6 +44,7 @@ namespace SM.SystemShield
                 // Exposes the engine's settings object to the base class so UpdateSettings can
                 // write the user's options into it.
                 settings = protection.Settings;
+                UpdateSettings();
 
                 // The stored first-action combo index is read as an ActionType value and decides
                 // what the engine does with a detected object.

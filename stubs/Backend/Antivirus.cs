@@ -279,7 +279,17 @@ namespace vsecapi
         {
         }
 
+        // One write raises Created and Changed at once: one event is handled at a time, so the
+        // next finds a detected file gone.
+        private readonly object m_EventLock = new object();
+
         private void OnFileEvent(object sender, FileSystemEventArgs e)
+        {
+            lock (m_EventLock)
+                Handle(e);
+        }
+
+        private void Handle(FileSystemEventArgs e)
         {
             // The data folder (settings store, log, quarantine) is the engine's own.
             if (e.FullPath.StartsWith(CVSEEngine.DataFolder, StringComparison.OrdinalIgnoreCase)

@@ -183,6 +183,24 @@ namespace talnenia.SDKController
                 long found = 0, space = 0, removed = 0, freed = 0, skipped = 0;
                 var tools = new JArray();
                 var requested = request == null ? null : request["tools"] as JArray;
+                // A repair may name under this tool the items its sub-tools found (results list
+                // them under their parent too): each goes to the sub-tool named in the request that
+                // holds it, which removes and counts it; one that none holds stays this tool's own.
+                var own = request?["items"] as JArray;
+                if (Mode == Mode.Remove && requested != null && own != null)
+                {
+                    var running = SubTools(meta, profile).Select(t => (int)t["tool_id"]).ToList();
+                    foreach (JToken item in own.ToList())
+                    {
+                        JObject holder = requested.Children<JObject>().FirstOrDefault(t => running.Contains((int?)t["tool_id"] ?? 0) && Find((int)t["tool_id"], item) != null);
+                        if (holder == null || Find(toolId, item) != null)
+                            continue;
+                        var held = holder["items"] as JArray ?? (JArray)(holder["items"] = new JArray());
+                        if (!held.Any(i => JToken.DeepEquals(i, item)))
+                            held.Add(item.DeepClone());
+                        item.Remove();
+                    }
+                }
                 foreach (JObject sub in SubTools(meta, profile))
                 {
                     int subId = (int)sub["tool_id"];
@@ -198,9 +216,7 @@ namespace talnenia.SDKController
                     skipped += (long)child["items_skipped"];
                 }
 
-                // A repair may name under this tool the items its sub-tools found (results list
-                // them under their parent too), so they are looked for in the whole subtree and
-                // the tool each came from is kept for a rollback.
+                // The tool each item came from is kept for a rollback.
                 JObject entry = Entry(toolId);
                 if (level > 0 && Mode == Mode.Remove)
                     Set(toolId, profile, (ActionEnum)Action, request ?? new JObject());
@@ -220,7 +236,6 @@ namespace talnenia.SDKController
                         && !excluded.Contains((string)(i as JObject)?["display_name"] ?? ItemPath(i), StringComparer.OrdinalIgnoreCase)).ToList();
                 }
                 string saveFolder = (string)Request["save_folder"];
-                List<int> subtree = Mode == Mode.Remove ? Subtree(toolId, profile) : null;
                 var origins = request == null ? null : request["item_tools"] as JArray;
                 var items = new JArray();
                 var itemTools = new JArray();
@@ -242,9 +257,7 @@ namespace talnenia.SDKController
                     }
                     else
                     {
-                        int from = Mode == Mode.Remove
-                            ? subtree.FirstOrDefault(t => Find(t, item) != null)
-                            : (int?)origins?[i] ?? toolId;
+                        int from = Mode == Mode.Remove ? toolId : (int?)origins?[i] ?? toolId;
                         JToken match = Find(from, item);
                         if (Mode == Mode.Remove ? match == null : match != null)
                         {
@@ -371,14 +384,6 @@ namespace talnenia.SDKController
                 JToken profiles = meta["profiles"];
                 var tools = (profile == null || profiles == null ? null : profiles[profile]?["tools"]) as JArray;
                 return (tools ?? new JArray()).Children<JObject>().Where(t => (bool?)t["enabled"] != false);
-            }
-
-            private List<int> Subtree(int toolId, string profile)
-            {
-                var ids = new List<int> { toolId };
-                foreach (JObject sub in SubTools(Meta(toolId), profile))
-                    ids.AddRange(Subtree((int)sub["tool_id"], (string)sub["profile"]));
-                return ids;
             }
 
             /// <summary>
