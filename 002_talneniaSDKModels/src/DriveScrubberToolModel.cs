@@ -3,6 +3,7 @@ namespace talnenia.SDKModels
     using talnenia.Common;
     using talnenia.SDKCommon;
     using Newtonsoft.Json.Linq;
+    using System;
     using System.Management;
 
     public class DriveScrubberToolModel : ToolModelBase
@@ -17,14 +18,19 @@ namespace talnenia.SDKModels
 
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from Win32_Volume WHERE DriveLetter = '" + driveLetter + "'");
 
-            // Returns true even when no volume matches, since a missing drive leaves the loop
-            // empty; the Format call's own return code is never read.
+            // Returns false when no volume matches or when the Format call reports a non-zero code.
+            bool formatted = false;
             foreach (ManagementObject windowsDrive in searcher.Get())
-                windowsDrive.InvokeMethod("Format",
+            {
+                object result = windowsDrive.InvokeMethod("Format",
                     new object[] { fileSystem, quickFormat,
                                                     clusterSize, label, enableCompression });
+                if (result == null || Convert.ToUInt32(result) != 0)
+                    return false;
+                formatted = true;
+            }
 
-            return true;
+            return formatted;
         }
 
         public DriveScrubberToolModel(object toolResult) : base(toolResult)
