@@ -60,6 +60,19 @@ public class DashboardTests : IDisposable
         Assert.Equal(1, result.Tools[ToolEnum.RegCleaner].ItemsFound);
     }
 
+    // A card whose tool has no saved result stays empty; the other cards are still read.
+    [Fact]
+    public void HomePageReadLeavesACardEmptyWhenItsToolHasNoSavedResult()
+    {
+        Tool.PerformAnalysis(HomePage, true, "");
+        ToolModelBase memory = Tool.Profiles[HomePage].Tools.First(t => t.ToolID == ToolEnum.MemoryDefrag);
+        UserDBController.Instance.DeleteValue(memory.DBTable, memory.ToolID + "_" + memory.ActiveProfileName);
+
+        var result = (HomePageToolResult)Tool.ReadToolResult(ActionEnum.Analyze, HomePage);
+        Assert.Null(result.Tools[ToolEnum.MemoryDefrag]);
+        Assert.Equal(1, result.Tools[ToolEnum.RegCleaner].ItemsFound);
+    }
+
     [Fact]
     public void RepairOfAllDoesWhatEachToolsRepairDoes()
     {

@@ -64,7 +64,7 @@ namespace talnenia.SDKModels
         /// </summary>
         private void UpdateRepairResult(ToolResultModelBase toolResult)
         {
-            if (toolResult.Action != ActionEnum.Repair)
+            if (toolResult == null || toolResult.Action != ActionEnum.Repair)
                 return;
             toolResult.ItemsFound = toolResult.ItemsSkipped;
             toolResult.SpaceOccupied = toolResult.SpaceSkipped;
