@@ -740,6 +740,10 @@ namespace SM.DriveScrubber.ViewModels
         // Event watcher that gets called when USB is inserted or removed
         private void watcher_EventArrived(object sender, EventArrivedEventArgs e)
         {
+            if (m_WizardState == WizardStates.Downloading || m_WizardState == WizardStates.Formatting || m_WizardState == WizardStates.Installing)
+            {
+                return;
+            }
             SetInitialState();
             StartToolAnalyzeThread();
         }
