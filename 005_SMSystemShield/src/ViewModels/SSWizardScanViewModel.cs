@@ -41,6 +41,9 @@ namespace SM.SystemShield.ViewModels
         private ObservableCollection<SSModel> ssModels;
         private Object m_Lock = new object();
         private bool isStartOverEnabled = true;
+        // Incremented on every cancel; a scan thread stops when the value differs from the one
+        // it started with.
+        private int m_ScanGeneration = 0;
 
         #region Constructor
         [ImportingConstructor]
@@ -119,6 +122,7 @@ namespace SM.SystemShield.ViewModels
                 // it finishes.
                 lock (m_Lock)
                 {
+                    m_ScanGeneration++;
                     if (scanner != null)
                     {
                         scanner.StopScan();
@@ -188,6 +192,7 @@ namespace SM.SystemShield.ViewModels
                 // The scan runs on a plain background thread so the UI stays responsive; results
                 // come back through ScannerStatus and AVDetectionEvent.
                 Thread t = new Thread(() => StartAVScan(scanPath));
+                t.IsBackground = true;
                 t.Start();
             }
             catch (Exception ex)
@@ -203,6 +208,11 @@ namespace SM.SystemShield.ViewModels
         private void StartAVScan(String scanPath)
         {
             talnenia.Controller.Controller.Log(Utils.GetCurrentMethodName() + " Thread start", Category.Info, Priority.Low);
+            int myGeneration;
+            lock (m_Lock)
+            {
+                myGeneration = m_ScanGeneration;
+            }
             {
                 // These flags are set on the scan thread, so bound UI sees the change only after
                 // the thread starts; a second load arriving before this line is not blocked by the
@@ -241,7 +251,7 @@ namespace SM.SystemShield.ViewModels
                                 // Checked between drives only, so a cancel takes effect once the
                                 // current ScanDirectory call returns; a later drive is then never
                                 // started.
-                                if (IsScanCancelled)
+                                if (IsScanCancelled || myGeneration != Thread.VolatileRead(ref m_ScanGeneration))
                                     break;
                                 if (driveToScan.Length > 0)
                                 {
@@ -251,7 +261,7 @@ namespace SM.SystemShield.ViewModels
                             // A run counts as a full scan only when the saved drive list was used
                             // and every drive was reached without a cancel; a folder scan never
                             // updates the full-scan time stamp.
-                            if (!IsScanCancelled)
+                            if (!IsScanCancelled && myGeneration == Thread.VolatileRead(ref m_ScanGeneration))
                                 isFullScan = true;
                         }
                     }
@@ -260,12 +270,14 @@ namespace SM.SystemShield.ViewModels
 
                     // After a cancel the cancel handler has already stopped and disposed the
                     // scanner and reset the flags, so this path leaves state alone.
-                    if (!IsScanCancelled)
+                    if (!IsScanCancelled && myGeneration == Thread.VolatileRead(ref m_ScanGeneration))
                     {
                         // Shares m_Lock with the cancel handler so the scanner is disposed and
                         // nulled by only one of the two threads.
                         lock (m_Lock)
                         {
+                            if (myGeneration != m_ScanGeneration)
+                                return;
                             if (scanner != null)
                             {
                                 scanner.Dispose();
