@@ -40,12 +40,11 @@ namespace SM.LiveBoost
         public static extern bool IsGovernorRunning();
 
         /// <summary>
-        /// Both arrays are marshalled with their length taken from parameter index 1, which is
-        /// ebProfiles itself, so the two arrays are expected to share one length decided by the
-        /// caller.
+        /// Both arrays are marshalled with the length of the managed array passed in, so the two
+        /// arrays are expected to share one length decided by the caller.
         /// </summary>
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
-        public static extern void _GetLocalizedProfiles([In, Out, MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr, SizeParamIndex = 1)] string[] powerProfiles, [In, Out, MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr, SizeParamIndex = 1)] string[] ebProfiles);
+        public static extern void _GetLocalizedProfiles([In, Out, MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr)] string[] powerProfiles, [In, Out, MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr)] string[] ebProfiles);
 
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
         public static extern bool IsProBalanceEnabled();
