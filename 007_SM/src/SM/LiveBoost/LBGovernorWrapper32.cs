@@ -45,11 +45,11 @@ namespace SM.LiveBoost
         public static extern bool IsGovernorRunning();
 
         /// <summary>
-        /// SizeParamIndex refers to parameter index 1, which is the second array here, so no
-        /// separate count is passed; both arrays must be allocated by the caller before the call.
+        /// The managed array lengths set the marshalled sizes, so no separate count is passed;
+        /// both arrays must be allocated by the caller before the call.
         /// </summary>
         [DllImport(GovernorDLL, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
-        public static extern void _GetLocalizedProfiles([In, Out, MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr, SizeParamIndex = 1)] String[] powerProfiles, [In, Out, MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr, SizeParamIndex = 1)] String[] ebProfiles);
+        public static extern void _GetLocalizedProfiles([In, Out, MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr)] String[] powerProfiles, [In, Out, MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr)] String[] ebProfiles);
 
         [DllImport(GovernorDLL, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
         public static extern bool IsProBalanceEnabled();
