@@ -20,7 +20,7 @@ namespace SM.LiveBoost
         }
         /// <summary>
         /// A new counter is created for each read, so every value is a first sample; cachedMem is
-        /// overwritten four times and keeps only the last read.
+        /// set from Cache Bytes Peak and then holds the Cache Bytes read.
         /// </summary>
         public void ReadRAMCounter(ref float availbleMem, ref float cachedMem, ref float usedMem)
         {
@@ -34,10 +34,10 @@ namespace SM.LiveBoost
             cachedMem = ramCounter.NextValue();
 
             ramCounter = new PerformanceCounter("Memory", "Committed Bytes", true);
-            cachedMem = ramCounter.NextValue();
+            ramCounter.NextValue();
 
             ramCounter = new PerformanceCounter("Memory", "System Code Total Bytes", true);
-            cachedMem = ramCounter.NextValue();
+            ramCounter.NextValue();
 
             ramCounter = new PerformanceCounter("Memory", "% Committed Bytes In Use", true);
             // A percentage in the range 0 to 100, not a byte count.
