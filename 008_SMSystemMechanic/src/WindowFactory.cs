@@ -46,7 +46,7 @@ namespace SM.SystemMechanic
             //hide the toaster by puting it off the visible area of the screen
             activeCare.Left = -4000;
             // Show is called at -4000,-4000 so the window is created and loaded without being
-            // visible. Later show events only need to move it.
+            // visible. Later show events move it and make it visible.
             activeCare.Top = -4000;
             activeCare.Show();
         }
@@ -76,6 +76,7 @@ namespace SM.SystemMechanic
                     // Example: a work area bottom of 1040 and a fallback height of 375 give Top =
                     // 665.
                     activeCare.Top = workSize.Bottom - activeCareToasterHeight;//Gets the Y coordinate of the lower edge of this System.Windows.Rect structure.
+                    activeCare.Show();
                 }));
         }
 
@@ -89,9 +90,8 @@ namespace SM.SystemMechanic
                     //hide the toaster by puting it off the visible area of the screen
                     activeCare.Left = -4000;
                     activeCare.Top = -4000;
-                    // Hide only changes visibility, so the window object stays alive. Nothing
-                    // shown here makes it visible again, because OnShowEvent sets only Left and
-                    // Top.
+                    // Hide only changes visibility, so the window object stays alive. OnShowEvent
+                    // makes it visible again.
                     activeCare.Hide();
                 }));
         }
