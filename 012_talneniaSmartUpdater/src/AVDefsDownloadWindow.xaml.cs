@@ -111,6 +111,11 @@ namespace talnenia.SmartUpdater
         {
             Dispatcher.Invoke(new Action(() =>
             {
+                if (UpdateErrorState.Visibility == Visibility.Visible)
+                {
+                    this.Show();
+                    return;
+                }
                 btnClose_Click(null,null);
             }));
         }
