@@ -96,6 +96,14 @@ public class UpdaterTests : IDisposable
         Assert.False(File.Exists(Path.Combine(SmartUpdaterConstants.DefsFolder, "AVDefs.ini")));
     }
 
+    // With no definitions settings file to download, the update fails and records no update.
+    [Fact]
+    public void UpdateDefs_WithoutTheSettingsFileOnTheServer_FailsAndRecordsNoUpdate()
+    {
+        Assert.False(new AVDownloader().UpdateDefs());
+        Assert.True(string.IsNullOrEmpty(UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, ControllerConstants.AVDefsUpdateTime)));
+    }
+
     [Fact]
     public void UpdateDefs_WithACorruptStep_TheEngineRejectsTheChain_AndTheFullDefinitionsAreApplied()
     {

@@ -86,6 +86,11 @@ namespace talnenia.SmartUpdater
                     }
                     DefsDownloader = null;
                 }
+                else
+                {
+                    CommonUtil.SendPipeMessage(CommonConstants.AVDefsFailedMessage);
+                    return false;
+                }
             }
             catch (Exception e)
             {
@@ -102,6 +107,11 @@ namespace talnenia.SmartUpdater
                                 UpdateDatFiles(avIniReader, avDefsUrl);
                             }
                         }
+                    }
+                    else
+                    {
+                        CommonUtil.SendPipeMessage(CommonConstants.AVDefsFailedMessage);
+                        return false;
                     }
                 }
                 catch (Exception exc)
