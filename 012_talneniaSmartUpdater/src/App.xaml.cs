@@ -321,7 +321,7 @@ namespace talnenia.SmartUpdater
         void Close(int errorCode = 0)
         {
             UpdaterUtil.Log("SmartUpdater finish");
-            System.Environment.Exit(0);
+            System.Environment.Exit(errorCode);
         }
 
         private void SetLanguage()
