@@ -137,9 +137,9 @@ namespace talnenia.SmartUpdater
                     SetViewState(DisplayState.InstallingUpdates);
                 };
                 this.Dispatcher.Invoke(action);
-                // InstallUpdates catches and logs its own exceptions. A failure inside it
-                // therefore does not reach the catch below, and the error state is not shown for
-                // it.
+                // InstallUpdates logs its own exceptions and rethrows them, and throws when the
+                // install fails. A failure inside it therefore reaches the catch below, and the
+                // error state is shown for it.
                 InstallUpdates();
             }
             catch (Exception ex)
@@ -148,9 +148,9 @@ namespace talnenia.SmartUpdater
                 {
                     UpdateStatusInfo(updateMsg);
                     SetViewState(DisplayState.UpdateError);
+                    ErrorMessage.Text = ex.Message;
                 };
                 this.Dispatcher.Invoke(action);
-                ErrorMessage.Text = ex.Message;
                 UpdaterUtil.Log("SmartUpdater Failed: ", ex);
             }
         }
@@ -174,11 +174,13 @@ namespace talnenia.SmartUpdater
             try
             {
                 Relocator relocater = new Relocator(false);
-                relocater.InstallUpdates();
+                if (!relocater.InstallUpdates())
+                    throw new Exception("Update Failed");
             }
             catch (Exception ex)
             {
                 UpdaterUtil.Log("SmartUpdater InstallUpdates Exception: ", ex);
+                throw;
             }
             return true;
         }
