@@ -114,6 +114,7 @@ namespace talnenia.SmartUpdater
             catch (Exception iuEx)
             {
                 UpdateStatusInfo("InstallUpdateFiles Exception: ", iuEx);
+                return false;
             }
 
             return true;
