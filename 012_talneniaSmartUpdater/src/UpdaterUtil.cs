@@ -171,14 +171,16 @@ namespace talnenia.SmartUpdater
             source = Path.Combine(source, fileName);
             destination = Path.Combine(destination, fileName);
 
-            CommonUtil.DeleteFile(destination);
+            string tempDestination = destination + ".tmp";
             try
             {
-                File.Copy(source, destination);
+                File.Copy(source, tempDestination, true);
+                CommonUtil.DeleteFile(destination);
+                File.Move(tempDestination, destination);
             }
-            catch
+            catch (Exception ex)
             {
-
+                Log("UpdaterUtil CopyFile Failed: " + destination, ex);
             }
         }
 
