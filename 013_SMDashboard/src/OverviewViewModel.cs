@@ -2017,6 +2017,7 @@ namespace SM.Dashboard
             catch (Exception ex)
             {
                 Controller.Controller.Log(Utils.GetCurrentMethodName(), ex, Category.Exception, Priority.Low);
+                m_EventAggregator.GetEvent<MenuLockUnlockEvent>().Publish(false);
             }
             IsProgressVisible = false;
             // While the summary is showing, the new analysis waits for SummaryCloseClick, which
@@ -2059,6 +2060,8 @@ namespace SM.Dashboard
                 return;
             }
             m_DisplayInProgress = true;
+            try
+            {
             IsHintsVisible = false;
             bool hideTool = false;
             // Shared by both cleaners below. The item count must exceed this for a card to show.
@@ -2886,7 +2889,11 @@ namespace SM.Dashboard
             }
 
             ShowHideHints();
-            m_DisplayInProgress = false;
+            }
+            finally
+            {
+                m_DisplayInProgress = false;
+            }
         }
 
         private void ShowHideHints()
