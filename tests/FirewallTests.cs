@@ -49,4 +49,28 @@ public class FirewallTests : IDisposable
         Assert.True(SpinWait.SpinUntil(() => page.Txt_DetectedFw_Color == "Green", 10000));
         Assert.True(WindowsFirewallOn());
     }
+
+    private void SetFirewalls(string firewalls, bool windowsFirewallOn)
+    {
+        JObject state = JObject.Parse(File.ReadAllText(m_Sandbox.StateFile));
+        state["pc"]["7060"]["firewall"] = JArray.Parse(firewalls);
+        state["pc"]["7060"]["windows_fw_enabled"] = windowsFirewallOn;
+        File.WriteAllText(m_Sandbox.StateFile, state.ToString());
+    }
+
+    // An enabled third-party firewall counts as protection only while the check reports it:
+    // once it is gone, the refresh shows the Windows firewall off.
+    [Fact]
+    public void AThirdPartyFirewallCountsOnlyWhileTheCheckReportsIt()
+    {
+        SetFirewalls("[ { 'enabled': true } ]", false);
+        var page = new FirewallViewModel(null, new EventAggregator());
+        page.Btn_FW_Monitoring_Command.Execute(null);
+        Assert.Equal("Green", page.Txt_DetectedFw_Color);
+
+        SetFirewalls("[]", false);
+        page.Link_RefreshFWStatusCommand.Execute(null);
+        Assert.True(SpinWait.SpinUntil(() => page.Txt_DetectedFw_Color == "Red", 10000));
+        Assert.True(page.FirewallDisabledControl_Visibility);
+    }
 }

@@ -189,6 +189,7 @@ namespace SM.InternetSecurity.ViewModels
 				// different runtime type throws and is logged, leaving the page in its previous
 				// state.
 				SecurityInfoToolResult check = objectTool.PerformAction(ActionEnum.ACTION_TYPE_CHECK_ALL, "recommended", false);
+				thirdPatyFW = false;
 				if (check.FWList != null)
 				{
 					foreach (talnenia.SDKModels.FirewallItem _fw in check.FWList)
@@ -198,9 +199,8 @@ namespace SM.InternetSecurity.ViewModels
 						// counts.
 						if (_fw.Enabled.HasValue && _fw.Enabled.HasValue && _fw.Enabled == true && check.WindowsFwEnabled == false)
 						{
-							// This flag is only ever set to true, never reset, so once a
-							// third-party firewall has been seen, every later analysis on this
-							// instance keeps treating it as present.
+							// This flag is cleared at the start of each analysis, so it only
+							// reflects the firewalls reported by the current check.
 							thirdPatyFW = true;
 						}
 					}
@@ -341,9 +341,11 @@ namespace SM.InternetSecurity.ViewModels
 
 			switch (FWStatus)
 			{
-				// Domain leaves the not-monitored and disabled panels as they were, so their
-				// visibility carries over from the previous status.
+				// Domain hides the not-monitored and disabled panels so only the detected panel
+				// is shown.
 				case FirewallStatus.Domain:
+					FirewallNotMonitoredControl_Visibility = false;
+					FirewallDisabledControl_Visibility = false;
 					this.fWindowsFWstatus = FirewallStatus.Domain;
 					// Under domain policy the control button is disabled, since the status comes
 					// from policy rather than this page.
