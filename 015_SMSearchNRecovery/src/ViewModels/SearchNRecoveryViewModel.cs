@@ -450,9 +450,8 @@ namespace SM.SearchNRecovery.ViewModels
 
 
         /// <summary>
-        /// This is also called on start over. The handlers are added each time, but they are only
-        /// removed on exit, so starting over repeatedly adds them again and again to the same tool
-        /// model.
+        /// This is also called on start over. The handlers are removed before they are added, so
+        /// starting over does not attach them to the same tool model more than once.
         /// </summary>
         private void OnViewLoadedEvent(int status)
         {
@@ -467,6 +466,12 @@ namespace SM.SearchNRecovery.ViewModels
 
                 this.ToolResultModel = null;
                 this.ToolModel = (SearchRecoverModel)SDKModel.Tools[ToolEnum.SearchRecoverToolID];
+                this.ToolModel.QueryCancel -= QueryCancelCallback;
+                this.ToolModel.ResetCancel -= ResetCancelCallback;
+                this.ToolModel.ActionProgress -= ProgressCallback;
+                this.ToolModel.ActionBegin -= ToolModel_ActionBegin;
+                this.ToolModel.ActionEnd -= ToolModel_ActionEnd;
+                this.ToolModel.OnFileFound -= ToolModel_FileFound;
                 this.ToolModel.QueryCancel += QueryCancelCallback;
                 this.ToolModel.ResetCancel += ResetCancelCallback;
                 this.ToolModel.ActionProgress += ProgressCallback;
@@ -676,9 +681,9 @@ namespace SM.SearchNRecovery.ViewModels
         {
 
             // The drive letter is the first character of the chosen drive's display name ("C:\
-            // Label"), rebuilt as a root path. This fails if the list is empty or the index is out
-            // of range.
-            SearchLocation = EligibleDriveList[EligibleDriveListIdx].DriveName[0].ToString() + ":\\";
+            // Label"), rebuilt as a root path. If the list is empty or the index is out of range,
+            // the search location is left empty.
+            SearchLocation = (EligibleDriveListIdx >= 0 && EligibleDriveListIdx < EligibleDriveList.Count) ? EligibleDriveList[EligibleDriveListIdx].DriveName[0].ToString() + ":\\" : string.Empty;
 
             // Searching needs both a search drive and a save folder. If either is missing, a
             // prompt is shown and nothing else happens.
@@ -772,6 +777,9 @@ namespace SM.SearchNRecovery.ViewModels
             catch (Exception ex)
             {
                 talnenia.Controller.Controller.Log(Utils.GetCurrentMethodName(), ex);
+                this.SearchingInProgressState = false;
+                this.InitialState = true;
+                this.IsExitEnabled = true;
             }
             talnenia.Controller.Controller.Log(Utils.GetCurrentMethodName() + " Thread finish", Category.Info, Priority.Low);
         }
@@ -825,7 +833,7 @@ namespace SM.SearchNRecovery.ViewModels
         /// <summary>
         /// This runs on a worker thread. State changes before Recover switch the screen to its
         /// in-progress view, and the ones after it switch to the completed view. If Recover throws,
-        /// only the exception is logged and the in-progress view stays.
+        /// the exception is logged and the screen returns to the search results.
         /// </summary>
         private void PerformRecoveryAction()
         {
@@ -869,6 +877,9 @@ namespace SM.SearchNRecovery.ViewModels
             catch (Exception ex)
             {
                 talnenia.Controller.Controller.Log(Utils.GetCurrentMethodName(), ex);
+                this.RecoveryInProgressState = false;
+                this.SearchCompleteState = true;
+                this.IsExitEnabled = true;
             }
             talnenia.Controller.Controller.Log(Utils.GetCurrentMethodName() + " Thread finish", Category.Info, Priority.Low);
         }
@@ -1004,7 +1015,7 @@ namespace SM.SearchNRecovery.ViewModels
         /// </summary>
         private bool ValidateSaveLocation()
         {
-            SearchLocation = EligibleDriveList[EligibleDriveListIdx].DriveName[0].ToString() + ":\\";
+            SearchLocation = (EligibleDriveListIdx >= 0 && EligibleDriveListIdx < EligibleDriveList.Count) ? EligibleDriveList[EligibleDriveListIdx].DriveName[0].ToString() + ":\\" : string.Empty;
             if (!string.IsNullOrEmpty(SearchLocation) && !string.IsNullOrEmpty(SaveLocation))
             { 
                 // Both paths are compared by drive letter alone. Any folder on the searched drive
