@@ -83,6 +83,8 @@ namespace SM.Tools.Wizards.ViewModels
             ToolModel = (NetBoosterToolModel)SDKModel.Tools[ToolEnum.NetBoosterToolID];
 
             // Register event handlers to know when an action begins and ends
+            ToolModel.ActionBegin -= ToolModel_ActionBegin;
+            ToolModel.ActionEnd -= ToolModel_ActionEnd;
             ToolModel.ActionBegin += ToolModel_ActionBegin;
             ToolModel.ActionEnd += ToolModel_ActionEnd;
             NetBoosterConfirm = false;
