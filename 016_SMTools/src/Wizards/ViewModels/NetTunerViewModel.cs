@@ -333,9 +333,11 @@ namespace SM.Tools.Wizards.ViewModels
             m_OptMode = OptimizationMode.ReadCurrentSettings;
             // This is a direct cast, so the entry stored under NetBoosterToolID must be a
             // NetBoosterToolModel or an InvalidCastException is thrown.
+            if (ToolModel != null)
+                ToolModel.ActionEnd -= new ToolActionEventHandler(ToolModel_ActionEnd);
             ToolModel = (NetBoosterToolModel)SDKModel.Tools[ToolEnum.NetBoosterToolID];
-            // A handler is attached each time this event arrives. Each attachment makes one more
-            // ToolModel_ActionEnd call per finished action.
+            // The handler is detached from the previous model before being attached again, so
+            // each finished action makes one ToolModel_ActionEnd call.
             ToolModel.ActionEnd += new ToolActionEventHandler(ToolModel_ActionEnd);
             Grid_AnalysisInProgressVisibility = true;
             OKButtonCommandEnabled = false;
