@@ -1120,10 +1120,9 @@ namespace SM.Tools.Wizards.ViewModels
                     }
                     else
                     {
-                        // Collection changes are posted to the UI dispatcher because this runs on
-                        // the worker thread. The Count check below runs before these posts
-                        // execute, so it can see the list from the previous run.
-                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        // Collection changes are run on the UI dispatcher because this runs on
+                        // the worker thread. Each change completes before the Count check below.
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             BrowsersItems.Clear();
                         }), System.Windows.Threading.DispatcherPriority.Background);
@@ -1131,7 +1130,7 @@ namespace SM.Tools.Wizards.ViewModels
 
                     if (int_resultModel.IsChromeRunning)
                     {
-                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             BrowsersItems.Add(new BrowserItem("Google Chrome"));
                         }), System.Windows.Threading.DispatcherPriority.Background);
@@ -1139,7 +1138,7 @@ namespace SM.Tools.Wizards.ViewModels
                     
                     if (int_resultModel.IsEdgeRunning)
                     {                        
-                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             BrowsersItems.Add(new BrowserItem("Edge"));
                         }), System.Windows.Threading.DispatcherPriority.Background);
@@ -1147,7 +1146,7 @@ namespace SM.Tools.Wizards.ViewModels
                                         
                     if (int_resultModel.IsFirefoxRunning)
                     {
-                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             BrowsersItems.Add(new BrowserItem("Firefox"));
                         }), System.Windows.Threading.DispatcherPriority.Background);
@@ -1155,7 +1154,7 @@ namespace SM.Tools.Wizards.ViewModels
 
                     if (int_resultModel.IsIERunning)
                     {
-                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             BrowsersItems.Add(new BrowserItem("Internet Explorer"));
                         }), System.Windows.Threading.DispatcherPriority.Background);
