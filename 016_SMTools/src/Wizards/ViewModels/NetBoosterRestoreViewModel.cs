@@ -68,9 +68,9 @@ namespace SM.Tools.Wizards.ViewModels
         public ICommand OptimizeCancelButtonCommand { get; set; }
 
         /// <summary>
-        /// Each time the view loads, handlers are attached to the shared tool model, and they are
-        /// never detached here. If the view loads again on the same instance, each begin and end
-        /// event is handled more than once.
+        /// Each time the view loads, handlers are attached to the shared tool model after any
+        /// earlier attachment of this instance is removed, so each begin and end event is handled
+        /// once.
         /// </summary>
         private void OnViewLoadedEvent(int toolId)
         {
@@ -83,6 +83,8 @@ namespace SM.Tools.Wizards.ViewModels
             ToolModel =
                 (NetBoosterToolModel)
                 talnenia.SDKModels.SDKModel.Tools[talnenia.SDKCommon.ToolEnum.NetBoosterToolID];
+            ToolModel.ActionBegin -= ToolModel_ActionBegin;
+            ToolModel.ActionEnd -= ToolModel_ActionEnd;
             ToolModel.ActionBegin += ToolModel_ActionBegin;
             ToolModel.ActionEnd += ToolModel_ActionEnd;
 
