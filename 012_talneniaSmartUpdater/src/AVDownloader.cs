@@ -288,8 +288,8 @@ namespace talnenia.SmartUpdater
                                 Guid parsedGuid;
                                 if (!string.IsNullOrEmpty(avEngineGuid) && Guid.TryParse(avEngineGuid, out parsedGuid))
                                 {
-                                    string unisntLog = Path.Combine(TalneniaFolderPaths.TempLogFolderPath, "AVEngineUnisntLog.txt");
-                                    string args = string.Format("/q /l*v \"{0}\" /x{1}", unisntLog, avEngineGuid);
+                                    string uninstallLog = Path.Combine(TalneniaFolderPaths.TempLogFolderPath, "AVEngineUnisntLog.txt");
+                                    string args = string.Format("/q /l*v \"{0}\" /x{1}", uninstallLog, avEngineGuid);
 
                                     if (Controller.Utils.ExecuteProcess(SmartUpdaterConstants.MSIExec, args, true) == 0)
                                     {
@@ -345,7 +345,7 @@ namespace talnenia.SmartUpdater
         {
             string avEngineMSI = Path.Combine(SmartUpdaterConstants.DefsFolder, SmartUpdaterConstants.AVEngineMSI);
             MsiHandle msiHandle = null;
-            string proudctCode = string.Empty;
+            string productCode = string.Empty;
 
             try
             {
@@ -356,7 +356,7 @@ namespace talnenia.SmartUpdater
                 {
                     using (MsiHandle msiHandleTemp = msiHandle)
                     {
-                        if (NativeMethods.MsiGetProductProperty(msiHandle, "ProductCode", out proudctCode) != 0) // 0 = ERROR SUCCESS
+                        if (NativeMethods.MsiGetProductProperty(msiHandle, "ProductCode", out productCode) != 0) // 0 = ERROR SUCCESS
                         {
                             UpdaterUtil.Log("InstallAVEngine Product Code couldn't be foune");
                         }
@@ -375,14 +375,14 @@ namespace talnenia.SmartUpdater
                 }
             }
 
-            return proudctCode;
+            return productCode;
         }
         private void RegisterAVEngine()
         {
             try
             {
-                string proudctCode = GetAVEngineProductCode();
-                if (string.IsNullOrEmpty(proudctCode))
+                string productCode = GetAVEngineProductCode();
+                if (string.IsNullOrEmpty(productCode))
                 {
                     return;
                 }
@@ -390,7 +390,7 @@ namespace talnenia.SmartUpdater
                 using (RegistryKey localMachineKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default))
                 {
                     string softwareUninstallKey = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\";
-                    string avEngineUninstallPath = softwareUninstallKey + proudctCode;
+                    string avEngineUninstallPath = softwareUninstallKey + productCode;
                     using (RegistryKey msiKey = localMachineKey.OpenSubKey(avEngineUninstallPath, false))
                     {
                         if (msiKey == null)
@@ -412,8 +412,8 @@ namespace talnenia.SmartUpdater
                                     systemshieldKey.SetValue("DisplayName", EntitlementController.Clerk.EntitlementResponse.ProductName);
                                     systemshieldKey.SetValue("Version", EntitlementController.Clerk.EntitlementResponse.ProductVersion);
                                     systemshieldKey.SetValue("UninstallString", uninstallString);
-                                    systemshieldKey.SetValue("AVEngineGuid", proudctCode);
-                                    UserDBController.Instance.InsertValue(ControllerTables.UserSettingsTable, ControllerConstants.AVEngineGUID, proudctCode, true);
+                                    systemshieldKey.SetValue("AVEngineGuid", productCode);
+                                    UserDBController.Instance.InsertValue(ControllerTables.UserSettingsTable, ControllerConstants.AVEngineGUID, productCode, true);
 
                                     string displayVersion = "";
                                     string fullVersion = EntitlementController.Clerk.EntitlementResponse.ProductVersion;
@@ -428,9 +428,9 @@ namespace talnenia.SmartUpdater
                     }
                 }
 
-                if (string.IsNullOrEmpty(UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, ControllerConstants.AVEngineGUID)) && !string.IsNullOrEmpty(proudctCode))
+                if (string.IsNullOrEmpty(UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, ControllerConstants.AVEngineGUID)) && !string.IsNullOrEmpty(productCode))
                 {
-                    UserDBController.Instance.InsertValue(ControllerTables.UserSettingsTable, ControllerConstants.AVEngineGUID, proudctCode, true);
+                    UserDBController.Instance.InsertValue(ControllerTables.UserSettingsTable, ControllerConstants.AVEngineGUID, productCode, true);
                 }
             }
             catch(Exception e)

@@ -140,7 +140,7 @@ namespace talnenia.SmartUpdater
             bool bScheduler = false;
             bool isManualCheckForUpdate = false;
             bool isAppCheckForUpdate = false;
-            bool isAvInstall = false;
+            bool isAvDefsUpdate = false;
             bool isAvEngineInstall = false;
             bool isTUDs = false;
             bool isAvUnInstall = false;
@@ -178,7 +178,7 @@ namespace talnenia.SmartUpdater
                     isManualCheckForUpdate = e.Args[0].Equals(SmartUpdaterConstants.ManualCheckForUpdate, StringComparison.CurrentCultureIgnoreCase);
                     isAppCheckForUpdate = e.Args[0].Equals(SmartUpdaterConstants.AppCheckForUpdate, StringComparison.CurrentCultureIgnoreCase);
                     bScheduler = e.Args[0].Equals(SmartUpdaterConstants.SchedulerCheckForUpdate, StringComparison.CurrentCultureIgnoreCase);
-                    isAvInstall = e.Args[0].Equals(SmartUpdaterConstants.AVDefs, StringComparison.CurrentCultureIgnoreCase);
+                    isAvDefsUpdate = e.Args[0].Equals(SmartUpdaterConstants.AVDefs, StringComparison.CurrentCultureIgnoreCase);
                     isAvEngineInstall = e.Args[0].Equals(SmartUpdaterConstants.InstallAVEngine, StringComparison.CurrentCultureIgnoreCase);
                     isTUDs = e.Args[0].Equals(SmartUpdaterConstants.TUDs, StringComparison.CurrentCultureIgnoreCase);
                     isAvUnInstall = e.Args[0].Equals(SmartUpdaterConstants.UnInstallAVEngine, StringComparison.CurrentCultureIgnoreCase);
@@ -224,16 +224,16 @@ namespace talnenia.SmartUpdater
                     // Called only after every exit check, since Close never returns.
                     base.OnStartup(e);
 
-                    if (isAvInstall)
+                    if (isAvDefsUpdate)
                     {
                         // Becomes false when AV is not installed. With no other flag set, the
                         // chain below then ends in Close(0).
-                        isAvInstall = ctrl.IsAVInstalled();
+                        isAvDefsUpdate = ctrl.IsAVInstalled();
                     }
                     // AV definitions or engine download
-                    if (isAvInstall || isAvEngineInstall || isAvUnInstall)
+                    if (isAvDefsUpdate || isAvEngineInstall || isAvUnInstall)
                     {
-                        var downloadWindow = new AVDefsDownloadWindow(isAvInstall, isAvEngineInstall, isAvUnInstall);
+                        var downloadWindow = new AVDefsDownloadWindow(isAvDefsUpdate, isAvEngineInstall, isAvUnInstall);
                     }
                     // Tune up definitions download
                     else if (isTUDs)

@@ -33,8 +33,8 @@ namespace talnenia.SmartUpdater
 
                     if (size < maxsize - 2)
                     {
-                        string Selected = Encoding.ASCII.GetString(bytes, 0, size - (size > 0 ? 1 : 0));
-                        return Selected.Split(Convert.ToChar(0));
+                        string sectionNames = Encoding.ASCII.GetString(bytes, 0, size - (size > 0 ? 1 : 0));
+                        return sectionNames.Split(Convert.ToChar(0));
                     }
                 }
             }

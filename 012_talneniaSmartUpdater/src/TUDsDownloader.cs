@@ -124,8 +124,8 @@ namespace talnenia.SmartUpdater
                 content.Content = Convert.ToBase64String(tudsByteArray);
                 content.MACAddress = UserDBController.Instance.SelectValue(ControllerTables.UserSettingsTable, ControllerConstants.MACAddress);
                 content.SortOrder = 1;
-                string ctentJson = JsonConvert.SerializeObject(content); //model to json
-                Controller.Utils.PostToURL(BackendConstants.TUD_Upload_URL, ctentJson, "application/json"); //post http method
+                string contentJson = JsonConvert.SerializeObject(content); //model to json
+                Controller.Utils.PostToURL(BackendConstants.TUD_Upload_URL, contentJson, "application/json"); //post http method
                 CommonUtil.DeleteFile(tudsFile);
             }
             catch 

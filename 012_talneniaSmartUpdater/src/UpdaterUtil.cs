@@ -100,7 +100,7 @@ namespace talnenia.SmartUpdater
         /// <returns>Boolean value based on the result</returns>
         public static bool ValidateFile(string updaterFile, long size, string iniSHA256)
         {
-            bool unValidated = false;
+            bool isValid = false;
             try
             {
                 if (File.Exists(updaterFile))
@@ -114,12 +114,12 @@ namespace talnenia.SmartUpdater
                         byte[] data = sHA256.ComputeHash(fileStream);
                         if (BitConverter.ToString(data).Replace("-", String.Empty).Equals(iniSHA256, StringComparison.OrdinalIgnoreCase))
                         {
-                            unValidated = true;
+                            isValid = true;
                         }
                         fileStream.Close();
                     }
 
-                    if (!unValidated)
+                    if (!isValid)
                     {
                         CommonUtil.DeleteFile(updaterFile);
                     }
@@ -128,7 +128,7 @@ namespace talnenia.SmartUpdater
             catch
             {
             }
-            return unValidated;
+            return isValid;
         }
         #region "Copy/Move/Delete Files"
 
