@@ -362,7 +362,7 @@ namespace SM.SystemMechanic
                 HideDialogTitle = toolModel.ProblemDescription;
                 // For this id the tool's DisplayName is the title rather than its problem
                 // description.
-                if (HideToolId == 8050)
+                if (HideToolId == (int)ToolEnum.StartupServicesToolID)
                 {
                     HideDialogTitle = toolModel.DisplayName;
                 }
@@ -373,13 +373,13 @@ namespace SM.SystemMechanic
                 // generic Change text.
                 switch (HideToolId)
                 {
-                    case 1:
+                    case (int)ToolEnum.ActiveCareToolID:
                         HideDialogTitle = Resources.ActiveCare_Recommendation;
                         break;
-                    case 470:
+                    case (int)ToolEnum.OptiCoreToolID:
                         HideDialogTitle = Resources.OptiCore_Recommendation;
                         break;
-                    case 480:
+                    case (int)ToolEnum.RAMJetToolID:
                         HideDialogTitle = Resources.RAMJet_Recommendation;
                         break;
                     default:
@@ -547,26 +547,26 @@ namespace SM.SystemMechanic
         {
             this.IsHideDialogVisible = false;
             // An index outside 0–4 leaves this at 0, which unhides the tool.
-            int hours = 0;
+            int days = 0;
             switch (HideSelectedIndex)
             { 
                 case 0:
-                    hours = 1;
+                    days = 1;
                     break;
                 case 1:
-                    hours = 3;
+                    days = 3;
                     break;
                 case 2:
-                    hours = 7;
+                    days = 7;
                     break;
                 case 3:
-                    hours = 1000;
+                    days = 1000;
                     break;
                 case 4:
-                    hours = 0;
+                    days = 0;
                     break;
             }
-            HideTool(HideToolId, hours * 24);
+            HideTool(HideToolId, days * 24);
             HideSelectedIndex = 0;
         }
         void HideCancelClick()
@@ -632,91 +632,91 @@ namespace SM.SystemMechanic
         {
             switch (toolId)
             {
-                case 30://Internet Cleaner
+                case (int)ToolEnum.InternetCleanerToolID://Internet Cleaner
                      InternetCleanerHideUntil = hideTime;
                      InternetCleanerBorder = hide;
                     break;
 
-                case 40://Windows Cleaner
+                case (int)ToolEnum.WindowsCleanerToolID://Windows Cleaner
                      WindowsCleanerHideUntil = hideTime;
                      WindowsCleanerBorder = hide;
                     break;
 
-                case 60://Reg Cleaner
+                case (int)ToolEnum.RegCleanerToolID://Reg Cleaner
                      RegCleanerHideUntil = hideTime;
                      RegCleanerBorder = hide;
                     break;
 
-                case 190://Disk Defrag
+                case (int)ToolEnum.DiskDefragToolID://Disk Defrag
                      DiskDefragHideUntil = hideTime;
                      DiskDefragBorder = hide;
                     break;
 
-                case 140://Memory Mechanic
+                case (int)ToolEnum.MemoryMechanicToolID://Memory Mechanic
                      MemoryMechanicHideUntil = hideTime;
                      MemoryMechanicBorder = hide;
                     break;
 
-                case 400://NetBooster
+                case (int)ToolEnum.NetBoosterToolID://NetBooster
                      NetBoosterHideUntil = hideTime;
                      NetBoosterBorder = hide;
                     break;
 
-                case 410://Repair Connections
+                case (int)ToolEnum.RepairConnectionToolID://Repair Connections
                      RepairConnectionHideUntil = hideTime;
                      RepairConnectionBorder = hide;
                     break;
 
-                case 290://Privacy Shield
+                case (int)ToolEnum.PrivacyShieldToolID://Privacy Shield
                      PrivacyShieldHideUntil = hideTime;
                      PrivacyShieldBorder = hide;
                     break;
 
-                case 130://Security Optimizer
+                case (int)ToolEnum.SecurityOptimizerToolID://Security Optimizer
                      SecurityOptimizerHideUntil = hideTime;
                      SecurityOptimizerBorder = hide;
                     break;
 
-                case 90://Startup Optimizer
+                case (int)ToolEnum.StartupOptimizerToolID://Startup Optimizer
                      StartupOptimizerUntil = hideTime;
                      StartupOptimizerIssuenBorder = hide;
                     break;
 
-                case 8050://Startup Optimizer recommendation
+                case (int)ToolEnum.StartupServicesToolID://Startup Optimizer recommendation
                      StartupOptimizerRecommendationHideUntil = hideTime;
                      StartupOptimizerRecommendationBorder = hide;
                     break;
 
-                case 1://ActiveCare
+                case (int)ToolEnum.ActiveCareToolID://ActiveCare
                      ActiveCareHideUntil = hideTime;
                      ActiveCareBorder = hide;
                      break;
 
-                case 470://Opticore
+                case (int)ToolEnum.OptiCoreToolID://Opticore
                      OptiCareHideUntil = hideTime;
                      OptiCoreBorder = hide;
                      break;
-                case 480://Ram Jet
+                case (int)ToolEnum.RAMJetToolID://Ram Jet
                      RAMJetHideUntil = hideTime;
                      RAMJetBorder = hide;
                      break;
 
-                case 540:
+                case (int)ToolEnum.SystemShieldToolID:
                      this.InstallSystemShieldHideUntil = hideTime;
                      this.InstallSystemShieldBorder = hide;
                      break;
 
-                case 543:
+                case (int)ToolEnumExtension.AVUninstallToolId:
                      this.UninstallConflictingAVHideUntil = hideTime;
                      this.UninstallConflictingAV = hide;
                      break;
 
-                case 542:
+                case (int)ToolEnumExtension.AVDefsToolId:
                      this.DefsOutOfDateDetectedHideUntil = hideTime;
                      this.DefsOutOfDateDetectedBorder = hide;
                      break;
 
-                case 541:
+                case (int)ToolEnumExtension.AVMissingToolId:
                      this.PremiumNoAVDetectedHideUntil = hideTime;
                      this.PremiumNoAVDetectedBorder = hide;
                      break;
@@ -1071,24 +1071,24 @@ namespace SM.SystemMechanic
         /// </summary>
         void ReadHPTToolHideStatus()
         {
-            this.InternetCleanerBorder = ReadHiddenTools(30);
-            this.WindowsCleanerBorder = ReadHiddenTools(40);
-            this.RegCleanerBorder = ReadHiddenTools(60);
-            this.DiskDefragBorder = ReadHiddenTools(190);
-            this.MemoryMechanicBorder = ReadHiddenTools(140);
-            this.NetBoosterBorder = ReadHiddenTools(400);
-            this.RepairConnectionBorder = ReadHiddenTools(410);
-            this.SecurityOptimizerBorder = ReadHiddenTools(130);
-            this.PrivacyShieldBorder = ReadHiddenTools(290);
-            this.StartupOptimizerIssuenBorder = ReadHiddenTools(90);
-            this.StartupOptimizerRecommendationBorder = ReadHiddenTools(8050);
-            this.ActiveCareBorder = ReadHiddenTools(1);
-            this.OptiCoreBorder = ReadHiddenTools(470);
-            this.RAMJetBorder = ReadHiddenTools(480);
-            this.UninstallConflictingAV = ReadHiddenTools(543);
-            this.DefsOutOfDateDetectedBorder = ReadHiddenTools(542);
-            this.PremiumNoAVDetectedBorder = ReadHiddenTools(541);
-            this.InstallSystemShieldBorder = ReadHiddenTools(540);
+            this.InternetCleanerBorder = ReadHiddenTools((int)ToolEnum.InternetCleanerToolID);
+            this.WindowsCleanerBorder = ReadHiddenTools((int)ToolEnum.WindowsCleanerToolID);
+            this.RegCleanerBorder = ReadHiddenTools((int)ToolEnum.RegCleanerToolID);
+            this.DiskDefragBorder = ReadHiddenTools((int)ToolEnum.DiskDefragToolID);
+            this.MemoryMechanicBorder = ReadHiddenTools((int)ToolEnum.MemoryMechanicToolID);
+            this.NetBoosterBorder = ReadHiddenTools((int)ToolEnum.NetBoosterToolID);
+            this.RepairConnectionBorder = ReadHiddenTools((int)ToolEnum.RepairConnectionToolID);
+            this.SecurityOptimizerBorder = ReadHiddenTools((int)ToolEnum.SecurityOptimizerToolID);
+            this.PrivacyShieldBorder = ReadHiddenTools((int)ToolEnum.PrivacyShieldToolID);
+            this.StartupOptimizerIssuenBorder = ReadHiddenTools((int)ToolEnum.StartupOptimizerToolID);
+            this.StartupOptimizerRecommendationBorder = ReadHiddenTools((int)ToolEnum.StartupServicesToolID);
+            this.ActiveCareBorder = ReadHiddenTools((int)ToolEnum.ActiveCareToolID);
+            this.OptiCoreBorder = ReadHiddenTools((int)ToolEnum.OptiCoreToolID);
+            this.RAMJetBorder = ReadHiddenTools((int)ToolEnum.RAMJetToolID);
+            this.UninstallConflictingAV = ReadHiddenTools((int)ToolEnumExtension.AVUninstallToolId);
+            this.DefsOutOfDateDetectedBorder = ReadHiddenTools((int)ToolEnumExtension.AVDefsToolId);
+            this.PremiumNoAVDetectedBorder = ReadHiddenTools((int)ToolEnumExtension.AVMissingToolId);
+            this.InstallSystemShieldBorder = ReadHiddenTools((int)ToolEnum.SystemShieldToolID);
         }
         /// <summary>
         /// Returns true when the stored value is the "never show again" text or a time still in the
