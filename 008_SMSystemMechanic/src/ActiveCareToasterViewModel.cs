@@ -345,7 +345,7 @@ namespace SM.SystemMechanic
             if (m_HomePageToolResult != null)
             {
                 ToolResultModelBase regTr = m_HomePageToolResult.Tools[ToolEnum.RegCleanerToolID];
-                ToolResultModelBase iestTr = m_HomePageToolResult.Tools[ToolEnum.InternetCleanerToolID];
+                ToolResultModelBase internetTr = m_HomePageToolResult.Tools[ToolEnum.InternetCleanerToolID];
                 ToolResultModelBase windowsTr = m_HomePageToolResult.Tools[ToolEnum.WindowsCleanerToolID];
                 ToolResultModelBase diskDefragTr = m_HomePageToolResult.Tools[ToolEnum.DiskDefragToolID];
                 ToolResultModelBase securityOpTr = m_HomePageToolResult.Tools[ToolEnum.SecurityOptimizerToolID];
@@ -362,11 +362,11 @@ namespace SM.SystemMechanic
                     regTr.IsSelected = false;
                 }
 
-                if (iestTr != null &&
+                if (internetTr != null &&
                     (!ActiveCareVM.IsPCCleanupInternet ||
                     UseSavedToolResult(ToolEnum.InternetCleanerToolID)))
                 {
-                    iestTr.IsSelected = false;
+                    internetTr.IsSelected = false;
                 }
 
                 if (windowsTr != null &&
@@ -458,10 +458,9 @@ namespace SM.SystemMechanic
             }
 
             // Save the time the ActiveCare Ran
-            DateTime dtNow = Utils.DateTimeNow;
             // The run time is stored as ticks and is written even when analysis or repair failed
             // or was cancelled.
-            UserDBController.Instance.InsertValue(ControllerTables.UserSettingsTable, UserDataTableColumns.ACLastTimeRunTicks, dtNow.Ticks.ToString(), true);
+            UserDBController.Instance.InsertValue(ControllerTables.UserSettingsTable, UserDataTableColumns.ACLastTimeRunTicks, Utils.DateTimeNow.Ticks.ToString(), true);
 
             Controller.Log(Utils.GetCurrentMethodName() + " Thread finish with repair", Category.Info, Priority.Low);
 

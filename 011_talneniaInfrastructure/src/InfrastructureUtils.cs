@@ -154,24 +154,24 @@ namespace talnenia.Infrastructure
             string seperator = ", ";
             try
             {
-                foreach (AntiSpywareItem ass in asList)
+                foreach (AntiSpywareItem antiSpyware in asList)
                 {
-                    Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + ": " + ass.DisplayName + ", Enabled: " + ass.Enabled, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
+                    Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + ": " + antiSpyware.DisplayName + ", Enabled: " + antiSpyware.Enabled, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
                     // Enabled is nullable; a null value counts as not enabled.
-                    if (ass.Enabled != null && ass.Enabled != null && ass.Enabled == true && ass.DisplayName.Contains(SystemShield) == false)
+                    if (antiSpyware.Enabled != null && antiSpyware.Enabled != null && antiSpyware.Enabled == true && antiSpyware.DisplayName.Contains(SystemShield) == false)
                     {
                         if (talnenia.Common.CommonUtil.IsWindows7())
                         {
                             // Antivirus conflict for Windows 7 operating system
-                            Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + " Win7 Spyware is enabled for " + ass.DisplayName, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
+                            Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + " Win7 Spyware is enabled for " + antiSpyware.DisplayName, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
                             MultipleAVsFound = true;
                             IsAntiVirusFound = true;
                             result = true;
                             // The duplicate check is a substring match on the whole list, so a
                             // name contained in a longer listed name is not added again.
-                            if (string.IsNullOrEmpty(ListOfConflictingAVs) == false && ListOfConflictingAVs.Contains(ass.DisplayName) == false)
+                            if (string.IsNullOrEmpty(ListOfConflictingAVs) == false && ListOfConflictingAVs.Contains(antiSpyware.DisplayName) == false)
                             {
-                                ListOfConflictingAVs = ListOfConflictingAVs + seperator + ass.DisplayName;
+                                ListOfConflictingAVs = ListOfConflictingAVs + seperator + antiSpyware.DisplayName;
                                 break;
                             }
                             else if (string.IsNullOrEmpty(ListOfConflictingAVs) == false)
@@ -181,20 +181,20 @@ namespace talnenia.Infrastructure
                             else
                             {
                                 // With an empty list, the name is stored without a separator.
-                                ListOfConflictingAVs = ass.DisplayName;
+                                ListOfConflictingAVs = antiSpyware.DisplayName;
                                 break;
  
                             }
                         }
-                        else if (ass.DisplayName.Contains(Windows) == false)
+                        else if (antiSpyware.DisplayName.Contains(Windows) == false)
                         {
-                            Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + " Spyware is enabled for " + ass.DisplayName, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
+                            Controller.Controller.Log(Controller.Utils.GetCurrentMethodName() + " Spyware is enabled for " + antiSpyware.DisplayName, Microsoft.Practices.Prism.Logging.Category.Info, Microsoft.Practices.Prism.Logging.Priority.Low);
                             MultipleAVsFound = true;
                             IsAntiVirusFound = true;
                             result = true;
-                            if (string.IsNullOrEmpty(ListOfConflictingAVs) == false && ListOfConflictingAVs.Contains(ass.DisplayName) == false)
+                            if (string.IsNullOrEmpty(ListOfConflictingAVs) == false && ListOfConflictingAVs.Contains(antiSpyware.DisplayName) == false)
                             {
-                                ListOfConflictingAVs = ListOfConflictingAVs + seperator + ass.DisplayName;
+                                ListOfConflictingAVs = ListOfConflictingAVs + seperator + antiSpyware.DisplayName;
                                 break;
                             }
                             else if (string.IsNullOrEmpty(ListOfConflictingAVs) == false)
@@ -203,11 +203,11 @@ namespace talnenia.Infrastructure
                             }
                             else
                             {
-                                ListOfConflictingAVs = ass.DisplayName;
+                                ListOfConflictingAVs = antiSpyware.DisplayName;
                                 break;
                             }
                         }
-                        else if (ass.DisplayName.Contains(Windows))
+                        else if (antiSpyware.DisplayName.Contains(Windows))
                         {
                             // There is antivirus present, even if it is not conflict (Windows Defender)
                             IsAntiVirusFound = true;
