@@ -6,6 +6,7 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
 using talnenia.Controller;
+using talnenia.SDKCommon;
 using System.Windows;
 using System.Windows.Automation;
 
@@ -92,8 +93,7 @@ namespace SM.LiveBoost
         private void OnLBRealTimeStatusClicked()
         {
             AppContext.DisplayView("RealTimeStatusView", Controller.NavigationCallback, true);
-            // Payload 5 is passed as it stands to subscribers.
-            m_EventAggregator.GetEvent<LBRealTimeSelectedEvent>().Publish(5);
+            m_EventAggregator.GetEvent<LBRealTimeSelectedEvent>().Publish((int)ToolEnum.LiveBoost);
             IsRealTimeStatusFocused = true;
             
         }

@@ -1906,9 +1906,9 @@ namespace SM.LiveBoost
                 ManagementObjectSearcher searcher = new ManagementObjectSearcher(
                     "SELECT * FROM Win32_Processor");
                 // When several processors are reported, the last one's name is kept.
-                foreach (ManagementObject share in searcher.Get())
+                foreach (ManagementObject processor in searcher.Get())
                 {
-                    ProcessorName = share["Name"].ToString();
+                    ProcessorName = processor["Name"].ToString();
                 }
             }
             catch (Exception e)
@@ -2115,22 +2115,22 @@ namespace SM.LiveBoost
                 }));
 
                 int responsiveness = 0;
-                int memroypoints = 0;
-                int i = 0;
+                int memoryLoad = 0;
+                int cpuLoad = 0;
 
                 System.Runtime.InteropServices.ComTypes.FILETIME myFiletime = new System.Runtime.InteropServices.ComTypes.FILETIME();
                 if(Environment.Is64BitProcess)
                 {
                     // Only responsiveness and memory points are used. The other two outputs are
                     // read and dropped.
-                    LBGovernorWrapper.GetLastSystemMetrics(ref responsiveness, ref memroypoints, ref i, ref myFiletime);
+                    LBGovernorWrapper.GetLastSystemMetrics(ref responsiveness, ref memoryLoad, ref cpuLoad, ref myFiletime);
                 }
                 else
                 {
-                    LBGovernorWrapper32.GetLastSystemMetrics(ref responsiveness, ref memroypoints, ref i, ref myFiletime);
+                    LBGovernorWrapper32.GetLastSystemMetrics(ref responsiveness, ref memoryLoad, ref cpuLoad, ref myFiletime);
                 }
                 Responsiveness = responsiveness;
-                MemoryGraphPoints = memroypoints;
+                MemoryGraphPoints = memoryLoad;
             }
             catch (Exception e)
             {
@@ -2301,7 +2301,7 @@ namespace SM.LiveBoost
                 // The text must be JSON with Profiles.ProfileInfo as a sequence. Anything else
                 // throws, and the catch leaves the lists unchanged.
                 dynamic details = JsonConvert.DeserializeObject<dynamic>(profileString);
-                dynamic tmpphases = details["Profiles"]["ProfileInfo"];
+                dynamic profileInfos = details["Profiles"]["ProfileInfo"];
                 string boosterName = string.Empty;
                 string guidName = string.Empty;
                 String modeName = string.Empty;
@@ -2312,7 +2312,7 @@ namespace SM.LiveBoost
                 powerSenseList.Add(Resources.LB_Config_PowerSense_None);
 
 
-                foreach (dynamic token in tmpphases)
+                foreach (dynamic token in profileInfos)
                 {
                     boosterName = token["DisplayName"];
                     guidName = token["PowerProfile"]["Name"];
