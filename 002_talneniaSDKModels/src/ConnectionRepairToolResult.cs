@@ -20,7 +20,7 @@ namespace talnenia.SDKModels
             {
                 // ConnectionAvailable changes only when connection_available is a JSON value;
                 // otherwise it keeps its prior value, false on a new instance.
-                if ((RawData.connection_available as JValue) is JValue)
+                if (RawData.connection_available is JValue)
                     ConnectionAvailable = (bool)RawData.connection_available;
             }
         }

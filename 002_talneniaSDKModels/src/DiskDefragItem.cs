@@ -169,7 +169,7 @@ namespace talnenia.SDKModels
     {
       base.DeserializeItems();
 
-      if ((RawData.drives as JArray) is JArray)
+      if (RawData.drives is JArray)
       {
         foreach (dynamic item in RawData.drives)
         {

@@ -13,7 +13,7 @@ namespace talnenia.SDKModels
         {
             // Only a two-character form such as "E:" passes; this check is also all that keeps the
             // letter from breaking out of the quoted WQL text below.
-            if (driveLetter.Length != 2 || driveLetter[1] != ':' || !char.IsLetter((char)driveLetter[0]))
+            if (driveLetter.Length != 2 || driveLetter[1] != ':' || !char.IsLetter(driveLetter[0]))
                 return false;
 
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from Win32_Volume WHERE DriveLetter = '" + driveLetter + "'");
@@ -39,7 +39,7 @@ namespace talnenia.SDKModels
 
         internal override ToolResultModelBase GetResultModel(dynamic RawResult)
         {
-            return (ToolResultModelBase)new DriveScrubberToolResult(RawResult);
+            return new DriveScrubberToolResult(RawResult);
         }
 
         public DriveScrubberToolResult PerformAction(ActionEnum action, string Profile, bool SaveResult)

@@ -100,15 +100,15 @@ namespace talnenia.SDKModels
         /// </summary>
         public int GetHomePageRepairCredit(int toolId)
         {
-            int historyRetryCredit = 0;
+            int repairCredit = 0;
             try
             {
                 HomePageToolModel homePageTool = (HomePageToolModel)SDKModel.Tools[ToolEnum.HOMEPAGE];
-                historyRetryCredit = homePageTool.Profiles[ProfileEnum.REALTIME.ToString()].Tools[(ToolEnum)toolId].ActiveProfile.Options.RepairCredit;
+                repairCredit = homePageTool.Profiles[ProfileEnum.REALTIME.ToString()].Tools[(ToolEnum)toolId].ActiveProfile.Options.RepairCredit;
             }
             catch { }
-            Controller.Controller.Log("Repair credit for " + toolId + ": " + historyRetryCredit, Category.Info, Priority.None);
-            return historyRetryCredit;
+            Controller.Controller.Log("Repair credit for " + toolId + ": " + repairCredit, Category.Info, Priority.None);
+            return repairCredit;
         }
         /// <summary>
         /// Does nothing when this tool itself was cancelled; otherwise keeps only tools that are

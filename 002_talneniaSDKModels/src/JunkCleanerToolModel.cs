@@ -120,7 +120,7 @@ namespace talnenia.SDKModels
                 {
                     // Every enabled file mask becomes its own sub-tool under one fixed tool id, so
                     // all sub-tools share 5010; the mask string is what tells them apart.
-                    Plugin.tool_id      = 5010;                                                         // 강제로 지정...파일마스크별로 서브도구가 돌기 때문에...아마..
+                    Plugin.tool_id      = (int)ToolEnum.JunkFilesToolID;                                                         // 강제로 지정...파일마스크별로 서브도구가 돌기 때문에...아마..
                     Plugin.tool_name    = Plugin.mask;
                     Plugin.display_name = Plugin.mask;
                     JunkCleaners.Add(new JunkCleanerSubToolModel(Plugin));

@@ -49,7 +49,7 @@ namespace talnenia.SDKModels
             string profile = Common.ProfileEnum.Expert.ToString();
             dynamic json = new JObject();
             json["tcp_properties"] = JToken.FromObject(settings);
-            return (NetBoosterToolResult)Profiles[profile].PerformAction(action, ((dynamic)json).ToString(), SaveResult, "");
+            return (NetBoosterToolResult)Profiles[profile].PerformAction(action, json.ToString(), SaveResult, "");
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace talnenia.SDKModels
             string profile = Common.ProfileEnum.Expert.ToString();
             dynamic json = new JObject();
             json["repair_dns"] = true;
-            return (NetBoosterToolResult)Profiles[profile].PerformAction(action, ((dynamic)json).ToString(), SaveResult, "");
+            return (NetBoosterToolResult)Profiles[profile].PerformAction(action, json.ToString(), SaveResult, "");
         }
     }
 }

@@ -25,15 +25,15 @@ namespace talnenia.SDKModels
 
             foreach (var hive in RawData.hives)
             {
-                var item2 = new RegistryCompactorItem(hive);
+                var hiveItem = new RegistryCompactorItem(hive);
 
 
 
-                this.Items.Add(item2);
+                this.Items.Add(hiveItem);
 
                 // A hive with no percent adds 0 but still counts toward the divisor, which pulls
                 // the average down.
-                this.FragmentationPercent = (this.FragmentationPercent ?? 0) + (item2.FragmentationPercent ?? 0);
+                this.FragmentationPercent = (this.FragmentationPercent ?? 0) + (hiveItem.FragmentationPercent ?? 0);
             }
             // Average over all hives, truncated by integer division: 25 and 10 sum to 35, and 35 /
             // 2 gives 17. Skipped when the sum is zero, so the value stays 0.

@@ -136,7 +136,7 @@ namespace talnenia.SDKModels
                 // is swallowed and the wrapper is returned without columns.
                 if (toolResultWrapper.Tools.Count > 0)
                 {
-                    ToolResultModelBase tWrapper = (ToolResultModelBase)toolResultWrapper.Tools.First();
+                    ToolResultModelBase tWrapper = toolResultWrapper.Tools.First();
                     if (tWrapper != null)
                         tWrapper.ColumnList = this.ColumnList;
                 }

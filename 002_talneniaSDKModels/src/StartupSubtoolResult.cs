@@ -104,8 +104,8 @@ namespace talnenia.SDKModels
                             // always added.
                             if (i.service_name != null)
                             {
-                                string tempServiceName = i.service_name;
-                                if (!ExcludeCustomItemByName(tempServiceName))
+                                string serviceName = i.service_name;
+                                if (!ExcludeCustomItemByName(serviceName))
                                 {
                                     this.Items.Add(item);
                                 }

@@ -15,7 +15,7 @@ namespace talnenia.SDKModels
 
         public ToolGenericResultProducer(object toolResult, ToolEnum toolId)
         {
-            m_RawData = toolResult as dynamic;
+            m_RawData = toolResult;
 
             // Only string input is parsed, and only when the tool has a definition; already parsed
             // JSON is used as given.

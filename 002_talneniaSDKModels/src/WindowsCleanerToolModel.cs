@@ -42,7 +42,7 @@ namespace talnenia.SDKModels
             // empty.
             if (RawData.tools is JArray)
             {
-                foreach (dynamic sub in ((dynamic)RawData).tools)
+                foreach (dynamic sub in RawData.tools)
                 {
                     Tools.Add(new WindowsCleanerSubToolResult(sub));
                 }
