@@ -931,7 +931,6 @@ namespace SMInstallerHelper
         /// </summary>
         private void UnRegisterAVEngine(string engineGuid)
         {
-            string UI_ENGINE_GUID = _UI_ENGINE_GUID;
             string Uninstaller = "Msiexec";
             try
             {
@@ -947,9 +946,9 @@ namespace SMInstallerHelper
                             RegistryKey engineKey = Registry.LocalMachine.OpenSubKey(subKeyPath, true);
                             if (engineKey != null)
                             {
-                                if (UI_ENGINE_GUID.Equals(engineGuid))
+                                if (_UI_ENGINE_GUID.Equals(engineGuid))
                                 {
-                                    parentKey.DeleteSubKeyTree(UI_ENGINE_GUID);
+                                    parentKey.DeleteSubKeyTree(_UI_ENGINE_GUID);
                                 }
                                 else
                                 {
