@@ -593,8 +593,7 @@ namespace SM.DriveScrubber.ViewModels
                 int numberOfSec_RemainingToCompletion = (int)Math.Round((100 - e.Completed) * m_SecPerCycle);
                 int numberOfMinutesRemainingToCompletion = numberOfSec_RemainingToCompletion / 60;
                 numberOfSec_RemainingToCompletion -= (numberOfMinutesRemainingToCompletion * 60);
-                String dummyStr = numberOfMinutesRemainingToCompletion.ToString() + " m " + numberOfSec_RemainingToCompletion.ToString() + " s";
-                TimeRemaining = dummyStr;
+                TimeRemaining = numberOfMinutesRemainingToCompletion.ToString() + " m " + numberOfSec_RemainingToCompletion.ToString() + " s";
             }
         }
 
@@ -662,8 +661,7 @@ namespace SM.DriveScrubber.ViewModels
                     int numberOfSec_RemainingToCompletion = (int)Math.Round((100 - e.ProgressPercentage) * m_SecPerCycle);
                     int numberOfMinutesRemainingToCompletion = numberOfSec_RemainingToCompletion / 60;
                     numberOfSec_RemainingToCompletion -= (numberOfMinutesRemainingToCompletion * 60);
-                    String dummyStr = numberOfMinutesRemainingToCompletion.ToString() + " m " + numberOfSec_RemainingToCompletion.ToString() + " s";
-                    TimeRemaining = dummyStr;
+                    TimeRemaining = numberOfMinutesRemainingToCompletion.ToString() + " m " + numberOfSec_RemainingToCompletion.ToString() + " s";
                 }
             }));
         }
