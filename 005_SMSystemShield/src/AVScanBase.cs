@@ -85,8 +85,8 @@ namespace SM.SystemShield
 
                 if (UserDBController.Instance.UserData.SSExclusionExtensionTable != null && UserDBController.Instance.UserData.SSExclusionExtensionTable.Length > 0)
                 {
-                    var arrayList = UserDBController.Instance.UserData.SSExclusionExtensionTable.Select(x => x.Name).ToArray();
-                    settings.ExcludedExtensions = String.Join("|", arrayList);
+                    var extensions = UserDBController.Instance.UserData.SSExclusionExtensionTable.Select(x => x.Name).ToArray();
+                    settings.ExcludedExtensions = String.Join("|", extensions);
                 }
             }
             catch (Exception ex)

@@ -191,7 +191,7 @@ namespace SM.SystemShield.ViewModels
                 
                 foreach (NameValueColumns st in exts)
                 {
-                    SSFileExtension disk = new SSFileExtension
+                    SSFileExtension fileExt = new SSFileExtension
                     {
                         Extension = st.Name,
                         Description= st.Value,
@@ -201,7 +201,7 @@ namespace SM.SystemShield.ViewModels
                     // queued Add gets its own object.
                     Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                     {
-                    FileExtensions.Add(disk);
+                    FileExtensions.Add(fileExt);
                     }));
                 }
                 
@@ -938,10 +938,10 @@ namespace SM.SystemShield.ViewModels
         }
         public bool RestorePromptAgainChecked
         {
-            get { return restoreDontPromptAgainChecked; }
+            get { return restorePromptAgainChecked; }
             set
             {
-                restoreDontPromptAgainChecked = value;
+                restorePromptAgainChecked = value;
                 RaisePropertyChanged(() => RestorePromptAgainChecked);
                 if (!m_IsLoading)
                 {
@@ -955,10 +955,10 @@ namespace SM.SystemShield.ViewModels
         }
         public bool DeletePromptAgainChecked
         {
-            get { return deleteDontPromptAgainChecked; }
+            get { return deletePromptAgainChecked; }
             set
             {
-                deleteDontPromptAgainChecked = value;
+                deletePromptAgainChecked = value;
                 RaisePropertyChanged(() => DeletePromptAgainChecked);
                 if (!m_IsLoading)
                 {
@@ -1117,8 +1117,8 @@ namespace SM.SystemShield.ViewModels
         private ObservableCollection<SSFileExtension> fileExtensions;
         private bool isAddFileExtension = false;
         private FileExtensionOperations m_ExtensionOperation;
-        private bool restoreDontPromptAgainChecked = false;
-        private bool deleteDontPromptAgainChecked = false;
+        private bool restorePromptAgainChecked = false;
+        private bool deletePromptAgainChecked = false;
         private bool isSystemShieldInstalled;
         private bool isProductNotExpired;
         #endregion

@@ -331,8 +331,7 @@ namespace SM.SystemShield.ViewModels
             {
                 if (qModel.IsSelected)
                 {
-                    var fResult = QuarantineItem(qModel, actionId);
-                    if (fResult)
+                    if (QuarantineItem(qModel, actionId))
                     {
                         count++;
                     }
