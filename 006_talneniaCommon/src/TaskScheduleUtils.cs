@@ -283,7 +283,7 @@ namespace talnenia.Common
         #endregion
         #region Create Scheduled Tasks
 
-        private static void ScheduleATask(string smartUpdaterPath, string executable, string taskName, string taskDesc, TimeSpan interval, string param, bool startOnIdle, TimeSpan idleTime, bool runOnlyIfLoggedOn)
+        private static void ScheduleATask(string workingDirectory, string executable, string taskName, string taskDesc, TimeSpan interval, string param, bool startOnIdle, TimeSpan idleTime, bool runOnlyIfLoggedOn)
         {
             try
             {
@@ -314,7 +314,7 @@ namespace talnenia.Common
                     trigger = TaskScheduler.Trigger.CreateTrigger(TaskScheduler.TaskTriggerType.Logon);
                 }
 
-                TaskScheduler.ExecAction action = new TaskScheduler.ExecAction(executable, param, smartUpdaterPath);
+                TaskScheduler.ExecAction action = new TaskScheduler.ExecAction(executable, param, workingDirectory);
                 talneniaCreateScheduledTask(taskName, taskDesc, trigger, action, startOnIdle, idleTime, runOnlyIfLoggedOn);
             }
             catch (System.Exception e)

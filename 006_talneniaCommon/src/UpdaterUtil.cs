@@ -76,7 +76,6 @@ namespace talnenia.Common
 
         public static void UpdateProductInfoFile(Product product)
         {
-            string message;
             string ProductsListXmlfile = Path.Combine(TalneniaFolderPaths.SmartUpdaterFolder, SmartUpdaterConstants.ProductsListXML);
             if (!File.Exists(ProductsListXmlfile))
             {
@@ -120,18 +119,17 @@ namespace talnenia.Common
             }
             catch (Exception exception)
             {
-                message = "UpdaterUtil UpdateProductInfoFile Exception: " + exception.ToString();
-                Log(message);
+                Log("UpdaterUtil UpdateProductInfoFile Exception: " + exception.ToString());
             }
         }
 
         public static bool DownloadUpdate(string updateUrl)
         {
-            string UpdatesFolder = Path.Combine(TalneniaFolderPaths.SmartUpdaterFolder, SmartUpdaterConstants.talneniaUpdaterFile);
+            string updaterFile = Path.Combine(TalneniaFolderPaths.SmartUpdaterFolder, SmartUpdaterConstants.talneniaUpdaterFile);
             bool downloadStatus = false;
             try
             {
-                DownloadUpdatePackage(updateUrl, UpdatesFolder);
+                DownloadUpdatePackage(updateUrl, updaterFile);
                 downloadStatus = true;
             }
             catch
@@ -263,12 +261,12 @@ namespace talnenia.Common
 
         public static void Log(string message)
         {
-            string UpdateLogFilePath = TalneniaFolderPaths.SmartUpdaterFolder;
-            if (!Directory.Exists(UpdateLogFilePath))
+            string updateLogFolder = TalneniaFolderPaths.SmartUpdaterFolder;
+            if (!Directory.Exists(updateLogFolder))
             {
-                Directory.CreateDirectory(UpdateLogFilePath);
+                Directory.CreateDirectory(updateLogFolder);
             }
-            string UpdateLogFile = Path.Combine(UpdateLogFilePath, SmartUpdaterConstants.SmartUpdaterLogFile);
+            string UpdateLogFile = Path.Combine(updateLogFolder, SmartUpdaterConstants.SmartUpdaterLogFile);
             try
             {
                 if (m_mutex != null)
