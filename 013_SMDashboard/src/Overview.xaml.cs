@@ -38,7 +38,7 @@ namespace SM.Dashboard
             string overviewAdContent = string.Empty;
             try
             {
-                bool ShowHintsAndTips = (bool)UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.ShowHintsAndTips);
+                bool ShowHintsAndTips = UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.ShowHintsAndTips);
 
                 if (Controller.IsHintsSupported && ShowHintsAndTips == true)
                 {

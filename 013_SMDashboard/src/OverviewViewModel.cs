@@ -45,7 +45,7 @@ namespace SM.Dashboard
         /// Used with UseSavedToolResult and HideToolId in place of a ToolEnum value for the Active
         /// Care card.
         /// </summary>
-        private const int ActiveCareToolId = 1;
+        private const int ActiveCareToolId = (int)ToolEnum.ActiveCareToolID;
         private HomePageToolResult m_HomePageToolResult;
         /// <summary>
         /// Rebuilt by DisplayResult. ToolSelected compares the selected count with it.
@@ -158,7 +158,7 @@ namespace SM.Dashboard
                 eventAggregator.GetEvent<AppCloseEvent>().Subscribe(OnAppCloseEvent);
                 eventAggregator.GetEvent<OverviewSelectedEvent>().Subscribe(OnViewLoadedEvent);
                 eventAggregator.GetEvent<EntitlementUpdatedEvent>().Subscribe(OnEntitlementUpdate);
-                eventAggregator.GetEvent<HideClearedEvent>().Subscribe(OnHideClearned);
+                eventAggregator.GetEvent<HideClearedEvent>().Subscribe(OnHideCleared);
                 eventAggregator.GetEvent<SystemShieldUpdateEvent>().Subscribe(OnAVDefsUpdate);
                 eventAggregator.GetEvent<HistorySelectedEvent>().Subscribe(OnHistorySelected);
             }
@@ -347,7 +347,7 @@ namespace SM.Dashboard
             DisplayResult();
         }
 
-        private void OnHideClearned(int toolId)
+        private void OnHideCleared(int toolId)
         {
             ExecuteFirstAction();
         }
@@ -879,9 +879,7 @@ namespace SM.Dashboard
         /// </summary>
         private void AnalyzeSelectedTool(int toolId)
         {
-            var selectedToolId = (ToolEnum)toolId;
-            var tools = new ToolEnum[] { selectedToolId };
-            m_SelectedAnalyzeTools = tools;
+            m_SelectedAnalyzeTools = new ToolEnum[] { (ToolEnum)toolId };
             AnalyzeNowClick();
         }
 
@@ -902,7 +900,7 @@ namespace SM.Dashboard
         private void LiveBoostView()
         {
             AppContext.DisplayView("RealTimeStatusView", Controller.Controller.NavigationCallback, true); // RTS - Navigation sequence
-            m_EventAggregator.GetEvent<LBRealTimeSelectedEvent>().Publish(11);
+            m_EventAggregator.GetEvent<LBRealTimeSelectedEvent>().Publish((int)ToolEnum.PerformanceManager);
         }
         private void FixNowClick()
         {
@@ -1572,8 +1570,7 @@ namespace SM.Dashboard
                 IsSystemShieldInstalled = Controller.Controller.Instance.IsAVInstalled();
                 if (IsSystemShieldInstalled)
                 {
-                    var installChoice = UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.ShowInstallSystemShieldDialog);
-                    if (installChoice)
+                    if (UserDBController.Instance.SelectBoolValue(ControllerTables.UserSettingsTable, UserDataTableColumns.ShowInstallSystemShieldDialog))
                     {
                         // Once System Shield is installed, the install prompt setting is switched
                         // off so the prompt is not offered again.
@@ -1713,22 +1710,22 @@ namespace SM.Dashboard
             {
                 // Cleared first so a failed read leaves no stale result.
                 m_HomePageToolResult = null;
-                var cvcResult = (HomePageToolResult)m_Tool.ReadToolResult(ActionEnum.Analyze, HomePageProfile);
+                var homePageResult = (HomePageToolResult)m_Tool.ReadToolResult(ActionEnum.Analyze, HomePageProfile);
                 var ftoResult = (HomePageToolResult)m_Tool.ReadToolResult(ActionEnum.Analyze, ProfileEnum.FirstTimeOnly.ToString());
 
-                if (cvcResult != null)
+                if (homePageResult != null)
                 {
                     // The first-time-only result wins only when it is strictly newer than the
                     // home-page result. Without a home-page result nothing is loaded, even if a
                     // first-time result exists.
-                    if (ftoResult != null && DateTime.Compare(ftoResult.TimeStamp, cvcResult.TimeStamp) > 0)
+                    if (ftoResult != null && DateTime.Compare(ftoResult.TimeStamp, homePageResult.TimeStamp) > 0)
                     {
                         m_HomePageToolResult = ftoResult;
                     }
 
                     if (m_HomePageToolResult == null)
                     {
-                        m_HomePageToolResult = cvcResult;
+                        m_HomePageToolResult = homePageResult;
                     }
                 }
             }
@@ -2425,8 +2422,8 @@ namespace SM.Dashboard
                                     // The recommendation has its own hide state. When it is
                                     // hidden, nothing is counted and
                                     // IsStartupOptimizerRecommendation keeps its current value.
-                                    var startupOptimizerRecommendationRes = UseSavedToolResult((int)ToolEnum.StartupOptimizerRecommendation);
-                                    if (!startupOptimizerRecommendationRes)
+                                    var isRecommendationHidden = UseSavedToolResult((int)ToolEnum.StartupOptimizerRecommendation);
+                                    if (!isRecommendationHidden)
                                     {
                                         StartupOptimizer.IsSelected = false;
                                         StartupOptimizerPotentialIssueCount = potentialUnWantedCount;
@@ -2739,8 +2736,8 @@ namespace SM.Dashboard
             IsActiveCareEnabled = true;
             // ActiveCareToolId is the hide key for the Active Care card. A hidden card counts as
             // enabled and adds no recommendation.
-            var isActiveCareRes = UseSavedToolResult(ActiveCareToolId);
-            if (!isActiveCareRes)
+            var isActiveCareHidden = UseSavedToolResult(ActiveCareToolId);
+            if (!isActiveCareHidden)
             {
                 IsActiveCareEnabled = ActiveCareVM.IsActiveCareSettingEnabled();
                 if (!IsActiveCareEnabled) TotalRecommendations += 1;
@@ -2748,15 +2745,15 @@ namespace SM.Dashboard
 
             IsOptiCoreEnabled = true;
             IsRAMJetEnabled = true;
-            var isOptiCoreRes = UseSavedToolResult((int)ToolEnum.RealTimeMemoryBoost);
-            var isRAMJetRes = UseSavedToolResult((int)ToolEnum.SSAutoMemoryClear);
+            var isOptiCoreHidden = UseSavedToolResult((int)ToolEnum.RealTimeMemoryBoost);
+            var isRAMJetHidden = UseSavedToolResult((int)ToolEnum.SSAutoMemoryClear);
             // OptiCore and RAMJet each add one recommendation when switched off and not hidden.
-            if (!isOptiCoreRes && !AppMessangerModel.IsOptiCoreEnabled)
+            if (!isOptiCoreHidden && !AppMessangerModel.IsOptiCoreEnabled)
             {
                 IsOptiCoreEnabled = false;
                 TotalRecommendations += 1;
             }
-            if (!isRAMJetRes && !AppMessangerModel.IsRamJetEnabled)
+            if (!isRAMJetHidden && !AppMessangerModel.IsRamJetEnabled)
             {
                 IsRAMJetEnabled = false;
                 TotalRecommendations += 1;
@@ -3352,7 +3349,7 @@ namespace SM.Dashboard
                 if (value == 0)
                 {
                     AppContext.DisplayView("RealTimeStatusView", Controller.Controller.NavigationCallback, true);
-                    m_EventAggregator.GetEvent<LBRealTimeSelectedEvent>().Publish(11);
+                    m_EventAggregator.GetEvent<LBRealTimeSelectedEvent>().Publish((int)ToolEnum.PerformanceManager);
                 }
                 else if (value == 1)
                 {
@@ -3372,7 +3369,7 @@ namespace SM.Dashboard
                 if (value == 0)
                 {
                     AppContext.DisplayView("RealTimeStatusView", Controller.Controller.NavigationCallback, true);
-                    m_EventAggregator.GetEvent<LBRealTimeSelectedEvent>().Publish(11);
+                    m_EventAggregator.GetEvent<LBRealTimeSelectedEvent>().Publish((int)ToolEnum.PerformanceManager);
                 }
                 else if (value == 1)
                 {
