@@ -25,7 +25,7 @@ namespace SM.InternetSecurity.ViewModels
 	[PartCreationPolicy(CreationPolicy.NonShared)]
 	public class FirewallViewModel : NotificationObject
 	{
-		private bool thirdPatyFW;
+		private bool thirdPartyFW;
 
 		/// <summary>
 		/// Constructor
@@ -189,7 +189,7 @@ namespace SM.InternetSecurity.ViewModels
 				// different runtime type throws and is logged, leaving the page in its previous
 				// state.
 				SecurityInfoToolResult check = objectTool.PerformAction(ActionEnum.ACTION_TYPE_CHECK_ALL, "recommended", false);
-				thirdPatyFW = false;
+				thirdPartyFW = false;
 				if (check.FWList != null)
 				{
 					foreach (talnenia.SDKModels.FirewallItem _fw in check.FWList)
@@ -201,22 +201,22 @@ namespace SM.InternetSecurity.ViewModels
 						{
 							// This flag is cleared at the start of each analysis, so it only
 							// reflects the firewalls reported by the current check.
-							thirdPatyFW = true;
+							thirdPartyFW = true;
 						}
 					}
 				}
 
 				// Order matters: an enabled Windows firewall wins over domain policy, and domain
 				// policy is only reported when no third-party firewall was seen.
-				if (thirdPatyFW == false && check.WindowsFwEnabled == true)
+				if (thirdPartyFW == false && check.WindowsFwEnabled == true)
 				{
 					UpdateFWStatus(FirewallStatus.Enabled);
 				}
-				else if (thirdPatyFW == false && check.WindowsFwUseDomainPolicy == true)
+				else if (thirdPartyFW == false && check.WindowsFwUseDomainPolicy == true)
 				{
 					UpdateFWStatus(FirewallStatus.Domain);
 				}
-				else if (thirdPatyFW)
+				else if (thirdPartyFW)
 				{
 					Btn_FW_ThirdParty_Control_Disabled = false;
 					UpdateFWStatus(FirewallStatus.Enabled);
@@ -239,19 +239,19 @@ namespace SM.InternetSecurity.ViewModels
 		#region Helpers
 
 		/// <summary>
-		/// Refreshes the monitoring caption and button text; with Toogle true it flips the stored
-		/// setting and calls itself once with Toogle false so the captions match the new value.
+		/// Refreshes the monitoring caption and button text; with toggle true it flips the stored
+		/// setting and calls itself once with toggle false so the captions match the new value.
 		/// </summary>
-		private void ReadSMFWMonitoring(Boolean Toogle = false)
+		private void ReadSMFWMonitoring(Boolean toggle = false)
 		{
-			// With Toogle true the recursive call and this method both reach the final status
+			// With toggle true the recursive call and this method both reach the final status
 			// step, so the status is refreshed twice for one click.
 			if (SMFirewallMonitor == true)
 			{
 				Txt_WindowsFirewallMonitoring = Resources.Txt_WindowsFirewallMonitoring_Disable;
 				Btn_FW_Monitoring_Content = Resources.GeneralProperty_Disable;
 
-				if (Toogle == true)
+				if (toggle == true)
 				{
 					SMFirewallMonitor = false;
 					ReadSMFWMonitoring();
@@ -262,7 +262,7 @@ namespace SM.InternetSecurity.ViewModels
 				Txt_WindowsFirewallMonitoring = Resources.Txt_WindowsFirewallMonitoring_Enable;
 				Btn_FW_Monitoring_Content = Resources.GeneralProperty_Enable;
 
-				if (Toogle == true)
+				if (toggle == true)
 				{
 					SMFirewallMonitor = true;
 
@@ -364,7 +364,7 @@ namespace SM.InternetSecurity.ViewModels
 					FirewallDetectedControl_Visibility = true;
 					FirewallScanningControl_Visibility = false;
 					FirewallDisabledControl_Visibility = false;
-					if (thirdPatyFW == false)
+					if (thirdPartyFW == false)
 					{
 						Btn_FW_ThirdParty_Control_Disabled = true;
 					}
@@ -385,7 +385,7 @@ namespace SM.InternetSecurity.ViewModels
 					FirewallDetectedControl_Visibility = false;
 					FirewallScanningControl_Visibility = false;
 					FirewallDisabledControl_Visibility = true;
-					if (thirdPatyFW == false)
+					if (thirdPartyFW == false)
 					{
 						Btn_FW_ThirdParty_Control_Disabled = true;
 					}
