@@ -566,18 +566,17 @@ namespace SM.SearchNRecovery.ViewModels
                 // at least 2, and that count is treated as the cost of one percent. For example,
                 // 40% done with 3 seconds since the last update gives (100 - 40) * 3 = 180
                 // seconds, shown as "3 m 0 s".
-                int minRemain = (int)Math.Round((100 - e.Completed) * m_SecPerCycle);
+                int secondsRemaining = (int)Math.Round((100 - e.Completed) * m_SecPerCycle);
                 // Whole minutes come from integer division and the leftover seconds from
-                // subtracting them back out. For example, 185 gives min = 3 and minRemain = 5.
-                int min = minRemain / 60;
-                minRemain = minRemain - (min * 60);
-                string eta = min.ToString() + " m " + minRemain.ToString() + " s";
-                TimeRemaining = eta;
+                // subtracting them back out. For example, 185 gives minutes = 3 and
+                // secondsRemaining = 5.
+                int minutes = secondsRemaining / 60;
+                secondsRemaining = secondsRemaining - (minutes * 60);
+                TimeRemaining = minutes.ToString() + " m " + secondsRemaining.ToString() + " s";
                 // The count of recovered files is found by walking every file under the save
                 // folder, including files that were already there before recovery started. This
                 // runs once for each estimate, so a large folder slows down progress handling.
-                int numOfRecoveredFiles = Directory.GetFiles(SaveLocation, "*", SearchOption.AllDirectories).Length;
-                RecovedFiles = numOfRecoveredFiles;
+                RecovedFiles = Directory.GetFiles(SaveLocation, "*", SearchOption.AllDirectories).Length;
             }
         }
 
@@ -990,14 +989,14 @@ namespace SM.SearchNRecovery.ViewModels
 
         private void SaveLocationClicked()
         {
-            System.Windows.Forms.FolderBrowserDialog openFileDialog = new System.Windows.Forms.FolderBrowserDialog();
+            System.Windows.Forms.FolderBrowserDialog folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
             // Only existing folders can be chosen as the save location.
-            openFileDialog.ShowNewFolderButton = false;
+            folderBrowserDialog.ShowNewFolderButton = false;
             string path="";
-            if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
 
-                path = openFileDialog.SelectedPath;
+                path = folderBrowserDialog.SelectedPath;
                 // A new folder is validated as soon as it is picked. An invalid choice opens the
                 // bad-location dialog but is still kept until the user dismisses it.
                 if (!string.IsNullOrEmpty(path))
