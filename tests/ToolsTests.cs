@@ -205,7 +205,7 @@ public class ToolsTests : IDisposable
     private class NetTunerProbe : NetTunerViewModel
     {
         public NetTunerProbe(IEventAggregator events) : base(null, events) { }
-        public dynamic Settings { get { return prop; } }
+        public dynamic Settings { get { return tcpSettings; } }
         public string Mode { get { return m_OptMode.ToString(); } }
     }
 

@@ -63,8 +63,8 @@ namespace SM.Tools
             });
             // ProgramAcceleratorViewModel takes 0 for disk defrag and any other value for program
             // acceleration.
-            ProgramAcceleratorCommand = new DelegateCommand(() => OpenProgramAccelerator(1));
-            DiskDefragCommand = new DelegateCommand(() => OpenProgramAccelerator(0));
+            ProgramAcceleratorCommand = new DelegateCommand(() => OpenProgramAccelerator((int)DefragToolAction.ProgramAccelerator));
+            DiskDefragCommand = new DelegateCommand(() => OpenProgramAccelerator((int)DefragToolAction.DiskDefrag));
             MemoryMechanicCommand = new DelegateCommand(() =>
             {
                 AppContext.DisplayFullView("MemoryMechanicView");

@@ -247,12 +247,12 @@ namespace SM.Tools.Wizards.ViewModels
             {
                 // The tool call blocks, so it runs off the UI thread. "Thread finish" below is
                 // logged right after the thread starts, not when the work ends.
-                Thread setVizThread = new Thread(() =>
+                Thread toolActionThread = new Thread(() =>
                 {
                     PerformToolAction();
                 });
 
-                setVizThread.Start();
+                toolActionThread.Start();
             }
             catch (Exception exception)
             {
@@ -277,7 +277,7 @@ namespace SM.Tools.Wizards.ViewModels
                 if (m_IsAnalyze)
                 {
                     IsAnalyzingState = true;
-                    resultModel = (ToolResultModelBase)ToolModel.PerformAnalysis(ActiveProfileName, false);
+                    resultModel = ToolModel.PerformAnalysis(ActiveProfileName, false);
                     IsAnalyzingState = false;
                 }
                 else
@@ -315,9 +315,9 @@ namespace SM.Tools.Wizards.ViewModels
                             // with no recovery the earlier bar values are kept.
                             if ((memoryDefrag.TotalMemory > 0) && (memoryDefrag.RecoveredMemory > 0))
                             {
-                                var memoryInUsePercentVal = (double)memoryDefrag.RecoveredMemory / (double)memoryDefrag.TotalMemory * 100.0;
+                                var recoveredPercent = (double)memoryDefrag.RecoveredMemory / (double)memoryDefrag.TotalMemory * 100.0;
                                 ResultMemInUseValue = memoryDefrag.MemoryLoad;
-                                ResultMemRecoveredValue = (int)Math.Round(memoryInUsePercentVal) + ResultMemInUseValue;
+                                ResultMemRecoveredValue = (int)Math.Round(recoveredPercent) + ResultMemInUseValue;
                             }
 
                             // An empty formatted amount is shown as literal "0 bytes" text, not

@@ -54,7 +54,7 @@ namespace SM.Tools.Wizards.ViewModels
         /// This holds the TCP settings as dynamic members and is passed unchanged to
         /// PerformNetTunerTCPAction in WriteCurrentSettings mode.
         /// </summary>
-        protected dynamic prop;
+        protected dynamic tcpSettings;
         protected OptimizationMode m_OptMode;
         protected talnenia.SDKModels.NetBoosterToolResult resultModel;
         protected IEventAggregator m_EventAggregator;
@@ -63,7 +63,7 @@ namespace SM.Tools.Wizards.ViewModels
 
         protected NetBoosterViewModelBase()
         {
-            prop = new ExpandoObject();
+            tcpSettings = new ExpandoObject();
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace SM.Tools.Wizards.ViewModels
                         resultModel = ToolModel.PerformRepair(talnenia.Common.ProfileEnum.Optimal.ToString(), true);
                         break;
                     case OptimizationMode.WriteCurrentSettings:
-                        resultModel = ToolModel.PerformNetTunerTCPAction(talnenia.SDKCommon.ActionEnum.Repair, prop, true);
+                        resultModel = ToolModel.PerformNetTunerTCPAction(talnenia.SDKCommon.ActionEnum.Repair, tcpSettings, true);
                         break;
                     case OptimizationMode.UpdateDNS:
                         resultModel = ToolModel.PerformNetTunerDNSAction(talnenia.SDKCommon.ActionEnum.Repair, true);

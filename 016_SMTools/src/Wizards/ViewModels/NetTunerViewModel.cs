@@ -163,12 +163,11 @@ namespace SM.Tools.Wizards.ViewModels
         {            
             // The final "N/A" entry is not taken from Resources, so it reads the same in every
             // culture.
-            string[] _TcpValues = new[] 
+            TcpValues = new[] 
             {
                 Resources.NB_Default, Resources.NB_Enabled, Resources.NB_Disabled, Resources.NB_Normal, Resources.NB_Highlyrestricted, Resources.NB_Restricted, Resources.NB_Experimental, 
                 Resources.NB_Automatic, Resources.NB_None, Resources.NB_Ctcp, "N/A" 
             };
-            TcpValues = _TcpValues;            
         }
 
         /// <summary>
@@ -218,13 +217,13 @@ namespace SM.Tools.Wizards.ViewModels
         void ExitButtonClicked()
         {
             // Leaves the screen without writing anything. Values edited but not applied are not
-            // copied into prop.
+            // copied into tcpSettings.
             AppContext.ShowMainControl();
         }
 
         /// <summary>
         /// Runs when the user confirms the pending action. The mode, and for Apply the values in
-        /// prop, must already be set by the button that opened the confirmation.
+        /// tcpSettings, must already be set by the button that opened the confirmation.
         /// </summary>
         void RestoreOKButtonClicked()
         {
@@ -245,8 +244,8 @@ namespace SM.Tools.Wizards.ViewModels
         }
         /// <summary>
         /// Cancelling the confirmation starts no action. It clears the OK flag so a later Apply
-        /// confirmation does not close the screen. m_OptMode and prop keep their values until the
-        /// next button sets them.
+        /// confirmation does not close the screen. m_OptMode and tcpSettings keep their values
+        /// until the next button sets them.
         /// </summary>
         void RestoreCancelButtonClicked()
         {
@@ -276,8 +275,8 @@ namespace SM.Tools.Wizards.ViewModels
         }
 
         /// <summary>
-        /// Chooses the write mode, then copies the edited values into prop for the worker thread to
-        /// use.
+        /// Chooses the write mode, then copies the edited values into tcpSettings for the worker
+        /// thread to use.
         /// </summary>
         void ApplyButtonClicked()
         {
@@ -288,26 +287,26 @@ namespace SM.Tools.Wizards.ViewModels
                 m_OptMode = OptimizationMode.UpdateDNS;
             else
                 m_OptMode = OptimizationMode.WriteCurrentSettings;
-            // The confirmation flag is raised before prop is filled. Both happen synchronously on
-            // this thread, and the worker starts only after the user confirms, so prop is complete
-            // by then.
+            // The confirmation flag is raised before tcpSettings is filled. Both happen
+            // synchronously on this thread, and the worker starts only after the user confirms, so
+            // tcpSettings is complete by then.
             NetBoosterConfirm = true;
             // MTU, InitialRTO and MaxSYNRetransmissions go in as the edited text. Every other
             // setting goes in as its _idx code, not as its localized display name.
-            prop.TCP_MTU_Value = TCP_MTU_Value;
-            prop.TCP_ADD_ON_CONGESTION_PRV = TCP_ADD_ON_CONGESTION_PRV_idx;
-            prop.TCP_CHIMMEY_OFFLOAD_STATE = TCP_CHIMMEY_OFFLOAD_STATE_idx;
-            prop.TCP_Non_Sack_RTT_Resiliency = TCP_Non_Sack_RTT_Resiliency_idx;
-            prop.TCP_RCV_SEGMENT_COAL_STATE = TCP_RCV_SEGMENT_COAL_STATE_idx;
-            prop.TCP_NET_DMA_STATE = TCP_NET_DMA_STATE_idx;
-            prop.TCP_InitialRTO = TCP_InitialRTO;
-            prop.TCP_RCV_WIN_AUTO_TUN = TCP_RCV_WIN_AUTO_TUN_idx;
-            prop.TCP_RCV_SIDE_SCALING_STATE = TCP_RCV_SIDE_SCALING_STATE_idx;
-            prop.TCP_MaxSYNRetransmissions = TCP_MaxSYNRetransmissions;
-            prop.TCP_NaglesAlgorithmState = TCP_NaglesAlgorithmState_idx;
-            prop.TCP_ECN_CAPABILITY = TCP_ECN_CAPABILITY_idx;
-            prop.TCP_DIRECT_DCA = TCP_DIRECT_DCA_idx;
-            prop.TCP_RFC_1323_TIMESTAMPS = TCP_RFC_1323_TIMESTAMPS_idx;
+            tcpSettings.TCP_MTU_Value = TCP_MTU_Value;
+            tcpSettings.TCP_ADD_ON_CONGESTION_PRV = TCP_ADD_ON_CONGESTION_PRV_idx;
+            tcpSettings.TCP_CHIMMEY_OFFLOAD_STATE = TCP_CHIMMEY_OFFLOAD_STATE_idx;
+            tcpSettings.TCP_Non_Sack_RTT_Resiliency = TCP_Non_Sack_RTT_Resiliency_idx;
+            tcpSettings.TCP_RCV_SEGMENT_COAL_STATE = TCP_RCV_SEGMENT_COAL_STATE_idx;
+            tcpSettings.TCP_NET_DMA_STATE = TCP_NET_DMA_STATE_idx;
+            tcpSettings.TCP_InitialRTO = TCP_InitialRTO;
+            tcpSettings.TCP_RCV_WIN_AUTO_TUN = TCP_RCV_WIN_AUTO_TUN_idx;
+            tcpSettings.TCP_RCV_SIDE_SCALING_STATE = TCP_RCV_SIDE_SCALING_STATE_idx;
+            tcpSettings.TCP_MaxSYNRetransmissions = TCP_MaxSYNRetransmissions;
+            tcpSettings.TCP_NaglesAlgorithmState = TCP_NaglesAlgorithmState_idx;
+            tcpSettings.TCP_ECN_CAPABILITY = TCP_ECN_CAPABILITY_idx;
+            tcpSettings.TCP_DIRECT_DCA = TCP_DIRECT_DCA_idx;
+            tcpSettings.TCP_RFC_1323_TIMESTAMPS = TCP_RFC_1323_TIMESTAMPS_idx;
         }
 
         /// <summary>
@@ -380,10 +379,10 @@ namespace SM.Tools.Wizards.ViewModels
                 TCP_MTU_Value = resultModel.CurrentTCP.MTU_Value.ToString();
 
                 // The display string and the _idx code are set from the same source value, so the
-                // string shown and the code later sent in prop agree.
+                // string shown and the code later sent in tcpSettings agree.
                 TCP_ADD_ON_CONGESTION_PRV = TcpValues[resultModel.CurrentTCP.ADD_ON_CONGESTION_PRV];
                 // Setting an _idx property to a changed value also sets OKButtonCommandEnabled to
-                // true. Line 401 clears it again once loading is done.
+                // true. The last step of UpdateView clears it again once loading is done.
                 TCP_ADD_ON_CONGESTION_PRV_idx = resultModel.CurrentTCP.ADD_ON_CONGESTION_PRV;
                 TCP_CHIMMEY_OFFLOAD_STATE = TcpValues[resultModel.CurrentTCP.CHIMMEY_OFFLOAD_STATE];
                 TCP_CHIMMEY_OFFLOAD_STATE_idx = resultModel.CurrentTCP.CHIMMEY_OFFLOAD_STATE;
@@ -454,9 +453,9 @@ namespace SM.Tools.Wizards.ViewModels
 
                 // The DNS labels are set through the application dispatcher at Background
                 // priority, so they run on the UI thread after this method has returned, and
-                // therefore after the OK button has been disabled at line 401. The DNS_Use_Optimal
-                // and DNS_Use_Default setters set OKButtonCommandEnabled to true when their text
-                // changes.
+                // therefore after the last step of UpdateView has disabled the OK button. The
+                // DNS_Use_Optimal and DNS_Use_Default setters set OKButtonCommandEnabled to true
+                // when their text changes.
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(
 
         System.Windows.Threading.DispatcherPriority.Background, (Action)(() =>

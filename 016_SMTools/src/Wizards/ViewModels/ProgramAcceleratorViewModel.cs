@@ -83,8 +83,8 @@ namespace SM.Tools.Wizards.ViewModels
             Drives = new ObservableCollection<LDriveItem>();
             DrivesEx = new ObservableCollection<DiskDefragItem>();
 
-            AnalyzeSelectedbuttonCommand = new DelegateCommand(AnalyzeSelectedbuttonlick);
-            OptimizeSelectedButtonCommand = new DelegateCommand(OptimizeSelectedbuttonlick);
+            AnalyzeSelectedbuttonCommand = new DelegateCommand(AnalyzeSelectedButtonClicked);
+            OptimizeSelectedButtonCommand = new DelegateCommand(OptimizeSelectedButtonClicked);
             CancelButtonCommand = new DelegateCommand(CancelButtonClicked);
             ExitButtonCommand = new DelegateCommand(ExitButtonClicked);
             OptionsButtonCommand = new DelegateCommand(OptionsButtonClicked);
@@ -118,7 +118,7 @@ namespace SM.Tools.Wizards.ViewModels
 			AppContext.DisplayFullView("SMOptionsControl");
 		}
 
-		private void AnalyzeSelectedbuttonlick()
+		private void AnalyzeSelectedButtonClicked()
 		{
 			List<String> drives = new List<String>();
             // The progress handler and the worker thread both read this flag to choose between the
@@ -136,7 +136,7 @@ namespace SM.Tools.Wizards.ViewModels
             }
         }
 
-		private void OptimizeSelectedbuttonlick()
+		private void OptimizeSelectedButtonClicked()
 		{
             List<String> drives = new List<String>();
             m_IsAnalyze = false;
@@ -191,7 +191,7 @@ namespace SM.Tools.Wizards.ViewModels
                 m_ActionId = actionId;
                 // Action id 0 selects the disk defragment profile; any other value selects the
                 // program accelerator profile.
-                if (actionId == 0)
+                if (actionId == (int)DefragToolAction.DiskDefrag)
                 {
                     m_ProfileName = ProfileEnum.DiskDefragment.ToString();
                     ProgramAccelerator = false;
@@ -263,7 +263,7 @@ namespace SM.Tools.Wizards.ViewModels
                     // shorter arrays are stored unchanged.
                     if( vals != null && vals.Length > 255)
                     {
-                        vals[255] = Convert.ToInt32(200);
+                        vals[255] = 200;
                     }
                     DriveChartValues[CurrentDriveLetter] = vals;
                 }
@@ -427,7 +427,7 @@ namespace SM.Tools.Wizards.ViewModels
         {
             talnenia.Controller.Controller.Log(Utils.GetCurrentMethodName() + " Thread start", Category.Debug, Priority.Medium);
 
-            DiskDefragToolResult DiskDefragToolResult = null;
+            DiskDefragToolResult defragResult = null;
             try
             {
                 // Analysis fills DrivesEx with fresh results; optimization replaces existing
@@ -435,11 +435,11 @@ namespace SM.Tools.Wizards.ViewModels
                 if (m_IsAnalyze == true)
                 {
                     SetAnalyzingDriveState();
-                    DiskDefragToolResult = ToolModel.PerformDefragAction(ActionEnum.Analyze, drives, m_ProfileName, true);
+                    defragResult = ToolModel.PerformDefragAction(ActionEnum.Analyze, drives, m_ProfileName, true);
 
 					ToolModel_DataBitmapComplete(null);
 
-                    if (DiskDefragToolResult != null && DiskDefragToolResult.Items != null && DiskDefragToolResult.Items.Count > 0)
+                    if (defragResult != null && defragResult.Items != null && defragResult.Items.Count > 0)
                     {
                         // Clear and the following Add calls go to the dispatcher at the same
                         // priority, so they run in the order queued and the list is emptied before
@@ -450,7 +450,7 @@ namespace SM.Tools.Wizards.ViewModels
                             {
                                 DrivesEx.Clear();
                             }));
-                        foreach (DiskDefragItem di in DiskDefragToolResult.Items)
+                        foreach (DiskDefragItem di in defragResult.Items)
                         {
                             System.Windows.Application.Current.Dispatcher.BeginInvoke(
                                 DispatcherPriority.Background,
@@ -497,19 +497,18 @@ namespace SM.Tools.Wizards.ViewModels
                 else
                 {
                     SetOptimizingState();
-                    DiskDefragToolResult = ToolModel.PerformDefragAction(ActionEnum.Repair, drives, m_ProfileName, true);
+                    defragResult = ToolModel.PerformDefragAction(ActionEnum.Repair, drives, m_ProfileName, true);
 
-                    foreach (DiskDefragItem di in DiskDefragToolResult.Items)
+                    foreach (DiskDefragItem di in defragResult.Items)
                     {
                         Int32 i = DrivesEx.ToList().FindIndex(d => d.Drive == di.Drive);
                         if (i >= 0)
                         {
-                            Int32 index = i;
                             System.Windows.Application.Current.Dispatcher.BeginInvoke(
                             DispatcherPriority.Background,
                             new Action(() =>
                             {
-                                DrivesEx[index] = di;
+                                DrivesEx[i] = di;
                             }));
                         }
                     }
@@ -527,7 +526,7 @@ namespace SM.Tools.Wizards.ViewModels
                     }
                 }
 
-                if (DiskDefragToolResult != null)
+                if (defragResult != null)
                 {
                     // The totals are nullable, so one item with a null count makes that total
                     // null: 3 + null + 5 gives null. A null total fails the "> 0" test below, and
@@ -541,7 +540,7 @@ namespace SM.Tools.Wizards.ViewModels
                     Nullable<Int64> tot_data_fragmented_files = 0;
                     Nullable<Int64> tot_data_fragmented_files_size = 0;
 
-                    foreach (DiskDefragItem di in DiskDefragToolResult.Items)
+                    foreach (DiskDefragItem di in defragResult.Items)
                     {
                         tot_defragmented_files += di.DeFragmentedFilesAndFolders;
                         tot_defragmented_files_size += di.DeFragmentedFilesSize;
@@ -618,8 +617,8 @@ namespace SM.Tools.Wizards.ViewModels
 
                 // The storage info tool is called through dynamic, so PerformAction is resolved at
                 // run time and a missing member throws into the catch below.
-                dynamic StorageInfoToolModel = SDKModel.Tools[ToolEnum.StorageInfoToolID];
-                StorageInfoToolResult storageInfoToolResult = StorageInfoToolModel.PerformAction(ActionEnum.Analyze, "recommended", false);
+                dynamic storageInfoTool = SDKModel.Tools[ToolEnum.StorageInfoToolID];
+                StorageInfoToolResult storageInfoToolResult = storageInfoTool.PerformAction(ActionEnum.Analyze, "recommended", false);
 
                 Grid_AnalysisInProgressVisibility = false;
                 if (storageInfoToolResult != null && storageInfoToolResult.LDrives != null && storageInfoToolResult.LDrives.Count > 0)

@@ -162,7 +162,7 @@ namespace SM.Tools.Wizards.ViewModels
                 {
                     return;
                 }
-                this.ToolResultModel = (ToolResultModelBase)m_ResultModel.GetToolResultWrapper(toolId);
+                this.ToolResultModel = m_ResultModel.GetToolResultWrapper(toolId);
 
                 // Cleared before the repair pass that may start at the end of this method.
                 m_ResultModel.ConfirmUninstall = false;
@@ -215,12 +215,12 @@ namespace SM.Tools.Wizards.ViewModels
             {
                 foreach (ToolResultModelBase cat in toolResult.Tools)
                 {
-                    SetItemSlectionEvent(cat.Items);
+                    SetItemsSelectionEvent(cat.Items);
                 }
             }
-            SetItemSlectionEvent(toolResult.Items);
+            SetItemsSelectionEvent(toolResult.Items);
         }
-        private void SetItemSlectionEvent(ProblemItemList items)
+        private void SetItemsSelectionEvent(ProblemItemList items)
         {
             if (items != null && items.Count > 0)
             {

@@ -181,8 +181,8 @@ namespace SM.Tools.Wizards.ViewModels
             try
             {
                 toolResult.Items.Remove(problem);
-                var maxSizeII = (ToolResultModelBase)null;
-                var item = (ToolResultModelBase)null;
+                ToolResultModelBase holdingTool = null;
+                ToolResultModelBase holdingSubTool = null;
                 foreach (var item1 in toolResult.Tools)
                 {
                     if (item1.Tools != null && item1.Tools.Count > 0)
@@ -192,31 +192,31 @@ namespace SM.Tools.Wizards.ViewModels
                             if (item2.Items != null && item2.Items.Count > 0 && item2.Items.Contains(problem))
                             {
                                 item2.Items.Remove(problem);
-                                item = item2;
+                                holdingSubTool = item2;
                                 break;
                             }
                         }
                         // Keep scanning other first-level tools when the problem was not found
                         // under this one, or when the sub-tool that held it still has items.
-                        if (item == null || item.Items == null || item.Items.Count != 0)
+                        if (holdingSubTool == null || holdingSubTool.Items == null || holdingSubTool.Items.Count != 0)
                             continue;
                         // This repeats the condition above, which has already passed, so execution
                         // always reaches the removal of the now empty sub-tool.
-                        if (item.Items == null || item.Items.Count != 0) break;
-                        item1.Tools.Remove(item);
+                        if (holdingSubTool.Items == null || holdingSubTool.Items.Count != 0) break;
+                        item1.Tools.Remove(holdingSubTool);
                         break;
                     }
                     else if (item1.Items != null && item1.Items.Count > 0 && item1.Items.Contains(problem))
                     {
                         item1.Items.Remove(problem);
-                        maxSizeII = item1;
+                        holdingTool = item1;
                         break;
                     }
                 }
                 // The empty first-level tool is removed after the loop, so toolResult.Tools is not
                 // changed while it is being enumerated.
-                if (maxSizeII != null && maxSizeII.Items != null && maxSizeII.Items.Count == 0)
-                    toolResult.Tools.Remove(maxSizeII);
+                if (holdingTool != null && holdingTool.Items != null && holdingTool.Items.Count == 0)
+                    toolResult.Tools.Remove(holdingTool);
             }
             catch (Exception ex)
             {
@@ -275,14 +275,14 @@ namespace SM.Tools.Wizards.ViewModels
             // matches what was analyzed.
             UpdateUserDB();
             m_IsAnalyze = true;
-            var nIntJunkCleaner = false;
+            var isInternetCleaner = false;
             if (ToolId == ToolEnum.InternetCleanerToolID)
             {
-                nIntJunkCleaner = true;
+                isInternetCleaner = true;
             }
             // The Internet cleaner flag is passed along, and the third argument is true here while
             // ShowPreAnalyze passes false for the same call.
-            ParentToolProgress = ToolModel.GetToolProgressModel(ActiveProfileName, nIntJunkCleaner, true);
+            ParentToolProgress = ToolModel.GetToolProgressModel(ActiveProfileName, isInternetCleaner, true);
             
             SetAnalyzeProgress();
             // m_IsAnalyze must be set before the worker thread starts, because PerformToolAction
@@ -602,12 +602,12 @@ namespace SM.Tools.Wizards.ViewModels
                 // The root tool is forced to selected before its progress model is built for the
                 // pre-analyze view.
                 ToolModel.IsSelected = true;
-                var nIsInternetJunkCleaner = false;
+                var isInternetCleaner = false;
                 if (ToolId == ToolEnum.InternetCleanerToolID)
                 {
-                    nIsInternetJunkCleaner = true;
+                    isInternetCleaner = true;
                 }
-                ParentToolProgress = ToolModel.GetToolProgressModel(ActiveProfileName, nIsInternetJunkCleaner, false);
+                ParentToolProgress = ToolModel.GetToolProgressModel(ActiveProfileName, isInternetCleaner, false);
                 SetAnalyzeProgress();
             }
             catch (Exception exception)
@@ -1107,12 +1107,12 @@ namespace SM.Tools.Wizards.ViewModels
         /// be passed. After a repair it lists the browsers the result reports as running and shows
         /// the overlay unless the user opted out.
         /// </summary>
-        void ProcessInternetJunkCannotCleanDialog(dynamic int_resultModel)
+        void ProcessInternetJunkCannotCleanDialog(dynamic internetCleanerResult)
         {
 
             try
             {
-                if (int_resultModel != null && int_resultModel.Action == ActionEnum.Repair)
+                if (internetCleanerResult != null && internetCleanerResult.Action == ActionEnum.Repair)
                 {
                     if (BrowsersItems == null)
                     {
@@ -1128,7 +1128,7 @@ namespace SM.Tools.Wizards.ViewModels
                         }), System.Windows.Threading.DispatcherPriority.Background);
                     }
 
-                    if (int_resultModel.IsChromeRunning)
+                    if (internetCleanerResult.IsChromeRunning)
                     {
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
@@ -1136,7 +1136,7 @@ namespace SM.Tools.Wizards.ViewModels
                         }), System.Windows.Threading.DispatcherPriority.Background);
                     }
                     
-                    if (int_resultModel.IsEdgeRunning)
+                    if (internetCleanerResult.IsEdgeRunning)
                     {                        
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
@@ -1144,7 +1144,7 @@ namespace SM.Tools.Wizards.ViewModels
                         }), System.Windows.Threading.DispatcherPriority.Background);
                     }
                                         
-                    if (int_resultModel.IsFirefoxRunning)
+                    if (internetCleanerResult.IsFirefoxRunning)
                     {
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
@@ -1152,7 +1152,7 @@ namespace SM.Tools.Wizards.ViewModels
                         }), System.Windows.Threading.DispatcherPriority.Background);
                     }                    
 
-                    if (int_resultModel.IsIERunning)
+                    if (internetCleanerResult.IsIERunning)
                     {
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
