@@ -5,10 +5,10 @@ using talnenia.Common;
 using Xunit;
 
 /// <summary>
-/// 006: the product info file, the update download, the scheduled-task settings.
-/// The tests move the updater folder into a temporary folder of their own. The scheduled-task
-/// settings (battery option) go wholly through the Windows Task Scheduler, which the
-/// TaskScheduler package cannot reach under Mono: no test here.
+/// talnenia.Common: the product info file, the update download, the scheduled-task settings. The
+/// tests move the updater folder into a temporary folder of their own. The scheduled-task settings
+/// (battery option) go wholly through the Windows Task Scheduler, which the TaskScheduler package
+/// cannot reach under Mono: no test here.
 /// </summary>
 [Collection("Engine")]
 public class CommonTests : IDisposable

@@ -8,7 +8,7 @@ using talnenia.SDKCommon;
 using talnenia.SDKModels;
 using Xunit;
 
-// The dashboard (013) loads WPF, so these run the home-page tool as OverviewViewModel does
+// The dashboard (SM.Dashboard) loads WPF, so these run the home-page tool as OverviewViewModel does
 // (RunAnalyze, PerformToolRepair) and check what its card, rating and hide rules read.
 [Collection("Engine")]
 public class DashboardTests : IDisposable

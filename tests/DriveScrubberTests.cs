@@ -13,9 +13,9 @@ using talnenia.SDKModels;
 using Xunit;
 
 /// <summary>
-/// Drive Scrubber's wipe wizard (004) on a simulated PC whose drives E: and F: hold files. The
-/// licence back end keeps the wizard from opening, so the test sets what its opening sets (the
-/// tool, its progress handler, the drives).
+/// Drive Scrubber's wipe wizard (SM.DriveScrubber) on a simulated PC whose drives E: and F: hold
+/// files. The licence back end keeps the wizard from opening, so the test sets what its opening
+/// sets (the tool, its progress handler, the drives).
 /// </summary>
 [Collection("Engine")]
 public class DriveScrubberTests : IDisposable

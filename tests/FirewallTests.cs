@@ -8,8 +8,8 @@ using Xunit;
 using Resources = talnenia.Resources.Resources.Resources;
 
 /// <summary>
-/// The firewall page (014 FirewallViewModel) on a simulated PC whose Windows firewall is on and
-/// that has no other firewall.
+/// The firewall page (SM.InternetSecurity's FirewallViewModel) on a simulated PC whose Windows
+/// firewall is on and that has no other firewall.
 /// </summary>
 [Collection("Engine")]
 public class FirewallTests : IDisposable

@@ -6,11 +6,12 @@ using SM.LiveBoost;
 using Xunit;
 
 /// <summary>
-/// LiveBoost's toggles (007 RealTimeStatusViewModel, which holds WPF fields and does not load under
-/// Mono) through the calls it makes. AcceleWrite goes to the engine: EnableAll / DisableAll in the
-/// QuickQuad profile, then its status read (Data in the Default profile), where AcceleWrite counts
-/// as on when a system drive has it enabled. OptiCore, RAMJet and PowerSense go to the governor
-/// library through 007's LBGovernorWrapper; its stand-in keeps their state beside the store.
+/// LiveBoost's toggles (SM's RealTimeStatusViewModel, which holds WPF fields and does not load
+/// under Mono) through the calls it makes. AcceleWrite goes to the engine: EnableAll / DisableAll
+/// in the QuickQuad profile, then its status read (Data in the Default profile), where AcceleWrite
+/// counts as on when a system drive has it enabled. OptiCore, RAMJet and PowerSense go to the
+/// governor library through SM's LBGovernorWrapper; its stand-in keeps their state beside the
+/// store.
 /// </summary>
 [Collection("Engine")]
 public class LiveBoostTests : IDisposable

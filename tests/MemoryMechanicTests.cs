@@ -5,7 +5,7 @@ using talnenia.SDKModels;
 using Xunit;
 
 /// <summary>
-/// Memory Mechanic (016) on a simulated PC with 500 MB that an optimization can free. The view
+/// Memory Mechanic (SM.Tools) on a simulated PC with 500 MB that an optimization can free. The view
 /// model's worker sets the figures on the WPF dispatcher and does not load under Mono: the test
 /// makes its two calls (analysis, then the repair, in the first profile of Maximum / Recommended /
 /// Express the tool has) and reads the figures the screen shows from their results.

@@ -9,7 +9,7 @@ using talnenia.SDKCommon;
 using talnenia.SDKModels;
 using Xunit;
 
-// The reports (010): the history tab's rows and the PC status counts, on a simulated PC.
+// The reports (SM.Reports): the history tab's rows and the PC status counts, on a simulated PC.
 [Collection("Engine")]
 public class ReportsTests : IDisposable
 {

@@ -9,7 +9,7 @@ public class ResourcesTests
 {
     private static string ResxText(string key, [CallerFilePath] string testFile = "")
     {
-        string resx = Path.Combine(Path.GetDirectoryName(testFile), "..", "001_talneniaResourcesResources", "src", "Resources.resx");
+        string resx = Path.Combine(Path.GetDirectoryName(testFile), "..", "talnenia.Resources", "src", "Resources.resx");
         return XDocument.Load(resx).Root.Elements("data").Single(d => (string)d.Attribute("name") == key).Element("value").Value;
     }
 

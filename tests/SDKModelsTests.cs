@@ -7,8 +7,8 @@ using talnenia.SDKCommon;
 using talnenia.SDKModels;
 using Xunit;
 
-// The tool runs of the SDK models (002) on a simulated PC: the tools are those of the engine's
-// default file, the PC state is written by each test.
+// The tool runs of the SDK models (talnenia.SDKModels) on a simulated PC: the tools are those of
+// the engine's default file, the PC state is written by each test.
 [Collection("Engine")]
 public class SDKModelsTests : IDisposable
 {

@@ -9,7 +9,7 @@ using talnenia.SmartUpdater;
 using Xunit;
 
 /// <summary>
-/// 012 -tuds: TUDsDownloader.UpdateTUDs against an update server made of files
+/// talnenia.SmartUpdater -tuds: TUDsDownloader.UpdateTUDs against an update server made of files
 /// (TALNENIA_UPDATE_URL=file://...). The upload of the PC's TUDs is behind the licence
 /// (IsTudsPostEnabled), which the licence back end never opens.
 /// </summary>

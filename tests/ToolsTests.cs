@@ -15,9 +15,10 @@ using talnenia.SDKCommon;
 using talnenia.SDKModels;
 using Xunit;
 
-// The Toolbox and its tool wizards (016) on a simulated PC written by each test. The view models
-// that post to the WPF dispatcher (cleaner wizard results, Memory Mechanic, Program Accelerator,
-// the Net Tuner's display) cannot run under Mono: those jobs are run through the models they call.
+// The Toolbox and its tool wizards (SM.Tools) on a simulated PC written by each test. The view
+// models that post to the WPF dispatcher (cleaner wizard results, Memory Mechanic, Program
+// Accelerator, the Net Tuner's display) cannot run under Mono: those jobs are run through the
+// models they call.
 [Collection("Engine")]
 public class ToolsTests : IDisposable
 {

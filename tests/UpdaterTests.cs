@@ -11,12 +11,12 @@ using talnenia.SmartUpdater;
 using Xunit;
 
 /// <summary>
-/// 012 -avdefs: AVDownloader.UpdateDefs as the switch runs it, against a definitions server
-/// made of files (TALNENIA_UPDATE_URL=file://...), with the settings store, the engine's
-/// definitions and the download folder in a sandbox, on a machine where the engine's installer
-/// left System Shield's Uninstall key.
-/// A newer product version comes only from the entitlement answer, which the licence back end
-/// never gives: IsNewVersionAvailable has no version to compare here, so it is not tested.
+/// talnenia.SmartUpdater -avdefs: AVDownloader.UpdateDefs as the switch runs it, against a
+/// definitions server made of files (TALNENIA_UPDATE_URL=file://...), with the settings store, the
+/// engine's definitions and the download folder in a sandbox, on a machine where the engine's
+/// installer left System Shield's Uninstall key. A newer product version comes only from the
+/// entitlement answer, which the licence back end never gives: IsNewVersionAvailable has no version
+/// to compare here, so it is not tested.
 /// </summary>
 [Collection("Engine")]
 public class UpdaterTests : IDisposable

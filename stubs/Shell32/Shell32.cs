@@ -1,7 +1,7 @@
 // Stand-in for the Windows Shell COM library "Microsoft Shell Controls And Automation"
-// (Interop.Shell32): only the members 006's UpdaterUtil.UnZip calls. A folder opened on a .zip file
-// lists the archive's top-level entries; CopyHere extracts such an entry (a file or a whole
-// folder) into the target folder, or copies a plain file.
+// (Interop.Shell32): only the members talnenia.Common's UpdaterUtil.UnZip calls. A folder opened on
+// a .zip file lists the archive's top-level entries; CopyHere extracts such an entry (a file or a
+// whole folder) into the target folder, or copies a plain file.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

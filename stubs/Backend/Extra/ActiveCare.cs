@@ -1,5 +1,5 @@
-// Stand-in additions for the ActiveCare page (009): the setting keys of its five automated tasks,
-// kept in the user settings table like the other ActiveCare settings.
+// Stand-in additions for the ActiveCare page (SM.ActiveCare): the setting keys of its five
+// automated tasks, kept in the user settings table like the other ActiveCare settings.
 namespace talnenia.Controller
 {
     public static partial class UserDataTableColumns

@@ -1,5 +1,5 @@
-// Stand-in addition for the Reports history (010): the history rows InsertHistory stored, read
-// back from the settings store's file.
+// Stand-in addition for the Reports history (SM.Reports): the history rows InsertHistory stored,
+// read back from the settings store's file.
 using System.Linq;
 
 namespace talnenia.Controller.SQLite

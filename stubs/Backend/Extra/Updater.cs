@@ -1,8 +1,8 @@
 // Stand-in for the antivirus engine's definitions updater (SM.SystemShield.AVDefsDownloader) that
-// the updater's AVDownloader drives (012, -avdefs / -installAVEngine). The engine keeps its
-// definition files in the AVDefs folder beside the settings store. A definitions file of this
-// stand-in is text whose first line is the definitions version it brings; the version loaded is
-// the one of the last file applied, else the engine's built-in one (vsecapi's DatVersion).
+// the updater's AVDownloader drives (talnenia.SmartUpdater, -avdefs / -installAVEngine). The engine
+// keeps its definition files in the AVDefs folder beside the settings store. A definitions file of
+// this stand-in is text whose first line is the definitions version it brings; the version loaded
+// is the one of the last file applied, else the engine's built-in one (vsecapi's DatVersion).
 using System;
 using System.IO;
 using System.Linq;

@@ -1,7 +1,7 @@
-// The System Shield tray's start (SSTray.exe): runs 005's real-time protection while it is
-// switched on, until the settings screen sets the tray's event; ends at once when it is switched
-// off or does not start (as without the System Shield licence).
-// The tray's notification window is not in the tree.
+// The System Shield tray's start (SSTray.exe): runs SM.SystemShield's real-time protection while it
+// is switched on, until the settings screen sets the tray's event; ends at once when it is switched
+// off or does not start (as without the System Shield licence). The tray's notification window is
+// not in the tree.
 using System.Threading;
 using talnenia.Controller;
 using talnenia.Controller.SQLite;
