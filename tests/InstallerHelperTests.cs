@@ -72,8 +72,12 @@ public class InstallerHelperTests : IDisposable
         SeedKey(uninstall + "{1E5E7177-5156-4541-B8D5-B0C7E9064329}");
         SeedKey(@"SOFTWARE\Classes\Installer\Products\A4DABD13D6ABD9F4A80BF2C6B760214A");
         SeedKey(uninstall + "{99999999-0000-0000-0000-000000000000}");
+        string engineFolder = Path.Combine(m_Root, @"C:\Program Files\Common Files\Commtouch");
+        Directory.CreateDirectory(Path.Combine(engineFolder, "AntiVirus5"));
 
         string[] log = Run("-preinstall");
+
+        Assert.False(Directory.Exists(engineFolder));
 
         Assert.False(Directory.Exists(Key(@"SOFTWARE\Commtouch")));
         Assert.False(Directory.Exists(Key(@"SOFTWARE\talnenia\test")));

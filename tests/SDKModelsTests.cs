@@ -66,6 +66,8 @@ public class SDKModelsTests : IDisposable
     {
         var analysis = (RegistryCleanerToolResult)Registry.PerformAnalysis("recommended", false);
         analysis.Tools.SelectMany(t => t.Items).Cast<RegistryCleanerItem>().Single(i => i.KeyName == "Software\\Classes\\.xyz").IsSelected = false;
+        // The wizard's list shows a sub-tool's items through its results wrapper.
+        analysis.Tools[ToolEnum.RegCleanerFileRef].GetToolResultWrapper(ToolEnum.RegCleanerFileRef);
 
         ToolResultModelBase repair = Registry.PerformRepair(analysis, false);
 
@@ -107,6 +109,25 @@ public class SDKModelsTests : IDisposable
         var copy = UserDBController.Instance.UserData.RegistrySafetyNet.Single();
         Assert.Equal("1", copy.Name);
         Assert.Equal(3, (int)JObject.Parse(copy.Value)["items_found"]);
+    }
+
+    // A startup item moved off keep-on leaves the keep-on table.
+    [Fact]
+    public void StartupItemLeavesTheKeepOnTableWhenKeepOnIsCleared()
+    {
+        var item = new StartupFileItem(JObject.Parse("{ 'display_name': 'Toolbar' }"));
+        item.ToolResultSelectionHandle = (selected, isSelected) => { };
+
+        item.KeepONRadioButton = true;
+        Assert.Contains(UserDBController.Instance.UserData.StartupOptimizerKeepOnTable, e => e.Name == "Toolbar");
+        item.KeepONRadioButton = false;
+        Assert.DoesNotContain(UserDBController.Instance.UserData.StartupOptimizerKeepOnTable, e => e.Name == "Toolbar");
+    }
+
+    [Fact]
+    public void WindowsUpdatedEventFiresWithoutASubscriber()
+    {
+        GlobalSDKEvents.FireWindowsUpdatedEvent(ToolEnum.NotATool);
     }
 
     [Fact]

@@ -310,8 +310,9 @@ namespace SMInstallerHelper
         /// Returns false if the path is 4 characters or fewer (e.g. "C:\a"). It also returns false
         /// if the path equals a forbidden folder, compared case-insensitively with a trailing
         /// separator. A path that merely contains a forbidden folder is allowed only if it has an
-        /// talneniaFolders segment. Example: "C:\ProgramData\talnenia" contains CommonApplicationData
-        /// and "\talnenia\", so it is allowed. Any exception, including a null argument, gives false.
+        /// talneniaFolders segment or is one of AVFolders. Example: "C:\ProgramData\talnenia"
+        /// contains CommonApplicationData and "\talnenia\", so it is allowed. Any exception,
+        /// including a null argument, gives false.
         /// </summary>
         private bool CanDeleteFolder(string aFolderName)
         {
@@ -357,8 +358,9 @@ namespace SMInstallerHelper
                 }
 
                 // This check is case-sensitive. If any special folder resolves to "", Contains("")
-                // is true, so every path then needs an talneniaFolders segment.
-                if (canDeleteFolder && ForbiddenFolders.Any(x => aFolderName.Contains(x)))
+                // is true, so every path then needs an talneniaFolders segment. The antivirus
+                // engine's own folders (AVFolders) need none.
+                if (canDeleteFolder && ForbiddenFolders.Any(x => aFolderName.Contains(x)) && !AVFolders.Contains(aFolderName))
                 {
                     if (!FolderPathContainsTalneniaPath(FolderToCheckWithSeparator))
                     {

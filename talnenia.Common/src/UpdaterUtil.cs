@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Xml;
-using Shell32;
 
 namespace talnenia.Common
 {
@@ -199,12 +199,7 @@ namespace talnenia.Common
                     DeleteFolder(new DirectoryInfo(unzipFolder));
                 }
                 Directory.CreateDirectory(unzipFolder);
-                Shell shell = new Shell();
-                Folder folder = shell.NameSpace(unzipFolder);
-                foreach (FolderItem item in shell.NameSpace(zipFile).Items())
-                {
-                    folder.CopyHere(item, 0x614);
-                }
+                ZipFile.ExtractToDirectory(zipFile, unzipFolder);
             }
             catch (Exception ex)
             {

@@ -10,8 +10,7 @@ namespace talnenia.SDKModels
 
         public static void FireWindowsUpdatedEvent(ToolEnum toolId)
         {
-            // This throws if nothing is subscribed, because the event is never checked for null.
-            WindowsUpdatedEvent(toolId);
+            WindowsUpdatedEvent?.Invoke(toolId);
         }
 
         public static void FirePendingActionEvent(ToolEnum toolId, ActionEnum action, bool pending)

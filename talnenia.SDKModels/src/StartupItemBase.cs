@@ -364,10 +364,15 @@ namespace talnenia.SDKModels
                     }
                 }
 
-                // This runs on every assignment while a handle is attached, including unchanged or
-                // false values, so the entry is written again each time.
+                // This runs on every assignment while a handle is attached, including unchanged
+                // values: true writes the entry again, false deletes it.
                 if (ToolResultSelectionHandle != null)
-                    SaveAsKeepOn(DisplayName, "");
+                {
+                    if (value)
+                        SaveAsKeepOn(DisplayName, "");
+                    else
+                        DeleteAsKeepOn(DisplayName);
+                }
             }
         }
 

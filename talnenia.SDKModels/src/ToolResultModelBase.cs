@@ -392,6 +392,9 @@ namespace talnenia.SDKModels
                 newToolResult.Tools = new ToolResultList();
                 newToolResult.DisplayName = this.DisplayName;
                 newToolResult.ProfileName = this.ProfileName;
+                // Tools and Items hold nothing yet, so this marks only the wrapper; this result
+                // and its items keep their own selection.
+                newToolResult.IsSelected = true;
                 // Items and ColumnList are shared by reference with this result, not copied.
                 newToolResult.Items = this.Items;
                 newToolResult.ErrorCode = this.ErrorCode;
@@ -399,9 +402,6 @@ namespace talnenia.SDKModels
                 newToolResult.ItemsFound = this.ItemsFound;
                 newToolResult.SpaceOccupied = this.SpaceOccupied;
                 newToolResult.SpaceOccupiedString = this.SpaceOccupiedString;
-                // Tools holds nothing yet, so this marks only the wrapper; this result keeps its
-                // own selection when added next.
-                newToolResult.IsSelected = true;
 
                 newToolResult.ResultsOutputText = this.ResultsOutputText;
                 newToolResult.ToolID = toolId;

@@ -69,8 +69,8 @@ namespace talnenia.SmartUpdater
 
     void TrayIcon_DoubleClick(object sender, EventArgs e)
     {
-      // The window field is never assigned in this class, so it must be set before the menu or a
-      // double-click is used.
+      // The window is made on first use, as a manual check for updates.
+      if (window == null) window = new MainWindow(true);
       window.Show();
     }
 
@@ -84,13 +84,14 @@ namespace talnenia.SmartUpdater
 
     void OnOpen(object sender, EventArgs e)
     {
+      if (window == null) window = new MainWindow(true);
       window.Show();
     }
 
     public void OnExit(object sender, EventArgs e)
     {
-      // Closes the updater window before this form, then ends the message loop.
-      window.Close();
+      // Closes the updater window, if one was opened, before this form, then ends the message loop.
+      if (window != null) window.Close();
       this.Close();
       System.Windows.Forms.Application.Exit();
     }

@@ -77,10 +77,11 @@ namespace SM.Reports.ViewModels
                 // The three analyses run at the same time on separate threads. Scalar properties
                 // are set directly from those threads, but DiskItems is only changed through the
                 // dispatcher, because a WPF ObservableCollection bound to a view has to be changed
-                // on the UI thread.
+                // on the UI thread. The startup thread hides the progress grid and re-enables
+                // refresh however its analysis ends.
                 Thread MemoryInfoThread = new Thread(() => { MemoryInfoAnalyze(); InProgress[0] = false; });
                 Thread StorageInfoThread = new Thread(() => { StorageInfoAnalyze(); InProgress[1] = false; });
-                Thread StartupInfoThread = new Thread(() => { StartupInfoAnalyze(); InProgress[2] = false; });
+                Thread StartupInfoThread = new Thread(() => { StartupInfoAnalyze(); Grid_AnalysisInProgressVisibility = false; BtnRefreshStatsEnabled = true; InProgress[2] = false; });
                 MemoryInfoThread.Start();
                 StorageInfoThread.Start();
                 StartupInfoThread.Start();

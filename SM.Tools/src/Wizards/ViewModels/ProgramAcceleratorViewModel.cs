@@ -410,6 +410,8 @@ namespace SM.Tools.Wizards.ViewModels
         {
             try
             {
+                // A cancel or power change from before this action does not cancel it.
+                m_Cancelled = false;
                 Thread thread = new Thread(() =>
                 {
                     PerformToolAction(drives);

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Runtime.InteropServices.ComTypes; // for FILETIME
 using FILETIME = System.Runtime.InteropServices.ComTypes.FILETIME;
 
@@ -15,11 +16,11 @@ namespace SM.LiveBoost
         private const string GovernorDLL = "gvrmgr64.dll";
 
         /// <summary>
-        /// The path string is passed by ref and sized by nMaxCharCount, so the caller must hand in
-        /// a string with room for that many characters.
+        /// The path is written into the caller's buffer, sized by nMaxCharCount, so the caller must
+        /// hand in a StringBuilder with room for that many characters.
         /// </summary>
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
-        public static extern bool GetGovernorInstalledPath([In, Out, MarshalAs(UnmanagedType.LPWStr)] ref string pwszGovernorPath, uint nMaxCharCount);
+        public static extern bool GetGovernorInstalledPath([In, Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pwszGovernorPath, uint nMaxCharCount);
 
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
         public static extern bool RetrieveCPUCountersEx(UInt32 nCPUPackageIndex, UInt32 nCoreIndex, ref UInt32 pnMaxFreq, ref UInt32 pnCurrentFreq, ref UInt32 pnCurrentUtil, ref bool pbParked);
@@ -104,11 +105,12 @@ namespace SM.LiveBoost
         public static extern int SetEnergySaverIdleTimeoutMS(int lTimeoutMS);
 
         /// <summary>
-        /// The caller owns this buffer: pass a string already sized to at least nCCH characters,
-        /// since the native side writes into it in place and nCCH tells it how many characters fit.
+        /// The caller owns this buffer: pass a StringBuilder with a capacity of at least nCCH
+        /// characters, since the native side writes into it and nCCH tells it how many characters
+        /// fit.
         /// </summary>
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
-        public static extern bool GetEnergySaverIdlePowerProfile([In, Out, MarshalAs(UnmanagedType.LPWStr)] string pwszIdlePowerProfile, Int32 nCCH);
+        public static extern bool GetEnergySaverIdlePowerProfile([In, Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pwszIdlePowerProfile, Int32 nCCH);
 
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
         public static extern bool SetEnergySaverIdlePowerProfile(string pwszIdlePowerProfile);
@@ -131,21 +133,21 @@ namespace SM.LiveBoost
         /// convention, so a mismatch would only surface in a 32-bit process.
         /// </summary>
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
-        public static extern bool GetCurrentEnergyBoosterProfile([Out, MarshalAs(UnmanagedType.LPWStr)] string pwszProfileName, Int32 nCCH);
+        public static extern bool GetCurrentEnergyBoosterProfile([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pwszProfileName, Int32 nCCH);
 
         /// <summary>
         /// Same buffer rule as above: allocate nCCH characters before the call and read the result
-        /// back out of the same string.
+        /// back out of the same StringBuilder.
         /// </summary>
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
-        public static extern bool GetCurrentEnergyBoosterProfileDisplayName([In, Out, MarshalAs(UnmanagedType.LPWStr)] string pwszProfileDisplayName, Int32 nCCH);
+        public static extern bool GetCurrentEnergyBoosterProfileDisplayName([In, Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pwszProfileDisplayName, Int32 nCCH);
 
         /// <summary>
         /// The trigger description fills the caller-sized buffer while the time of engagement is
         /// written into the ref FILETIME.
         /// </summary>
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
-        public static extern bool GetCurrentlyEngagedTriggerEx([In, Out, MarshalAs(UnmanagedType.LPWStr)] string pwszTriggerDesc, Int32 nCCH, ref FILETIME pftTriggerTime);
+        public static extern bool GetCurrentlyEngagedTriggerEx([In, Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pwszTriggerDesc, Int32 nCCH, ref FILETIME pftTriggerTime);
 
         /// <summary>
         /// Returns an Int32 rather than a bool, unlike the setter, so the result is more than a
@@ -153,7 +155,7 @@ namespace SM.LiveBoost
         /// profiles over user profiles.
         /// </summary>
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
-        public static extern Int32 GetEnergyBoosterProfileInfo(bool bGetStockProfilesInsteadOfUserProfiles, [In, Out, MarshalAs(UnmanagedType.LPWStr)] string pwszJSON, Int32 nCCH);
+        public static extern Int32 GetEnergyBoosterProfileInfo(bool bGetStockProfilesInsteadOfUserProfiles, [In, Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pwszJSON, Int32 nCCH);
 
         /// <summary>
         /// Takes JSON in the same shape the getter returns; the flag selects which set is replaced,
@@ -163,7 +165,7 @@ namespace SM.LiveBoost
         public static extern bool SetEnergyBoosterProfileInfo(bool bSetStockProfilesInsteadOfUserProfiles, string pwszJSON);
 
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
-        public static extern bool GetCurrentPowerProfileName([In, Out, MarshalAs(UnmanagedType.LPWStr)] string pwszPowerProfileName, Int32 nCCH);
+        public static extern bool GetCurrentPowerProfileName([In, Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pwszPowerProfileName, Int32 nCCH);
 
         [DllImport(GovernorDLL, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
         public static extern bool IsEnergyBoosterProfileEnabled(string pwszProfileName);

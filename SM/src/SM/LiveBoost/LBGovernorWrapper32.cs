@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 namespace SM.LiveBoost
 {
     /// <summary>
@@ -16,11 +17,11 @@ namespace SM.LiveBoost
         private const string GovernorDLL = "gvrmgr.dll";
 
         /// <summary>
-        /// The ref string is marshalled as a wide-char buffer; nMaxCharCount must be the capacity
+        /// The StringBuilder is marshalled as a wide-char buffer; nMaxCharCount must be the capacity
         /// in characters, including the terminator.
         /// </summary>
         [DllImport(GovernorDLL, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool GetGovernorInstalledPath([MarshalAs(UnmanagedType.LPWStr), In, Out] ref string pwszGovernorPath, uint nMaxCharCount);
+        public static extern bool GetGovernorInstalledPath([MarshalAs(UnmanagedType.LPWStr), In, Out] StringBuilder pwszGovernorPath, uint nMaxCharCount);
 
         /// <summary>
         /// Reads one core at a time, addressed by package and core index; the ref values are only
@@ -104,11 +105,11 @@ namespace SM.LiveBoost
         public static extern int SetEnergySaverIdleTimeoutMS(int lTimeoutMS);
 
         /// <summary>
-        /// A String passed In/Out cannot be written back by the native side in .NET, because
-        /// strings are immutable; nCCH is the buffer length in characters.
+        /// The native side writes the name into the caller's StringBuilder, since a String is
+        /// immutable; nCCH is the buffer length in characters.
         /// </summary>
         [DllImport(GovernorDLL, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool GetEnergySaverIdlePowerProfile([MarshalAs(UnmanagedType.LPWStr), In, Out] String pwszIdlePowerProfile, int nCCH);
+        public static extern bool GetEnergySaverIdlePowerProfile([MarshalAs(UnmanagedType.LPWStr), In, Out] StringBuilder pwszIdlePowerProfile, int nCCH);
 
         [DllImport(GovernorDLL, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
         public static extern bool SetEnergySaverIdlePowerProfile(String pwszIdlePowerProfile);
@@ -130,19 +131,19 @@ namespace SM.LiveBoost
         /// native export or the stack is left unbalanced after the call.
         /// </summary>
         [DllImport(GovernorDLL, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        public static extern bool GetCurrentEnergyBoosterProfile([MarshalAs(UnmanagedType.LPWStr), Out] String pwszProfileName, int nCCH);
+        public static extern bool GetCurrentEnergyBoosterProfile([MarshalAs(UnmanagedType.LPWStr), Out] StringBuilder pwszProfileName, int nCCH);
 
         [DllImport(GovernorDLL, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool GetCurrentEnergyBoosterProfileDisplayName([MarshalAs(UnmanagedType.LPWStr), In, Out] String pwszProfileDisplayName, int nCCH);
+        public static extern bool GetCurrentEnergyBoosterProfileDisplayName([MarshalAs(UnmanagedType.LPWStr), In, Out] StringBuilder pwszProfileDisplayName, int nCCH);
 
         [DllImport(GovernorDLL, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool GetCurrentlyEngagedTriggerEx([MarshalAs(UnmanagedType.LPWStr), In, Out] String pwszTriggerDesc, int nCCH, ref System.Runtime.InteropServices.ComTypes.FILETIME pftTriggerTime);
+        public static extern bool GetCurrentlyEngagedTriggerEx([MarshalAs(UnmanagedType.LPWStr), In, Out] StringBuilder pwszTriggerDesc, int nCCH, ref System.Runtime.InteropServices.ComTypes.FILETIME pftTriggerTime);
 
         /// <summary>
         /// Returns an int rather than bool; nCCH is the character capacity of the JSON buffer.
         /// </summary>
         [DllImport(GovernorDLL, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
-        public static extern int GetEnergyBoosterProfileInfo(bool bGetStockProfilesInsteadOfUserProfiles, [MarshalAs(UnmanagedType.LPWStr), In, Out] String pwszJSON, int nCCH);
+        public static extern int GetEnergyBoosterProfileInfo(bool bGetStockProfilesInsteadOfUserProfiles, [MarshalAs(UnmanagedType.LPWStr), In, Out] StringBuilder pwszJSON, int nCCH);
 
         /// <summary>
         /// The flag selects whether the JSON replaces the stock profiles or the user profiles.
@@ -151,7 +152,7 @@ namespace SM.LiveBoost
         public static extern bool SetEnergyBoosterProfileInfo(bool bSetStockProfilesInsteadOfUserProfiles, String pwszJSON);
 
         [DllImport(GovernorDLL, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool GetCurrentPowerProfileName([MarshalAs(UnmanagedType.LPWStr), In, Out] String pwszPowerProfileName, int nCCH);
+        public static extern bool GetCurrentPowerProfileName([MarshalAs(UnmanagedType.LPWStr), In, Out] StringBuilder pwszPowerProfileName, int nCCH);
 
         [DllImport(GovernorDLL, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
         public static extern bool IsEnergyBoosterProfileEnabled(String pwszProfileName);

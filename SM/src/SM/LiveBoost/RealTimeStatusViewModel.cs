@@ -30,6 +30,7 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls.Primitives;
 using System.Security;
 using System.Runtime.ExceptionServices;
+using System.Text;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System;
@@ -1477,28 +1478,29 @@ namespace SM.LiveBoost
         [HandleProcessCorruptedStateExceptions, SecurityCritical]
         private string GetCurrentPowerProfileName()
         {
-            // The native call fills these 255-character buffers in place. Each result is then cut
-            // at its first null, so a buffer must stay null-filled for IndexOf('\0') to find the
-            // end. Both buffers are the same length, so boosterName.Length is also a valid size
-            // for guidName.
-            string boosterName = (new string('\0', 255));
-            string guidName = (new string('\0', 255));
+            // The native call fills these 255-character buffers; each result is the text before
+            // its first null. Both buffers are the same size, so boosterBuffer.Capacity is also a
+            // valid size for guidBuffer.
+            StringBuilder boosterBuffer = new StringBuilder(255);
+            StringBuilder guidBuffer = new StringBuilder(255);
+            string boosterName = string.Empty;
+            string guidName;
 
             try
             {
                 if(Environment.Is64BitProcess)
                 {
-                    LBGovernorWrapper.GetCurrentPowerProfileName(guidName, boosterName.Length);
-                    LBGovernorWrapper.GetCurrentEnergyBoosterProfile(boosterName, boosterName.Length);
+                    LBGovernorWrapper.GetCurrentPowerProfileName(guidBuffer, boosterBuffer.Capacity);
+                    LBGovernorWrapper.GetCurrentEnergyBoosterProfile(boosterBuffer, boosterBuffer.Capacity);
                 }
                 else
                 {
-                    LBGovernorWrapper32.GetCurrentPowerProfileName(guidName, boosterName.Length);
-                    LBGovernorWrapper32.GetCurrentEnergyBoosterProfile(boosterName, boosterName.Length);
+                    LBGovernorWrapper32.GetCurrentPowerProfileName(guidBuffer, boosterBuffer.Capacity);
+                    LBGovernorWrapper32.GetCurrentEnergyBoosterProfile(boosterBuffer, boosterBuffer.Capacity);
                 }
 
-                boosterName = boosterName.Substring(0, boosterName.IndexOf('\0'));
-                guidName = guidName.Substring(0, guidName.IndexOf('\0'));
+                boosterName = boosterBuffer.ToString();
+                guidName = guidBuffer.ToString();
 
                 // The text before the first '-' is dropped, so "x-Gaming" becomes "Gaming". A dash
                 // at index 0 is not treated as a separator.
@@ -1536,18 +1538,19 @@ namespace SM.LiveBoost
         [HandleProcessCorruptedStateExceptions, SecurityCritical]
         private string GetEnergySaverIdlePowerProfile()
         {
-            string name = (new string('\0', 255));
+            StringBuilder nameBuffer = new StringBuilder(255);
+            string name = string.Empty;
             try
             {
                 if (Environment.Is64BitProcess)
                 {
-                    LBGovernorWrapper.GetEnergySaverIdlePowerProfile(name, name.Length);
+                    LBGovernorWrapper.GetEnergySaverIdlePowerProfile(nameBuffer, nameBuffer.Capacity);
                 }
                 else
                 {
-                    LBGovernorWrapper32.GetEnergySaverIdlePowerProfile(name, name.Length);
+                    LBGovernorWrapper32.GetEnergySaverIdlePowerProfile(nameBuffer, nameBuffer.Capacity);
                 }
-                name = name.Substring(0, name.IndexOf('\0'));
+                name = nameBuffer.ToString();
             }
             catch(Exception e)
             {
@@ -2272,30 +2275,30 @@ namespace SM.LiveBoost
                     size = LBGovernorWrapper32.GetEnergyBoosterProfileInfo(true, null, 0);
                 }
                 // The first call, with a null buffer and size 0, returns the size the buffer
-                // needs. The buffer is then allocated with that many null characters for the
-                // second call to fill.
-                String profileString = new String('\0', size);
+                // needs. The buffer is then allocated with that many characters for the second
+                // call to fill.
+                StringBuilder profileBuffer = new StringBuilder(size);
 
                 // Get all power sense mode names
                 int result = 0;
                 if(Environment.Is64BitProcess)
                 {
-                    result = LBGovernorWrapper.GetEnergyBoosterProfileInfo(true, profileString, size);
+                    result = LBGovernorWrapper.GetEnergyBoosterProfileInfo(true, profileBuffer, size);
                 }
                 else
                 {
-                    result = LBGovernorWrapper32.GetEnergyBoosterProfileInfo(true, profileString, size);
+                    result = LBGovernorWrapper32.GetEnergyBoosterProfileInfo(true, profileBuffer, size);
                 }
 
-                // Only a result above 2 trims the text at the first null. Any other result leaves
-                // the buffer at full length, trailing nulls included.
+                // The text ends at the buffer's first null. A result above 2 whose text is two
+                // characters or fewer ends here.
+                String profileString = profileBuffer.ToString();
                 if (result > 2)
                 {
                     if (profileString.Length <= 2)
                     {
                         return;
                     }
-                    profileString = profileString.Substring(0, profileString.IndexOf('\0'));
                 }
 
                 // The text must be JSON with Profiles.ProfileInfo as a sequence. Anything else
