@@ -1479,8 +1479,7 @@ namespace SM.LiveBoost
         private string GetCurrentPowerProfileName()
         {
             // The native call fills these 255-character buffers; each result is the text before
-            // its first null. Both buffers are the same size, so boosterBuffer.Capacity is also a
-            // valid size for guidBuffer.
+            // its first null.
             StringBuilder boosterBuffer = new StringBuilder(255);
             StringBuilder guidBuffer = new StringBuilder(255);
             string boosterName = string.Empty;
@@ -1490,12 +1489,12 @@ namespace SM.LiveBoost
             {
                 if(Environment.Is64BitProcess)
                 {
-                    LBGovernorWrapper.GetCurrentPowerProfileName(guidBuffer, boosterBuffer.Capacity);
+                    LBGovernorWrapper.GetCurrentPowerProfileName(guidBuffer, guidBuffer.Capacity);
                     LBGovernorWrapper.GetCurrentEnergyBoosterProfile(boosterBuffer, boosterBuffer.Capacity);
                 }
                 else
                 {
-                    LBGovernorWrapper32.GetCurrentPowerProfileName(guidBuffer, boosterBuffer.Capacity);
+                    LBGovernorWrapper32.GetCurrentPowerProfileName(guidBuffer, guidBuffer.Capacity);
                     LBGovernorWrapper32.GetCurrentEnergyBoosterProfile(boosterBuffer, boosterBuffer.Capacity);
                 }
 
